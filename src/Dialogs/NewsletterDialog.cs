@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CrusadersGame.Dialogs;
-using CrusadersGame.Game.GameController;
 using CrusadersGame.GameUtils;
 using CrusadersGame.User;
 using UnityEngine;

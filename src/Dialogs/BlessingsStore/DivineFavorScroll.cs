@@ -322,7 +322,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore
             get { return ResetCurrencyBox.BoxHeight; }
         }
 
-        public void Layout(int width, int height) {
+        public void Layout(int width, int height = 0) {
             this.leftButton.SetWidth(30);
             this.leftButton.SetHeight(58);
             this.leftButtonIcon.X = this.leftButton.X + (this.leftButton.Width - this.leftButtonIcon.MaxWidth) / 2;

@@ -1,0 +1,6 @@
+namespace CrusadersGame.Defs
+{
+    public class AdditionalMonsterEffects
+    {
+    }
+}

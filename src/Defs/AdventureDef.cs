@@ -1,0 +1,7 @@
+namespace CrusadersGame.Defs
+{
+    public class AdventureDef
+    {
+        public CampaignDef CampaignDef { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame.Defs
+{
+    public class CampaignDef
+    {
+        public int ResetCurrencyID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame.Defs
+{
+    public enum HeroType
+    {
+        None
+    }
+}

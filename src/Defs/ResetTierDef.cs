@@ -1,0 +1,7 @@
+namespace CrusadersGame.Defs
+{
+    public class ResetTierDef
+    {
+        public int ResetCurrencyId { get; set; }
+    }
+}

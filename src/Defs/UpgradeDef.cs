@@ -1,0 +1,7 @@
+namespace CrusadersGame.Defs
+{
+    public class UpgradeDef
+    {
+        public int RequiredLevel { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityGameEngine.Display;
+
+namespace CrusadersGame.Dialogs.BlessingsStore
+{
+    public class BlessingsUpgradeItem : Drawable
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame.Dialogs
+{
+    public class MainMenuDialog
+    {
+        public static bool IsOpen { get; set; }
+    }
+}

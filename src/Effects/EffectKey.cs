@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using CrusadersGame.GameScreen;
+
+namespace CrusadersGame.Effects
+{
+    public class EffectKey
+    {
+        public Dictionary<string, object> Data { get; set; }
+        public IEffectSource Source { get; set; }
+        public Effect ParentEffect { get; set; }
+        public EffectKeyHandler ParentEffectKeyHandler { get; set; }
+        public double Amount { get; set; }
+        public double BonusMult { get; set; }
+        public double GetDefaultComputedAmount() { throw new NotImplementedException(); }
+        public double GetComputedAmount(string field, EffectKeyQueryParams queryParams, object target) { throw new NotImplementedException(); }
+        public T GetActiveEffectKeyHandler<T>(CrusadersGameController controller, bool flagA, bool flagB) where T : class { throw new NotImplementedException(); }
+    }
+}

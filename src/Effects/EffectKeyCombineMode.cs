@@ -1,0 +1,7 @@
+namespace CrusadersGame.Effects
+{
+    public enum EffectKeyCombineMode
+    {
+        Additive, Multiplicative
+    }
+}

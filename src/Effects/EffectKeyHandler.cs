@@ -1,0 +1,9 @@
+using CrusadersGame.Defs;
+
+namespace CrusadersGame.Effects
+{
+    public class EffectKeyHandler
+    {
+        public EffectKeyDef Def { get; set; }
+    }
+}

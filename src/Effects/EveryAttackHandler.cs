@@ -1,0 +1,9 @@
+using System;
+
+namespace CrusadersGame.Effects
+{
+    public class EveryAttackHandler
+    {
+        public bool ShouldActivate() { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame.Effects
+{
+    public interface IEffectOwner
+    {
+        EffectKeyCollection EffectKeys { get; }
+    }
+}

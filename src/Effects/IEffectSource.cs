@@ -1,0 +1,6 @@
+namespace CrusadersGame.Effects
+{
+    public interface IEffectSource
+    {
+    }
+}

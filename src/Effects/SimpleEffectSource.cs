@@ -1,0 +1,7 @@
+namespace CrusadersGame.Effects
+{
+    public class SimpleEffectSource : IEffectSource
+    {
+        public SimpleEffectSource(string name) { }
+    }
+}

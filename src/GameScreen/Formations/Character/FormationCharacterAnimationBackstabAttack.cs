@@ -1,0 +1,6 @@
+namespace CrusadersGame.GameScreen.Formations.Character
+{
+    public class FormationCharacterAnimationBackstabAttack : FormationCharacterAnimationAttack
+    {
+    }
+}

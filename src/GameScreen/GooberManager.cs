@@ -1,0 +1,9 @@
+using System;
+
+namespace CrusadersGame.GameScreen
+{
+    public class GooberManager
+    {
+        public void ActivateAllActiveGoobers() { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame.GameScreen
+{
+    public interface IMonsterOverrides
+    {
+        MonsterSpecialHandlerOverrides GetOverrides(Monster monster, CrusadersGameController controller);
+    }
+}

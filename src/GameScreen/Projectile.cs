@@ -1,0 +1,10 @@
+using CrusadersGame.User;
+
+namespace CrusadersGame.GameScreen
+{
+    public class Projectile
+    {
+        public object UserData { get; set; }
+        public int ImpactGraphicID { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CrusadersGame.GameScreen
+{
+    public class QueuedDamageHelper
+    {
+        public void ClearQueuedDamage() { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,6 @@
+namespace CrusadersGame.GameScreen
+{
+    public class QueuedDamageToken
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace CrusadersGame.GameScreen.UIComponents
+{
+    public class ColoredGameToolTip
+    {
+
+        public enum Position
+        {
+            Above
+        }
+    }
+}

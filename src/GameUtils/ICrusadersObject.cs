@@ -1,0 +1,6 @@
+namespace CrusadersGame.GameUtils
+{
+    public interface ICrusadersObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame.GameUtils
+{
+    public interface ISource<T>
+    {
+        T GetAs();
+    }
+}

@@ -1,0 +1,7 @@
+namespace CrusadersGame
+{
+    public static class UISettings
+    {
+        public static bool LargeCreditsDialog { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using CrusadersGame.Defs;
+using CrusadersGame.GameScreen;
+
+namespace CrusadersGame.User
+{
+    public class UserBuffHandler
+    {
+        public List<BuffDef> BuffsForInventory { get; set; }
+        public void UserActivateBuff(CrusadersGameController controller, int buffId) { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace CrusadersGame.User
+{
+    public class UserChestHandler
+    {
+        public Dictionary<int, int> NonPackChestCounts { get; set; }
+    }
+}

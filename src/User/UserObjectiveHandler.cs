@@ -1,0 +1,12 @@
+using System;
+using CrusadersGame.Defs;
+using CrusadersGame.GameScreen;
+
+namespace CrusadersGame.User
+{
+    public class UserObjectiveHandler
+    {
+        public ResetCurrencyDef ResetCurrency { get; set; }
+        public void ReapplyEffects(CrusadersGameController controller) { throw new NotImplementedException(); }
+    }
+}

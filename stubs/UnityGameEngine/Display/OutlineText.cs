@@ -1,0 +1,7 @@
+// Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
+namespace UnityGameEngine.Display
+{
+    public class OutlineText : Drawable
+    {
+    }
+}

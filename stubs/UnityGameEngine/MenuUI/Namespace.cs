@@ -1,0 +1,7 @@
+// Stand-in of the engine (Unity and the maker's engine layer): the game's files import this namespace and use nothing in it.
+namespace UnityGameEngine.MenuUI
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

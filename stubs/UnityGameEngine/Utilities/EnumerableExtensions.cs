@@ -1,0 +1,11 @@
+// Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityGameEngine.Utilities
+{
+    public static class EnumerableExtensions
+    {
+        public static bool None<T>(this IEnumerable<T> source, Func<T, bool> predicate) { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
+namespace UnityGameEngine.Utilities
+{
+    public struct VectorD
+    {
+        public double x, y;
+        public VectorD(double x, double y) { }
+    }
+}
