@@ -4,12 +4,12 @@ namespace CrusadersGame
 {
     public class GameSettings
     {
-        public static GameSettings Instance { get; set; }
-        public static bool IsConsole { get; set; }
-        public static int ScreenWidth { get; set; }
-        public static int ScreenHeight { get; set; }
-        public static int UnsafeSpaceSide { get; set; }
-        public static int UnsafeSpaceEnd { get; set; }
+        public static GameSettings Instance { get; } = new GameSettings();
+        public static bool IsConsole { get; internal set; }
+        public static int ScreenWidth { get; internal set; }
+        public static int ScreenHeight { get; internal set; }
+        public static int UnsafeSpaceSide { get; internal set; }
+        public static int UnsafeSpaceEnd { get; internal set; }
         public static bool DontShowUpgradeWarning { get; set; }
         public void SaveLocalSettings() { throw new NotImplementedException(); }
     }

@@ -2,6 +2,6 @@ namespace CrusadersGame
 {
     public enum Rarity
     {
-        Trash, Common, Value2, Value3, Value4, Value5
+        Trash, Common, Uncommon, Rare, Epic, Legendary
     }
 }

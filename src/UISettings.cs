@@ -2,6 +2,6 @@ namespace CrusadersGame
 {
     public static class UISettings
     {
-        public static bool LargeCreditsDialog { get; set; }
+        public static bool LargeCreditsDialog { get; internal set; }
     }
 }

@@ -2,6 +2,6 @@ namespace CrusadersGame.Defs
 {
     public class AdventureDef
     {
-        public CampaignDef CampaignDef { get; set; }
+        public CampaignDef CampaignDef { get; private set; }
     }
 }

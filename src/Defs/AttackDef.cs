@@ -7,17 +7,17 @@ namespace CrusadersGame.Defs
 {
     public class AttackDef
     {
-        public int ID { get; set; }
-        public bool IsUltimate { get; set; }
-        public AttackTarget Target { get; set; }
-        public int NumTargetsBase { get; set; }
-        public AttackAnimationInfo AnimationInfo { get; set; }
-        public AttackDef ChainedAttackDef { get; set; }
-        public List<string> DamageTypes { get; set; }
+        public int ID { get; private set; }
+        public bool IsUltimate { get; private set; }
+        public AttackTarget Target { get; private set; }
+        public int NumTargetsBase { get; private set; }
+        public AttackAnimationInfo AnimationInfo { get; private set; }
+        public AttackDef ChainedAttackDef { get; private set; }
+        public List<string> DamageTypes { get; private set; }
         public float CooldownTimer { get; set; }
-        public float CooldownTime { get; set; }
-        public bool Ready { get; set; }
-        public bool Active { get; set; }
+        public float CooldownTime { get; private set; }
+        public bool Ready { get { throw new NotImplementedException(); } }
+        public bool Active { get; private set; }
         public void Activate() { throw new NotImplementedException(); }
         public void Deactivate() { throw new NotImplementedException(); }
         public double GetBaseCooldownTimeForDamage(ActiveCampaignData campaign) { throw new NotImplementedException(); }
@@ -30,17 +30,17 @@ namespace CrusadersGame.Defs
 
         public class AttackAnimationInfo
         {
-            public AttackType Type { get; set; }
-            public string Animation { get; set; }
-            public AnimationSequencesDef CustomSequences { get; set; }
-            public List<AttackFrameSequence> AttackFrameSequences { get; set; }
+            public AttackType Type { get; private set; }
+            public string Animation { get; private set; }
+            public AnimationSequencesDef CustomSequences { get; private set; }
+            public List<AttackFrameSequence> AttackFrameSequences { get; private set; }
             public AttackFrameSequence GetAttackFrameSequence(int index, bool flag) { throw new NotImplementedException(); }
-            public string ProjectileName { get; set; }
+            public string ProjectileName { get; private set; }
             public int GetProjectileCount(AttackDef attack) { throw new NotImplementedException(); }
-            public float StunOnHit { get; set; }
-            public double? StunChance { get; set; }
-            public int? StunGraphic { get; set; }
-            public DamageOverTimeData DoT { get; set; }
+            public float StunOnHit { get; private set; }
+            public double? StunChance { get; private set; }
+            public int? StunGraphic { get; private set; }
+            public DamageOverTimeData DoT { get; private set; }
 
             public enum AttackType
             {
@@ -50,17 +50,17 @@ namespace CrusadersGame.Defs
 
         public class AttackFrameSequence
         {
-            public Dictionary<string, object> AllData { get; set; }
-            public Dictionary<string, EffectDef> EffectFrames { get; set; }
-            public List<EffectDef> EffectsOnMonstersBeforeDamage { get; set; }
-            public List<EffectDef> EffectsOnMonstersAfterDamage { get; set; }
+            public Dictionary<string, object> AllData { get; private set; }
+            public Dictionary<string, EffectDef> EffectFrames { get; private set; }
+            public List<EffectDef> EffectsOnMonstersBeforeDamage { get; private set; }
+            public List<EffectDef> EffectsOnMonstersAfterDamage { get; private set; }
         }
 
         public class DamageOverTimeData
         {
             public float Time;
             public float TickTime;
-            public double PercentOfAttackDamage { get; set; }
+            public double PercentOfAttackDamage { get; private set; }
         }
     }
 }

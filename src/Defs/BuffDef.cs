@@ -4,12 +4,12 @@ namespace CrusadersGame.Defs
 {
     public class BuffDef
     {
-        public int ID { get; set; }
-        public string Name { get; set; }
-        public int InventoryGraphic { get; set; }
-        public int InventoryAmount { get; set; }
-        public bool WaitForInventoryDecrement { get; set; }
-        public bool HasUseCounts { get; set; }
-        public Rarity RarityValue { get; set; }
+        public int ID { get; private set; }
+        public string Name { get; private set; }
+        public int InventoryGraphic { get; private set; }
+        public int InventoryAmount { get; private set; }
+        public bool WaitForInventoryDecrement { get; private set; }
+        public bool HasUseCounts { get; private set; }
+        public Rarity RarityValue { get; private set; }
     }
 }

@@ -2,6 +2,6 @@ namespace CrusadersGame.Defs
 {
     public class CampaignDef
     {
-        public int ResetCurrencyID { get; set; }
+        public int ResetCurrencyID { get; private set; }
     }
 }

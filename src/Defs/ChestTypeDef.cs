@@ -2,8 +2,8 @@ namespace CrusadersGame.Defs
 {
     public class ChestTypeDef
     {
-        public int ID { get; set; }
-        public string Name { get; set; }
-        public int InventoryGraphicID { get; set; }
+        public int ID { get; private set; }
+        public string Name { get; private set; }
+        public int InventoryGraphicID { get; private set; }
     }
 }

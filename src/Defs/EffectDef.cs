@@ -5,9 +5,9 @@ namespace CrusadersGame.Defs
 {
     public class EffectDef
     {
-        public int ID { get; set; }
-        public List<EffectKeyParams> EffectKeyParams { get; set; }
-        public EffectKeyParams BaseEffectKeyParams { get; set; }
+        public int ID { get; private set; }
+        public List<EffectKeyParams> EffectKeyParams { get; private set; }
+        public EffectKeyParams BaseEffectKeyParams { get; private set; }
         public static EffectDef GetEffectDefFromString(string effectString, Dictionary<string, object> data) { throw new NotImplementedException(); }
     }
 }

@@ -4,8 +4,8 @@ namespace CrusadersGame.Defs
 {
     public class EffectKeyDef
     {
-        public string Key { get; set; }
-        public string AmountFuncName { get; set; }
+        public string Key { get; private set; }
+        public string AmountFuncName { get; private set; }
         public static TimeStackType GetTimeStackType(string name) { throw new NotImplementedException(); }
 
         public enum TimeStackType

@@ -4,8 +4,8 @@ namespace CrusadersGame.Defs
 {
     public class EffectKeyParams
     {
-        public EffectKeyDef Def { get; set; }
-        public Dictionary<string, object> Data { get; set; }
-        public string OriginalEffectKey { get; set; }
+        public EffectKeyDef Def { get; private set; }
+        public Dictionary<string, object> Data { get; private set; }
+        public string OriginalEffectKey { get; private set; }
     }
 }

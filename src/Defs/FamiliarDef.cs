@@ -2,8 +2,8 @@ namespace CrusadersGame.Defs
 {
     public class FamiliarDef
     {
-        public int GraphicID { get; set; }
-        public int GemCost { get; set; }
-        public string Name { get; set; }
+        public int GraphicID { get; private set; }
+        public int GemCost { get; private set; }
+        public string Name { get; private set; }
     }
 }

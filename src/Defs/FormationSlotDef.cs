@@ -6,6 +6,6 @@ namespace CrusadersGame.Defs
     {
         public FormationSlotDef(Dictionary<string, object> data) { }
         public int SlotID { get; set; }
-        public int Column { get; set; }
+        public int Column { get; private set; }
     }
 }

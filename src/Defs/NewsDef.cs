@@ -5,19 +5,19 @@ namespace CrusadersGame.Defs
 {
     public class NewsDef
     {
-        public int ID { get; set; }
-        public long Timestamp { get; set; }
-        public string Title { get; set; }
-        public string StartDate { get; set; }
-        public string Content { get; set; }
-        public string PictureURL { get; set; }
-        public List<ButtonDetails> Buttons { get; set; }
+        public int ID { get; private set; }
+        public long Timestamp { get; private set; }
+        public string Title { get; private set; }
+        public string StartDate { get; private set; }
+        public string Content { get; private set; }
+        public string PictureURL { get; private set; }
+        public List<ButtonDetails> Buttons { get; private set; }
 
         public class ButtonDetails
         {
-            public string Text { get; set; }
-            public string Action { get; set; }
-            public string URL { get; set; }
+            public string Text { get; private set; }
+            public string Action { get; private set; }
+            public string URL { get; private set; }
         }
     }
 }

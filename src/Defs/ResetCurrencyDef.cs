@@ -5,11 +5,11 @@ namespace CrusadersGame.Defs
 {
     public class ResetCurrencyDef
     {
-        public int ID { get; set; }
-        public string Name { get; set; }
-        public bool IsPermanent { get; set; }
-        public int BoxGraphicID { get; set; }
-        public int OutlinedGraphicID { get; set; }
+        public int ID { get; private set; }
+        public string Name { get; private set; }
+        public bool IsPermanent { get; private set; }
+        public int BoxGraphicID { get; private set; }
+        public int OutlinedGraphicID { get; private set; }
         public double CurrentAmount { get; set; }
         public double AmountSpent { get; set; }
         public ConvertData GetMostRecentConvertData() { throw new NotImplementedException(); }

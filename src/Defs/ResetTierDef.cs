@@ -2,6 +2,6 @@ namespace CrusadersGame.Defs
 {
     public class ResetTierDef
     {
-        public int ResetCurrencyId { get; set; }
+        public int ResetCurrencyId { get; private set; }
     }
 }

@@ -2,7 +2,7 @@ namespace CrusadersGame.Defs
 {
     public class ResetUpgradeDef
     {
-        public ResetUpgradeCost Cost { get; set; }
+        public ResetUpgradeCost Cost { get; private set; }
         public int Progress { get; set; }
     }
 }

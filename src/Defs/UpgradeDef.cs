@@ -2,6 +2,6 @@ namespace CrusadersGame.Defs
 {
     public class UpgradeDef
     {
-        public int RequiredLevel { get; set; }
+        public int RequiredLevel { get; private set; }
     }
 }

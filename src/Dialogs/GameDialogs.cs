@@ -9,7 +9,7 @@ namespace CrusadersGame.Dialogs
 {
     public class GameDialogs
     {
-        public static GameDialogs Instance { get; set; }
+        public static GameDialogs Instance { get; } = new GameDialogs();
         public void ShowMainMenuDialog(CrusadersGameController controller) { throw new NotImplementedException(); }
         public void ShowHeroInfoPanelDialog(Hero hero, CrusadersGameController controller, int x, int y) { throw new NotImplementedException(); }
         public void ShowPrettyMessageBox(string text, string okText, string cancelText, Action<bool> onResult) { throw new NotImplementedException(); }

@@ -2,6 +2,6 @@ namespace CrusadersGame.Dialogs
 {
     public class MainMenuDialog
     {
-        public static bool IsOpen { get; set; }
+        public static bool IsOpen { get; internal set; }
     }
 }

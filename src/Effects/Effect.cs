@@ -8,10 +8,10 @@ namespace CrusadersGame.Effects
     {
         public Effect(CrusadersGameController controller, IEffectSource source, EffectDef def, IEffectOwner owner) { }
         public Hero Owner { get; set; }
-        public IEffectSource Source { get; set; }
-        public EffectDef Def { get; set; }
-        public EffectKey BaseEffectKey { get; set; }
-        public EffectKeyCollection EffectBonuses { get; set; }
+        public IEffectSource Source { get; private set; }
+        public EffectDef Def { get; private set; }
+        public EffectKey BaseEffectKey { get; private set; }
+        public EffectKeyCollection EffectBonuses { get; private set; }
         public bool RequiresActiveOwner { get; set; }
         public void OverrideOwnerName(string name) { throw new NotImplementedException(); }
         public void RemoveOnFinish() { throw new NotImplementedException(); }

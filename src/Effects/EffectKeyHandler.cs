@@ -4,6 +4,6 @@ namespace CrusadersGame.Effects
 {
     public class EffectKeyHandler
     {
-        public EffectKeyDef Def { get; set; }
+        public EffectKeyDef Def { get; private set; }
     }
 }

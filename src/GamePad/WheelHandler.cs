@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityGameEngine.GamePad;
@@ -8,10 +7,10 @@ namespace CrusadersGame.GamePad
     public abstract class WheelHandler
     {
         public bool Active { get; set; }
-        public Color WheelWedgeTint { get; set; }
-        public float WheelRadius { get; set; }
-        public float WheelThickness { get; set; }
+        public Color WheelWedgeTint { get; protected set; }
+        public float WheelRadius { get; protected set; }
+        public float WheelThickness { get; protected set; }
         public abstract List<GamepadSelectorWheelDetails> GetWheelDetails();
-        public virtual void Update(float timeElapsed) { throw new NotImplementedException(); }
+        public virtual void Update(float timeElapsed) { }
     }
 }

@@ -7,18 +7,18 @@ namespace CrusadersGame.GameScreen
 {
     public class ActiveCampaignData : IEffectOwner
     {
-        public EffectKeyCollection EffectKeys { get; set; }
-        public CampaignEventDispatcher EventDispatcher { get; set; }
-        public CrusadersGameController GameController { get; set; }
-        public GameRuleSet CurrentRules { get; set; }
-        public AreaDef CurrentArea { get; set; }
-        public AdventureDef AdventureDef { get; set; }
-        public HeroHandler HeroHandler { get; set; }
-        public double Gold { get; set; }
-        public double BaseDPS { get; set; }
-        public double AttackBasedDPS { get; set; }
-        public double ClickDamage { get; set; }
-        public int HighestAvailableAreaLevel { get; set; }
+        public EffectKeyCollection EffectKeys { get; private set; }
+        public CampaignEventDispatcher EventDispatcher { get; private set; }
+        public CrusadersGameController GameController { get; private set; }
+        public GameRuleSet CurrentRules { get; private set; }
+        public AreaDef CurrentArea { get; private set; }
+        public AdventureDef AdventureDef { get; private set; }
+        public HeroHandler HeroHandler { get; private set; }
+        public double Gold { get; private set; }
+        public double BaseDPS { get { throw new NotImplementedException(); } }
+        public double AttackBasedDPS { get { throw new NotImplementedException(); } }
+        public double ClickDamage { get { throw new NotImplementedException(); } }
+        public int HighestAvailableAreaLevel { get { throw new NotImplementedException(); } }
         public void BuyClickLevels(int levels) { throw new NotImplementedException(); }
         public void RemoveEffectKey(EffectKey key) { throw new NotImplementedException(); }
     }

@@ -12,14 +12,14 @@ namespace CrusadersGame.GameScreen
     public class Area
     {
         public ObjectPool<DamageText> damageTextPool;
-        public CrusadersGameController GameController { get; set; }
-        public EffectKeyCollection EffectKeys { get; set; }
-        public bool Active { get; set; }
-        public AreaLevel AreaLevel { get; set; }
-        public float ScrollSpeed { get; set; }
-        public double AreaSizeSpeedScale { get; set; }
-        public ScrollingBackground ScrollingBackground { get; set; }
-        public IEnumerable<Monster> ActiveMonsters { get; set; }
+        public CrusadersGameController GameController { get; private set; }
+        public EffectKeyCollection EffectKeys { get; private set; }
+        public bool Active { get; private set; }
+        public AreaLevel AreaLevel { get; private set; }
+        public float ScrollSpeed { get { throw new NotImplementedException(); } }
+        public double AreaSizeSpeedScale { get { throw new NotImplementedException(); } }
+        public ScrollingBackground ScrollingBackground { get; private set; }
+        public IEnumerable<Monster> ActiveMonsters { get { throw new NotImplementedException(); } }
         public Drawable GetMonsterLayer() { throw new NotImplementedException(); }
         public void AddBloodSplatter(int x, int y) { throw new NotImplementedException(); }
         public void AddAdditionalMonsterEffects(Monster monster, AdditionalMonsterEffects effects) { throw new NotImplementedException(); }

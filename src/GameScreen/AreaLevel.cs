@@ -2,7 +2,7 @@ namespace CrusadersGame.GameScreen
 {
     public class AreaLevel
     {
-        public int Level { get; set; }
-        public int QuestRemaining { get; set; }
+        public int Level { get; private set; }
+        public int QuestRemaining { get; private set; }
     }
 }

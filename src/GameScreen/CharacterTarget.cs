@@ -6,7 +6,7 @@ namespace CrusadersGame.GameScreen
     public class CharacterTarget : Target
     {
         public CharacterTarget(FormationCharacter character) { }
-        public FormationCharacter TargetCharacter { get; set; }
+        public FormationCharacter TargetCharacter { get; private set; }
         public void Damage(double amount, int numHits, Monster source) { throw new NotImplementedException(); }
     }
 }

@@ -7,20 +7,20 @@ namespace CrusadersGame.GameScreen
 {
     public class CrusadersGameController
     {
-        public ActiveCampaignData ActiveCampaignData { get; set; }
-        public UserData UserData { get; set; }
-        public GameRuleSet CurrentRules { get; set; }
-        public Area Area { get; set; }
-        public Formation Formation { get; set; }
-        public CrusadersGameScreen GameScreen { get; set; }
-        public GooberManager GooberManager { get; set; }
-        public TutorialEvents TutorialEvents { get; set; }
-        public TutorialController TutorialController { get; set; }
-        public bool TutorialActive { get; set; }
-        public GamePlayAreaRect PlayAreaRect { get; set; }
-        public UnityGameEngine.Game Game { get; set; }
-        public bool Paused { get; set; }
-        public bool Transistioning { get; set; }
+        public ActiveCampaignData ActiveCampaignData { get; private set; }
+        public UserData UserData { get; private set; }
+        public GameRuleSet CurrentRules { get; private set; }
+        public Area Area { get; private set; }
+        public Formation Formation { get; private set; }
+        public CrusadersGameScreen GameScreen { get; private set; }
+        public GooberManager GooberManager { get; private set; }
+        public TutorialEvents TutorialEvents { get; private set; }
+        public TutorialController TutorialController { get; private set; }
+        public bool TutorialActive { get; private set; }
+        public GamePlayAreaRect PlayAreaRect { get; private set; }
+        public UnityGameEngine.Game Game { get; private set; }
+        public bool Paused { get; private set; }
+        public bool Transistioning { get; private set; }
         public void Pause() { throw new NotImplementedException(); }
         public void Resume() { throw new NotImplementedException(); }
         public void SetActiveAreaByID(int areaID, bool fromUser) { throw new NotImplementedException(); }

@@ -1,4 +1,3 @@
-using System;
 using UnityGameEngine;
 using UnityGameEngine.Display;
 using UnityGameEngine.GameScreenController;
@@ -11,9 +10,9 @@ namespace CrusadersGame.GameScreen
         protected CrusadersGameController gameController;
         protected Drawable characterLayer;
         protected UIController uiController;
-        public Drawable CharacterLayer { get; set; }
-        public Drawable UILayer { get; set; }
-        public UIController UIController { get; set; }
-        public virtual void Update(float timeElapsed) { throw new NotImplementedException(); }
+        public Drawable CharacterLayer { get { return characterLayer; } }
+        public Drawable UILayer { get; private set; }
+        public UIController UIController { get { return uiController; } }
+        public virtual void Update(float timeElapsed) { }
     }
 }

@@ -7,9 +7,9 @@ namespace CrusadersGame.GameScreen
 {
     public class Formation
     {
-        public IEnumerable<FormationSlot> Slots { get; set; }
-        public int NumAliveHeroes { get; set; }
-        public Rect FormationBounds { get; set; }
+        public IEnumerable<FormationSlot> Slots { get; private set; }
+        public int NumAliveHeroes { get { throw new NotImplementedException(); } }
+        public Rect FormationBounds { get { throw new NotImplementedException(); } }
         public IEnumerable<FormationSlot> GetAttackTargets(AttackDef.AttackTarget target) { throw new NotImplementedException(); }
     }
 }

@@ -8,18 +8,18 @@ namespace CrusadersGame.GameScreen
 {
     public class Hero : IEffectSource, IEffectOwner
     {
-        public HeroDef Def { get; set; }
-        public HeroType Type { get; set; }
-        public EffectKeyCollection EffectKeys { get; set; }
-        public int Level { get; set; }
-        public bool Benched { get; set; }
-        public bool InSeat { get; set; }
-        public bool Alive { get; set; }
-        public bool IsEscort { get; set; }
-        public FormationSlot Slot { get; set; }
-        public int HeroPortraitGraphic { get; set; }
-        public int HeroGraphic { get; set; }
-        public double LevelCost { get; set; }
+        public HeroDef Def { get; private set; }
+        public HeroType Type { get; private set; }
+        public EffectKeyCollection EffectKeys { get; private set; }
+        public int Level { get; private set; }
+        public bool Benched { get { throw new NotImplementedException(); } }
+        public bool InSeat { get { throw new NotImplementedException(); } }
+        public bool Alive { get; private set; }
+        public bool IsEscort { get; private set; }
+        public FormationSlot Slot { get; private set; }
+        public int HeroPortraitGraphic { get { throw new NotImplementedException(); } }
+        public int HeroGraphic { get { throw new NotImplementedException(); } }
+        public double LevelCost { get { throw new NotImplementedException(); } }
         public double FutureLevelCost(int levels) { throw new NotImplementedException(); }
         public List<UpgradeDef> GetNextUpgrades() { throw new NotImplementedException(); }
         public Pair<int, int> GetProgressToNextUpgrade() { throw new NotImplementedException(); }

@@ -4,6 +4,6 @@ namespace CrusadersGame.GameScreen
 {
     public class HeroHandler
     {
-        public Dictionary<int, List<Hero>> HeroesBySeatID { get; set; }
+        public Dictionary<int, List<Hero>> HeroesBySeatID { get; private set; }
     }
 }

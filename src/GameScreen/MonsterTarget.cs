@@ -7,9 +7,9 @@ namespace CrusadersGame.GameScreen
     public class MonsterTarget : Target
     {
         public MonsterTarget(Monster monster, QueuedDamageHelper damageHelper) { }
-        public Monster TargetMonster { get; set; }
-        public bool HasRealMonster { get; set; }
-        public bool AvailableForEffects { get; set; }
+        public Monster TargetMonster { get; private set; }
+        public bool HasRealMonster { get { throw new NotImplementedException(); } }
+        public bool AvailableForEffects { get { throw new NotImplementedException(); } }
         public void ClearTargetMonster() { throw new NotImplementedException(); }
         public void UpdatePosition() { throw new NotImplementedException(); }
         public bool DamageWillHit() { throw new NotImplementedException(); }

@@ -1,3 +1,4 @@
+using System;
 using CrusadersGame.Defs;
 using CrusadersGame.Effects;
 using CrusadersGame.GameScreen.Formations.Character;
@@ -7,6 +8,6 @@ namespace CrusadersGame.GameScreen
     public class MonsterTargetSource
     {
         public MonsterTargetSource(AttackDef attackDef, Area area, EffectKeyCollection heroEffects, FormationCharacter character) { }
-        public int AliveTargetCount { get; set; }
+        public int AliveTargetCount { get { throw new NotImplementedException(); } }
     }
 }

@@ -4,7 +4,7 @@ namespace CrusadersGame.GameScreen
 {
     public class Projectile
     {
-        public object UserData { get; set; }
+        public object UserData { get; private set; }
         public int ImpactGraphicID { get; set; }
     }
 }

@@ -2,8 +2,8 @@ namespace CrusadersGame.GameScreen
 {
     public abstract class Target
     {
-        public float X { get; set; }
-        public float Y { get; set; }
+        public float X { get; protected set; }
+        public float Y { get; protected set; }
 
         public struct DamageResult
         {

@@ -7,7 +7,7 @@ namespace CrusadersGame.User
 {
     public class UserBuffHandler
     {
-        public List<BuffDef> BuffsForInventory { get; set; }
+        public List<BuffDef> BuffsForInventory { get; private set; }
         public void UserActivateBuff(CrusadersGameController controller, int buffId) { throw new NotImplementedException(); }
     }
 }

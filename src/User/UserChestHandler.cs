@@ -4,6 +4,6 @@ namespace CrusadersGame.User
 {
     public class UserChestHandler
     {
-        public Dictionary<int, int> NonPackChestCounts { get; set; }
+        public Dictionary<int, int> NonPackChestCounts { get; private set; }
     }
 }

@@ -6,7 +6,7 @@ namespace CrusadersGame.User
 {
     public class UserObjectiveHandler
     {
-        public ResetCurrencyDef ResetCurrency { get; set; }
+        public ResetCurrencyDef ResetCurrency { get; private set; }
         public void ReapplyEffects(CrusadersGameController controller) { throw new NotImplementedException(); }
     }
 }

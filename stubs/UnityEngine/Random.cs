@@ -1,10 +1,15 @@
 // Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
-using System;
-
 namespace UnityEngine
 {
+    /// <summary>Engine random numbers.</summary>
     public static class Random
     {
-        public static float Range(float min, float max) { throw new NotImplementedException(); }
+        private static readonly System.Random random = new System.Random();
+
+        /// <summary>Uniform float in [min, max].</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (float)random.NextDouble() * (max - min);
+        }
     }
 }

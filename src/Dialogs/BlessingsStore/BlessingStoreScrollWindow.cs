@@ -8,7 +8,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore
 {
     public class BlessingStoreScrollWindow : Drawable
     {
-        public ScrollWindow<ResetTierDef> ScrollWindow { get; set; }
+        public ScrollWindow<ResetTierDef> ScrollWindow { get; private set; }
         public void Init(List<ResetTierDef> tiers, Action<ResetUpgradeDef> onPurchase) { throw new NotImplementedException(); }
         public void UpdateItems() { throw new NotImplementedException(); }
         public void Layout(int width, int height) { throw new NotImplementedException(); }

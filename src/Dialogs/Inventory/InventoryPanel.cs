@@ -8,10 +8,10 @@ namespace CrusadersGame.Dialogs.Inventory
     public class InventoryPanel : Drawable
     {
         public InventoryPanel(InventoryDialog parentDialog, Action<InventoryItemData, int> onItemSelected) { }
-        public int FixedWidth { get; set; }
-        public int FixedHeight { get; set; }
-        public int ActivePage { get; set; }
-        public int PageCount { get; set; }
+        public int FixedWidth { get; private set; }
+        public int FixedHeight { get; private set; }
+        public int ActivePage { get; private set; }
+        public int PageCount { get { throw new NotImplementedException(); } }
         public void Init(List<InventoryItemData> items) { throw new NotImplementedException(); }
         public void Layout() { throw new NotImplementedException(); }
         public void TurnPageLeft() { throw new NotImplementedException(); }

@@ -5,9 +5,9 @@ namespace CrusadersGame.GameChanges.GameRules
 {
     public class GameRuleSet
     {
-        public Dictionary<int, MonsterEffectList> MonsterEffects { get; set; }
-        public RandomEffectWhenMonsterKilledRule? RandomEffectWhenMonsterKilled { get; set; }
-        public MonsterBaseStats MonsterBaseStats { get; set; }
-        public Pair<double, double> RandomAttackDamageMult { get; set; }
+        public Dictionary<int, MonsterEffectList> MonsterEffects { get; private set; }
+        public RandomEffectWhenMonsterKilledRule? RandomEffectWhenMonsterKilled { get; private set; }
+        public MonsterBaseStats MonsterBaseStats { get; private set; }
+        public Pair<double, double> RandomAttackDamageMult { get; private set; }
     }
 }

@@ -2,7 +2,7 @@ namespace CrusadersGame.GameChanges.GameRules
 {
     public class MonsterBaseStats
     {
-        public double PowerBoostGrowthRate { get; set; }
-        public float PowerBoostTime { get; set; }
+        public double PowerBoostGrowthRate { get; private set; }
+        public float PowerBoostTime { get; private set; }
     }
 }

@@ -4,10 +4,10 @@ namespace CrusadersGame.GameChanges.GameRules
 {
     public class MonsterEffect
     {
-        public bool StartAtDeath { get; set; }
-        public string Targets { get; set; }
-        public string EffectString { get; set; }
-        public Dictionary<string, object> Data { get; set; }
-        public double? PersistAfterDeathSeconds { get; set; }
+        public bool StartAtDeath { get; private set; }
+        public string Targets { get; private set; }
+        public string EffectString { get; private set; }
+        public Dictionary<string, object> Data { get; private set; }
+        public double? PersistAfterDeathSeconds { get; private set; }
     }
 }

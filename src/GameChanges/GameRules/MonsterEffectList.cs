@@ -4,6 +4,6 @@ namespace CrusadersGame.GameChanges.GameRules
 {
     public class MonsterEffectList
     {
-        public List<MonsterEffect> Effects { get; set; }
+        public List<MonsterEffect> Effects { get; private set; }
     }
 }

@@ -4,7 +4,7 @@ namespace CrusadersGame.GameScreen.Background
 {
     public class BackgroundRegion
     {
-        public string Effect { get; set; }
-        public float Value { get; set; }
+        public string Effect { get; private set; }
+        public float Value { get; private set; }
     }
 }

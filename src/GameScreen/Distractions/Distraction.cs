@@ -5,8 +5,8 @@ namespace CrusadersGame.GameScreen.Distractions
 {
     public class Distraction
     {
-        public bool Active { get; set; }
-        public Drawable Graphic { get; set; }
+        public bool Active { get; private set; }
+        public Drawable Graphic { get; private set; }
         public void SimulateClick() { throw new NotImplementedException(); }
     }
 }

@@ -5,8 +5,8 @@ namespace CrusadersGame.GameScreen.VisualEffects
 {
     public class OutlineEffect : LiveEffect
     {
-        public LiveEffectParameter<Color> Color { get; set; }
-        public LiveEffectParameter<float> Passes { get; set; }
-        public LiveEffectParameter<float> AlphaCutoff { get; set; }
+        public LiveEffectParameter<Color> Color { get; } = new LiveEffectParameter<Color>();
+        public LiveEffectParameter<float> Passes { get; } = new LiveEffectParameter<float>();
+        public LiveEffectParameter<float> AlphaCutoff { get; } = new LiveEffectParameter<float>();
     }
 }

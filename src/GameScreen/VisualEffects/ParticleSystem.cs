@@ -13,9 +13,9 @@ namespace CrusadersGame.GameScreen.VisualEffects
         public Vector2 InitialVelocity { get; set; }
         public Vector2 VelocityJitter { get; set; }
         public float TimeToLive { get; set; }
-        public LerpList<Vector2> ScaleLerp { get; set; }
-        public LerpList<float> AlphaLerp { get; set; }
-        public LerpList<Color> TintLerp { get; set; }
+        public LerpList<Vector2> ScaleLerp { get; } = new LerpList<Vector2>();
+        public LerpList<float> AlphaLerp { get; } = new LerpList<float>();
+        public LerpList<Color> TintLerp { get; } = new LerpList<Color>();
         public bool RemoveDrawablesWhenDone { get; set; }
         public void SetParticleGraphic(string graphicName) { throw new NotImplementedException(); }
         public void Activate(float prewarmTime) { throw new NotImplementedException(); }

@@ -4,9 +4,28 @@ using UnityEngine;
 
 namespace UnityGameEngine.Core
 {
+    /// <summary>Global mouse state (singleton).</summary>
     public class MouseUpdater
     {
-        public static MouseUpdater Instance { get; set; }
+        private static readonly MouseUpdater instance = new MouseUpdater();
+
+        private MouseUpdater()
+        {
+        }
+
+        public static MouseUpdater Instance { get { return instance; } }
+
+        /// <summary>Mouse button released anywhere.</summary>
         public event Action<Vector2> MouseUp;
+
+        /// <summary>Engine use: raises MouseUp at a screen position.</summary>
+        internal void RaiseMouseUp(Vector2 position)
+        {
+            Action<Vector2> handler = MouseUp;
+            if (handler != null)
+            {
+                handler(position);
+            }
+        }
     }
 }

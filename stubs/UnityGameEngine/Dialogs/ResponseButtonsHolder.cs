@@ -1,15 +1,46 @@
 // Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
-using System;
 using UnityGameEngine.Display;
 
 namespace UnityGameEngine.Dialogs
 {
+    /// <summary>Accept/refuse button pair laid out across a width.</summary>
     public class ResponseButtonsHolder : Drawable
     {
-        public ResponseButtonsHolder(string acceptText, string refuseText, string font) { }
-        public DrawableButton AcceptButton { get; set; }
-        public DrawableButton RefuseButton { get; set; }
-        public void Layout(int width) { throw new NotImplementedException(); }
-        public void UpdateTexts(string acceptText, string refuseText) { throw new NotImplementedException(); }
+        private const int ButtonWidth = 100;
+        private const int ButtonHeight = 35;
+
+        private readonly string font;
+
+        public ResponseButtonsHolder(string acceptText, string refuseText, string font)
+        {
+            this.font = font;
+            AcceptButton = new DrawableButton("Button_SimpleYellow", acceptText ?? string.Empty);
+            RefuseButton = new DrawableButton("Button_SimpleBlue", refuseText ?? string.Empty);
+            AcceptButton.SetDimensions(ButtonWidth, ButtonHeight);
+            RefuseButton.SetDimensions(ButtonWidth, ButtonHeight);
+            UpdateTexts(acceptText, refuseText);
+            addChild(AcceptButton);
+            addChild(RefuseButton);
+        }
+
+        public DrawableButton AcceptButton { get; private set; }
+        public DrawableButton RefuseButton { get; private set; }
+
+        /// <summary>Accept centred on the left half of the width, refuse on the right half.</summary>
+        public void Layout(int width)
+        {
+            Width = width;
+            Height = ButtonHeight;
+            AcceptButton.X = (width / 2f - AcceptButton.Width) / 2f;
+            AcceptButton.Y = 0;
+            RefuseButton.X = width / 2f + (width / 2f - RefuseButton.Width) / 2f;
+            RefuseButton.Y = 0;
+        }
+
+        public void UpdateTexts(string acceptText, string refuseText)
+        {
+            AcceptButton.SetButtonText(acceptText ?? string.Empty, font);
+            RefuseButton.SetButtonText(refuseText ?? string.Empty, font);
+        }
     }
 }

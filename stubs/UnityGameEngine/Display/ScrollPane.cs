@@ -1,10 +1,24 @@
 // Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
-using System;
-
 namespace UnityGameEngine.Display
 {
+    /// <summary>Scrolled content of a ScrollWindow: the content node and its size along the scroll.</summary>
     public class ScrollPane
     {
-        public float GetScrollHeight() { throw new NotImplementedException(); }
+        internal ScrollPane(Drawable content)
+        {
+            Content = content;
+        }
+
+        /// <summary>Engine use: the node holding the item drawables.</summary>
+        internal Drawable Content { get; }
+
+        /// <summary>Engine use: total size of the items along the scroll direction, in px.</summary>
+        internal float ScrollSize { get; set; }
+
+        /// <summary>Total scrollable size in px (the width for a horizontal list).</summary>
+        public float GetScrollHeight()
+        {
+            return ScrollSize;
+        }
     }
 }

@@ -6,6 +6,17 @@ namespace UnityGameEngine.Utilities
 {
     public static class EnumerableExtensions
     {
-        public static bool None<T>(this IEnumerable<T> source, Func<T, bool> predicate) { throw new NotImplementedException(); }
+        /// <summary>True when no element matches.</summary>
+        public static bool None<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+        {
+            foreach (T item in source)
+            {
+                if (predicate(item))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
     }
 }

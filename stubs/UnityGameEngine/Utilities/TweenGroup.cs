@@ -3,8 +3,16 @@ using System;
 
 namespace UnityGameEngine.Utilities
 {
+    /// <summary>Tweens started together; in this stand-in each tween runs on the engine's frame by itself.</summary>
     public class TweenGroup
     {
-        public SimpleTween AddNew(Action<float> setter, Action onFinish, Func<float, float, float, float, float> ease, float from, float to, float duration) { throw new NotImplementedException(); }
+        /// <summary>Starts a tween with the given OnFinish and returns it.</summary>
+        public SimpleTween AddNew(Action<float> setter, Action onFinish, Func<float, float, float, float, float> ease, float from, float to, float duration)
+        {
+            SimpleTween tween = new SimpleTween();
+            tween.OnFinish = onFinish;
+            tween.Init(setter, ease, from, to, duration);
+            return tween;
+        }
     }
 }

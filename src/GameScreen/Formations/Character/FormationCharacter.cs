@@ -6,8 +6,8 @@ namespace CrusadersGame.GameScreen.Formations.Character
 {
     public class FormationCharacter
     {
-        public FormationSlot ParentSlot { get; set; }
-        public FormationCharacterAnimation ActiveAnimation { get; set; }
+        public FormationSlot ParentSlot { get; private set; }
+        public FormationCharacterAnimation ActiveAnimation { get; private set; }
         public void StartAttackAnimation<T>(AnimationSequencesDef sequences, HeroAttackInstance attack, MonsterTargetSource targets, double baseDamage, Action<bool> onFinished) where T : FormationCharacterAnimation { throw new NotImplementedException(); }
         public T GetAnimation<T>(bool create) where T : FormationCharacterAnimation { throw new NotImplementedException(); }
         public void SetAnimation(FormationCharacterAnimation animation) { throw new NotImplementedException(); }

@@ -5,12 +5,12 @@ namespace CrusadersGame.GameScreen.Formations.Character
 {
     public class FormationCharacterAnimationAttack : FormationCharacterAnimation
     {
-        public AttackDef.AttackFrameSequence RunningAttackSequence { get; set; }
+        public AttackDef.AttackFrameSequence RunningAttackSequence { get; private set; }
 
         public class TargetInfo
         {
-            public MonsterTarget Target { get; set; }
-            public double DamageModifier { get; set; }
+            public MonsterTarget Target { get; private set; }
+            public double DamageModifier { get; private set; }
             public QueuedDamageToken QueuedDamage { get; set; }
         }
     }

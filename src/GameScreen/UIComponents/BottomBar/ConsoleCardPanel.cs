@@ -4,7 +4,7 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
 {
     public class ConsoleCardPanel
     {
-        public Hero Hero { get; set; }
-        public ConsoleHeroCardsDisplay CardDisplay { get; set; }
+        public Hero Hero { get; private set; }
+        public ConsoleHeroCardsDisplay CardDisplay { get; private set; }
     }
 }

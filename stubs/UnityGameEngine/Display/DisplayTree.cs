@@ -1,0 +1,115 @@
+// Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
+using System;
+using System.Text;
+using UnityGameEngine.Dialogs;
+using UnityGameEngine.GamePad;
+
+namespace UnityGameEngine.Display
+{
+    /// <summary>
+    /// For the host: the visible display tree as indented text, and finding a button to click.
+    /// </summary>
+    public static class DisplayTree
+    {
+        /// <summary>
+        /// One line per visible node that shows something: text in quotes, a button as [label]
+        /// (plus " (disabled)"), a dialog as "Dialog: ClassName"; the pad's selected element gets
+        /// "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their subtree;
+        /// nodes that show nothing print no line and leave their children at the same indent.
+        /// </summary>
+        public static string Write(Drawable root)
+        {
+            StringBuilder sb = new StringBuilder();
+            object selected = GamepadManager.Instance != null ? GamepadManager.Instance.SelectedElement : null;
+            WriteNode(sb, root, 0, selected);
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The first visible, enabled button (depth first, in child order) whose label contains
+        /// labelPart, ignoring case; null when none.
+        /// </summary>
+        public static DrawableButton FindButton(Drawable root, string labelPart)
+        {
+            if (!IsShown(root))
+            {
+                return null;
+            }
+            DrawableButton button = root as DrawableButton;
+            if (button != null && button.Enabled && button.Label.IndexOf(labelPart, StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                return button;
+            }
+            foreach (Drawable child in root.Children)
+            {
+                DrawableButton found = FindButton(child, labelPart);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        private static bool IsShown(Drawable node)
+        {
+            return node.Visible && node.Alpha > 0;
+        }
+
+        private static void WriteNode(StringBuilder sb, Drawable node, int depth, object selected)
+        {
+            if (!IsShown(node))
+            {
+                return;
+            }
+            bool isSelected = selected != null && ReferenceEquals(node, selected);
+            string line = Describe(node);
+            if (line == null && isSelected)
+            {
+                line = node.GetType().Name;
+            }
+
+            int childDepth = depth;
+            if (line != null)
+            {
+                sb.Append(' ', depth * 2);
+                if (isSelected)
+                {
+                    sb.Append("> ");
+                }
+                sb.Append(line).Append('\n');
+                childDepth = depth + 1;
+            }
+
+            DrawableButton button = node as DrawableButton;
+            Drawable skipped = button != null ? button.LabelNode : null;
+            foreach (Drawable child in node.Children)
+            {
+                if (child != skipped)
+                {
+                    WriteNode(sb, child, childDepth, selected);
+                }
+            }
+        }
+
+        /// <summary>What a node shows, or null when it shows nothing.</summary>
+        private static string Describe(Drawable node)
+        {
+            if (node is Dialog)
+            {
+                return "Dialog: " + node.GetType().Name;
+            }
+            DrawableButton button = node as DrawableButton;
+            if (button != null)
+            {
+                return "[" + button.Label + "]" + (button.Enabled ? string.Empty : " (disabled)");
+            }
+            string text = node.GetText();
+            if (text.Length > 0)
+            {
+                return "\"" + text.Replace("\r", string.Empty).Replace("\n", "\\n") + "\"";
+            }
+            return null;
+        }
+    }
+}
