@@ -1,6 +1,4 @@
 // Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
-using System.Globalization;
-
 namespace UnityEngine
 {
     /// <summary>RGBA colour with float channels 0..1.</summary>
@@ -48,11 +46,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return System.HashCode.Combine(r, g, b, a);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
 }
