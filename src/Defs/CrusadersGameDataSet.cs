@@ -1,17 +1,84 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
 
 namespace CrusadersGame.Defs
 {
+    /// <summary>All the game's definitions, read from the game data (JSON).</summary>
     public class CrusadersGameDataSet
     {
+        private readonly Dictionary<int, HeroDef> heroDefines = new Dictionary<int, HeroDef>();
+
+        public CrusadersGameDataSet(Dictionary<string, object> data)
+        {
+            foreach (var hero in ReadObjects(data, "hero_defines"))
+            {
+                var def = new HeroDef(hero);
+                heroDefines[def.ID] = def;
+            }
+            CampaignDefines = ReadObjects(data, "campaign_defines").Select(campaign => new CampaignDef(campaign)).ToList();
+        }
+
         public static CrusadersGameDataSet Instance { get; internal set; }
         public string GetTextDefineByKey(string key) { throw new NotImplementedException(); }
         public EffectDef GetEffectDefByID(int id) { throw new NotImplementedException(); }
-        public HeroDef GetHeroDefByID(int id) { throw new NotImplementedException(); }
+
+        public HeroDef GetHeroDefByID(int id)
+        {
+            HeroDef def;
+            return heroDefines.TryGetValue(id, out def) ? def : null;
+        }
+
         public ChestTypeDef GetChestTypeDefByID(int id) { throw new NotImplementedException(); }
         public ResetCurrencyDef GetResetCurrencyDefByID(int id) { throw new NotImplementedException(); }
         public IEnumerable<ResetCurrencyDef> ResetCurrencyDefines { get; private set; }
         public List<NewsDef> NewsDefines { get; private set; }
+
+        internal IEnumerable<HeroDef> HeroDefines { get { return heroDefines.Values; } }
+        internal List<CampaignDef> CampaignDefines { get; private set; }
+
+        /// <summary>Reads the game data (JSON) into the data set that Instance serves.</summary>
+        internal static CrusadersGameDataSet Load(string json)
+        {
+            using (JsonDocument document = JsonDocument.Parse(json))
+            {
+                Instance = new CrusadersGameDataSet((Dictionary<string, object>)ToObject(document.RootElement));
+            }
+            return Instance;
+        }
+
+        /// <summary>The objects of a list in the data; none when the key is missing.</summary>
+        internal static IEnumerable<Dictionary<string, object>> ReadObjects(Dictionary<string, object> data, string key)
+        {
+            object list;
+            if (data == null || !data.TryGetValue(key, out list) || !(list is List<object>))
+            {
+                return Enumerable.Empty<Dictionary<string, object>>();
+            }
+            return ((List<object>)list).OfType<Dictionary<string, object>>();
+        }
+
+        /// <summary>A JSON value as the engine's readers take it: dictionaries, lists, long, double, string, bool or null.</summary>
+        private static object ToObject(JsonElement element)
+        {
+            switch (element.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    return element.EnumerateObject().ToDictionary(property => property.Name, property => ToObject(property.Value));
+                case JsonValueKind.Array:
+                    return element.EnumerateArray().Select(ToObject).ToList();
+                case JsonValueKind.String:
+                    return element.GetString();
+                case JsonValueKind.Number:
+                    long whole;
+                    return element.TryGetInt64(out whole) ? (object)whole : element.GetDouble();
+                case JsonValueKind.True:
+                case JsonValueKind.False:
+                    return element.GetBoolean();
+                default:
+                    return null;
+            }
+        }
     }
 }

@@ -1,13 +1,42 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Defs
 {
     public class HeroDef
     {
+        public HeroDef(Dictionary<string, object> data)
+        {
+            ID = SafeRead.Int(data, "id");
+            SeatID = SafeRead.Int(data, "seat_id");
+            Name = SafeRead.GetString(data, "name");
+            PortraitGraphic = SafeRead.Int(data, "portrait_graphic");
+            Graphic = SafeRead.Int(data, "graphic");
+            BaseCost = SafeRead.Double(data, "base_cost");
+            CostGrowth = SafeRead.Double(data, "cost_growth");
+            Upgrades = new List<UpgradeDef>();
+            foreach (var upgrade in CrusadersGameDataSet.ReadObjects(data, "upgrades"))
+            {
+                Upgrades.Add(new UpgradeDef(upgrade));
+            }
+            Upgrades.Sort((a, b) => a.RequiredLevel.CompareTo(b.RequiredLevel));
+        }
+
         public int ID { get; private set; }
         public string Name { get; private set; }
         public AnimationSequencesDef AnimationFrames { get; private set; }
         public int PortraitGraphic { get; private set; }
         public Vector2 PortraitCenterOffset { get; private set; }
+
+        /// <summary>Seat the hero belongs to (one hero of each seat can be fielded).</summary>
+        internal int SeatID { get; private set; }
+        /// <summary>Figure graphic.</summary>
+        internal int Graphic { get; private set; }
+        /// <summary>Gold to recruit the hero (level 0 to 1); each later level costs CostGrowth times the one before.</summary>
+        internal double BaseCost { get; private set; }
+        internal double CostGrowth { get; private set; }
+        /// <summary>Upgrades, ascending by required level.</summary>
+        internal List<UpgradeDef> Upgrades { get; private set; }
     }
 }

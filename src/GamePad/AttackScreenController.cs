@@ -7,13 +7,30 @@ namespace CrusadersGame.GamePad
 {
     public class AttackScreenController : ConsoleScreenController
     {
-        public AttackScreenController(CrusadersGameController controller) { }
-        public override ConsoleCrusadersGameScreen.ScreenMode Mode { get { throw new NotImplementedException(); } }
+        private readonly List<IGamepadElement> elements = new List<IGamepadElement>();
+
+        public AttackScreenController(CrusadersGameController controller)
+        {
+            this.controller = controller;
+        }
+
+        public override ConsoleCrusadersGameScreen.ScreenMode Mode { get { return ConsoleCrusadersGameScreen.ScreenMode.Attack; } }
         public override WheelHandler WheelHandler { get { throw new NotImplementedException(); } }
-        public override IEnumerable<IGamepadElement> ActiveElements { get { throw new NotImplementedException(); } }
-        public override void Init() { throw new NotImplementedException(); }
-        public override void Clear() { throw new NotImplementedException(); }
-        public override void Update(float timeElapsed) { throw new NotImplementedException(); }
+        public override IEnumerable<IGamepadElement> ActiveElements { get { return elements; } }
+
+        public override void Init()
+        {
+        }
+
+        public override void Clear()
+        {
+            elements.Clear();
+        }
+
+        public override void Update(float timeElapsed)
+        {
+        }
+
         public override IEnumerable<IGamepadElement> GenerateElements() { throw new NotImplementedException(); }
     }
 }

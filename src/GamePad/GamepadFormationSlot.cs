@@ -8,7 +8,13 @@ namespace CrusadersGame.GamePad
 {
     public class GamepadFormationSlot : GamepadElement<FormationSlot>
     {
-        public override bool OnGamepadSelectionChanged(bool wasSelected) { throw new NotImplementedException(); }
+        /// <summary>The slot's highlight shows while it is selected (or holds the selected card's hero).</summary>
+        public override bool OnGamepadSelectionChanged(bool wasSelected)
+        {
+            highlight.Alpha = wasSelected ? 1 : 0;
+            return true;
+        }
+
         public override bool OnGamepadButton(GamepadButton button, GamepadButtonMode mode) { throw new NotImplementedException(); }
         public override bool OnGamepadAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector) { throw new NotImplementedException(); }
     }

@@ -5,11 +5,27 @@ using CrusadersGame.GameChanges.GameRules;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>The campaign in progress: its gold, its click damage, its heroes and its events.</summary>
     public class ActiveCampaignData : IEffectOwner
     {
+        /// <summary>A new campaign: its starting gold, its starting heroes at level 1, click level 1.</summary>
+        public ActiveCampaignData(CampaignDef def, CrusadersGameDataSet data)
+        {
+            Def = def;
+            EffectKeys = new EffectKeyCollection(this, this);
+            EventDispatcher = new CampaignEventDispatcher();
+            HeroHandler = new HeroHandler(this, data.HeroDefines);
+            Gold = def.StartingGold;
+            ClickLevel = 1;
+            foreach (int heroID in def.StartingHeroes)
+            {
+                HeroHandler.GetHero(heroID).Level = 1;
+            }
+        }
+
         public EffectKeyCollection EffectKeys { get; private set; }
         public CampaignEventDispatcher EventDispatcher { get; private set; }
-        public CrusadersGameController GameController { get; private set; }
+        public CrusadersGameController GameController { get; internal set; }
         public GameRuleSet CurrentRules { get; private set; }
         public AreaDef CurrentArea { get; private set; }
         public AdventureDef AdventureDef { get; private set; }
@@ -17,9 +33,23 @@ namespace CrusadersGame.GameScreen
         public double Gold { get; private set; }
         public double BaseDPS { get { throw new NotImplementedException(); } }
         public double AttackBasedDPS { get { throw new NotImplementedException(); } }
-        public double ClickDamage { get { throw new NotImplementedException(); } }
+        public double ClickDamage { get { return Def.ClickDamage * ClickLevel; } }
         public int HighestAvailableAreaLevel { get { throw new NotImplementedException(); } }
         public void BuyClickLevels(int levels) { throw new NotImplementedException(); }
         public void RemoveEffectKey(EffectKey key) { throw new NotImplementedException(); }
+
+        internal CampaignDef Def { get; private set; }
+        internal int ClickLevel { get; private set; }
+
+        /// <summary>Gold for the next `levels` click levels: level n to n+1 costs the click cost x growth^(n-1).</summary>
+        internal double ClickLevelsCost(int levels)
+        {
+            double cost = 0;
+            for (int level = ClickLevel; level < ClickLevel + levels; level++)
+            {
+                cost += Def.ClickCost * Math.Pow(Def.ClickCostGrowth, level - 1);
+            }
+            return cost;
+        }
     }
 }

@@ -5,8 +5,19 @@ using UnityGameEngine;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>Hub of one game session: the player's data, the campaign, the formation and the screen.</summary>
     public class CrusadersGameController
     {
+        public CrusadersGameController(CrusadersGameScreen gameScreen, UnityGameEngine.Game game, UserData userData)
+        {
+            GameScreen = gameScreen;
+            Game = game;
+            UserData = userData;
+            ActiveCampaignData = userData.ActiveCampaignData;
+            ActiveCampaignData.GameController = this;
+            Formation = new Formation(ActiveCampaignData);
+        }
+
         public ActiveCampaignData ActiveCampaignData { get; private set; }
         public UserData UserData { get; private set; }
         public GameRuleSet CurrentRules { get; private set; }
@@ -21,8 +32,16 @@ namespace CrusadersGame.GameScreen
         public UnityGameEngine.Game Game { get; private set; }
         public bool Paused { get; private set; }
         public bool Transistioning { get; private set; }
-        public void Pause() { throw new NotImplementedException(); }
-        public void Resume() { throw new NotImplementedException(); }
+        public void Pause()
+        {
+            Paused = true;
+        }
+
+        public void Resume()
+        {
+            Paused = false;
+        }
+
         public void SetActiveAreaByID(int areaID, bool fromUser) { throw new NotImplementedException(); }
     }
 }

@@ -5,9 +5,27 @@ using UnityEngine;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>The party's slots, laid out by the campaign's formation.</summary>
     public class Formation
     {
-        public IEnumerable<FormationSlot> Slots { get; private set; }
+        private readonly List<FormationSlot> slots = new List<FormationSlot>();
+
+        /// <summary>The campaign's slots; its starting heroes take the first ones, in order.</summary>
+        public Formation(ActiveCampaignData campaign)
+        {
+            foreach (FormationSlotDef def in campaign.Def.FormationSlots)
+            {
+                var slot = new FormationSlot(this, true);
+                slot.InitFormation(def);
+                slots.Add(slot);
+            }
+            for (int i = 0; i < campaign.Def.StartingHeroes.Count && i < slots.Count; i++)
+            {
+                slots[i].Init(campaign.HeroHandler.GetHero(campaign.Def.StartingHeroes[i]));
+            }
+        }
+
+        public IEnumerable<FormationSlot> Slots { get { return slots; } }
         public int NumAliveHeroes { get { throw new NotImplementedException(); } }
         public Rect FormationBounds { get { throw new NotImplementedException(); } }
         public IEnumerable<FormationSlot> GetAttackTargets(AttackDef.AttackTarget target) { throw new NotImplementedException(); }

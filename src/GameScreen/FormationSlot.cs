@@ -7,18 +7,35 @@ using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>A seat of the formation, or (not in the formation) the bench's drag slot.</summary>
     public class FormationSlot
     {
-        public FormationSlot(Formation formation, bool flag) { }
+        private readonly Formation formation;
+        private readonly bool inFormation;
+        private Hero hero;
+
+        /// <summary>inFormation false: the slot only carries a hero for a drag and does not seat it.</summary>
+        public FormationSlot(Formation formation, bool inFormation)
+        {
+            this.formation = formation;
+            this.inFormation = inFormation;
+        }
+
         public FormationSlotDef SlotDef { get; private set; }
-        public int SlotID { get { throw new NotImplementedException(); } }
-        public bool HasHero { get { throw new NotImplementedException(); } }
-        public Hero GetHero() { throw new NotImplementedException(); }
+        /// <summary>The seat's id; -1 without a seat definition.</summary>
+        public int SlotID { get { return SlotDef == null ? -1 : SlotDef.SlotID; } }
+        public bool HasHero { get { return hero != null; } }
+
+        public Hero GetHero()
+        {
+            return hero;
+        }
+
         public FormationCharacter HeroGraphic { get; private set; }
         public int AttackX { get { throw new NotImplementedException(); } }
         public int AttackY { get { throw new NotImplementedException(); } }
         public Vector2 SlotPosition { get { throw new NotImplementedException(); } }
-        public Vector2 SlotBasePosition { get; private set; }
+        public Vector2 SlotBasePosition { get { return SlotDef.Position; } }
         public bool Attackable { get { throw new NotImplementedException(); } }
         public bool ContainsTargetableHero { get { throw new NotImplementedException(); } }
         public void KillHero() { throw new NotImplementedException(); }
@@ -30,8 +47,29 @@ namespace CrusadersGame.GameScreen
         public Drawable DragClip { get; private set; }
         public Action<FormationSlot, Vector2, bool> OnDragged;
         public VectorD GetTargetLocationGlobal() { throw new NotImplementedException(); }
-        public void InitFormation(FormationSlotDef def) { throw new NotImplementedException(); }
-        public void Init(Hero hero) { throw new NotImplementedException(); }
+        public void InitFormation(FormationSlotDef def)
+        {
+            SlotDef = def;
+        }
+
+        /// <summary>Seats a hero (null empties the slot); a formation slot takes the hero from its previous slot.</summary>
+        public void Init(Hero hero)
+        {
+            if (inFormation && this.hero != null)
+            {
+                this.hero.Slot = null;
+            }
+            if (inFormation && hero != null && hero.Slot != null)
+            {
+                hero.Slot.hero = null;
+            }
+            this.hero = hero;
+            if (inFormation && hero != null)
+            {
+                hero.Slot = this;
+            }
+        }
+
         public void ConsoleDragInitiated() { throw new NotImplementedException(); }
         public void ConsoleMoveDrag(FormationSlot overSlot) { throw new NotImplementedException(); }
         public void ConsoleStopDragging() { throw new NotImplementedException(); }

@@ -1,28 +1,69 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CrusadersGame.Defs;
 using CrusadersGame.Effects;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>A hero of the campaign: its level, its upgrades and the formation slot it stands in.</summary>
     public class Hero : IEffectSource, IEffectOwner
     {
+        private readonly ActiveCampaignData campaign;
+        private readonly List<UpgradeDef> upgradesBought = new List<UpgradeDef>();
+
+        public Hero(HeroDef def, ActiveCampaignData campaign)
+        {
+            this.campaign = campaign;
+            Def = def;
+            Type = HeroType.None;
+            EffectKeys = new EffectKeyCollection(campaign, this);
+            Alive = true;
+        }
+
         public HeroDef Def { get; private set; }
         public HeroType Type { get; private set; }
         public EffectKeyCollection EffectKeys { get; private set; }
-        public int Level { get; private set; }
-        public bool Benched { get { throw new NotImplementedException(); } }
-        public bool InSeat { get { throw new NotImplementedException(); } }
+        public int Level { get; internal set; }
+        /// <summary>Not standing in a formation slot.</summary>
+        public bool Benched { get { return Slot == null; } }
+        /// <summary>The hero fielded for its seat (one a seat).</summary>
+        public bool InSeat { get; internal set; }
         public bool Alive { get; private set; }
         public bool IsEscort { get; private set; }
-        public FormationSlot Slot { get; private set; }
-        public int HeroPortraitGraphic { get { throw new NotImplementedException(); } }
-        public int HeroGraphic { get { throw new NotImplementedException(); } }
-        public double LevelCost { get { throw new NotImplementedException(); } }
-        public double FutureLevelCost(int levels) { throw new NotImplementedException(); }
-        public List<UpgradeDef> GetNextUpgrades() { throw new NotImplementedException(); }
-        public Pair<int, int> GetProgressToNextUpgrade() { throw new NotImplementedException(); }
+        public FormationSlot Slot { get; internal set; }
+        public int HeroPortraitGraphic { get { return Def.PortraitGraphic; } }
+        public int HeroGraphic { get { return Def.Graphic; } }
+        /// <summary>Gold for the next level (recruiting, at level 0).</summary>
+        public double LevelCost { get { return FutureLevelCost(1); } }
+
+        /// <summary>Gold for the next `levels` levels: level n to n+1 costs the base cost x growth^n.</summary>
+        public double FutureLevelCost(int levels)
+        {
+            double cost = 0;
+            for (int level = Level; level < Level + levels; level++)
+            {
+                cost += Def.BaseCost * Math.Pow(Def.CostGrowth, level);
+            }
+            return cost;
+        }
+
+        /// <summary>Upgrades not bought yet, ascending by required level.</summary>
+        public List<UpgradeDef> GetNextUpgrades()
+        {
+            return Def.Upgrades.Where(upgrade => !upgradesBought.Contains(upgrade)).ToList();
+        }
+
+        /// <summary>Levels done since the last upgrade bought, and levels between it and the next one.</summary>
+        public Pair<int, int> GetProgressToNextUpgrade()
+        {
+            int previous = upgradesBought.Count == 0 ? 0 : upgradesBought.Max(upgrade => upgrade.RequiredLevel);
+            List<UpgradeDef> next = GetNextUpgrades();
+            int target = next.Count == 0 ? previous : next[0].RequiredLevel;
+            return new Pair<int, int>(Level - previous, target - previous);
+        }
+
         public void BulkLevelUp(int levels, bool flagA, bool flagB) { throw new NotImplementedException(); }
         public void AddUpgradesInLevelRange(int fromLevel, int count) { throw new NotImplementedException(); }
         public bool CheckHasEffect(string effectKey) { throw new NotImplementedException(); }

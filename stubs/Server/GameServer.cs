@@ -31,6 +31,7 @@ namespace Server
         {
             switch (call)
             {
+                case "get_user_details": return Success("details", Details());
                 case "purchase_reset_upgrade": return PurchaseResetUpgrade(request);
                 case "reset_reset_upgrades": return ResetResetUpgrades(request);
                 case "convert_reset_currency": return ConvertResetCurrency(request);
@@ -41,6 +42,16 @@ namespace Server
                 case "store_purchase": return Failure("unpaid");
                 default: return Failure("unknown call " + call);
             }
+        }
+
+        /// <summary>The player's state as the game loads it.</summary>
+        private Dictionary<string, object> Details()
+        {
+            return new Dictionary<string, object>
+            {
+                { "red_rubies", redRubies },
+                { "newsletter_email", newsletterEmail },
+            };
         }
 
         /// <summary>Takes the price from the favor's balance and raises the blessing one level.</summary>

@@ -13,8 +13,8 @@ namespace UnityGameEngine.Display
     {
         /// <summary>
         /// One line per visible node that shows something: text in quotes, a button as [label]
-        /// (plus " (disabled)"), a dialog as "Dialog: ClassName"; the pad's selected element gets
-        /// "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their subtree;
+        /// (plus " (disabled)"), a dialog as "Dialog: ClassName", a pad element otherwise showing
+        /// nothing as its class name; the pad's selected element gets "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their subtree;
         /// nodes that show nothing print no line and leave their children at the same indent.
         /// </summary>
         public static string Write(Drawable root)
@@ -64,7 +64,7 @@ namespace UnityGameEngine.Display
             }
             bool isSelected = selected != null && ReferenceEquals(node, selected);
             string line = Describe(node);
-            if (line == null && isSelected)
+            if (line == null && (isSelected || node is IGamepadElement))
             {
                 line = node.GetType().Name;
             }
