@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Defs
@@ -15,6 +16,7 @@ namespace CrusadersGame.Defs
             ClickDamage = SafeRead.Double(data, "click_damage");
             ClickCost = SafeRead.Double(data, "click_cost");
             ClickCostGrowth = SafeRead.Double(data, "click_cost_growth");
+            Areas = CrusadersGameDataSet.ReadObjects(data, "areas").Select(area => new AreaDef(area)).ToList();
             FormationSlots = new List<FormationSlotDef>();
             foreach (var slot in CrusadersGameDataSet.ReadObjects(data, "formation"))
             {
@@ -34,5 +36,7 @@ namespace CrusadersGame.Defs
         internal double ClickCost { get; private set; }
         internal double ClickCostGrowth { get; private set; }
         internal List<FormationSlotDef> FormationSlots { get; private set; }
+        /// <summary>The areas in order; area level n is the ((n - 1) mod count)th.</summary>
+        internal List<AreaDef> Areas { get; private set; }
     }
 }

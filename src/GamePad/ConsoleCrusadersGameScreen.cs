@@ -401,6 +401,7 @@ namespace CrusadersGame.GamePad
                             {
                                 uiController.BottomBar.CardPanel.CardDisplay.Drag(true);
                                 selectedCard = true;
+                                rememberedElement = GamepadManager.Instance.SelectedElement;
                                 return true;
                             }
                             if (!hero.Benched)
@@ -498,6 +499,7 @@ namespace CrusadersGame.GamePad
 					Hero hero = uiController.BottomBar.CardPanel.Hero;
 					uiController.BottomBar.CardPanel.CardDisplay.Drag( false );
 					SwitchMode( ScreenMode.Formation, true );
+					rememberedElement = GamepadManager.Instance.SelectedElement;
 					FormationSlot slot = ( ( GamepadFormationSlot ) GamepadManager.Instance.SelectedElement ).ParentObject;
 					SetUnsetDragHero( hero, slot );
 					GamepadManager.Instance.SelectElement( rememberedElement );

@@ -1,4 +1,3 @@
-using System;
 using CrusadersGame.GameScreen;
 using UnityEngine;
 using UnityGameEngine.GamePad;
@@ -6,6 +5,7 @@ using UnityGameEngine.GameScreenController.UIElements.GamepadHighlights;
 
 namespace CrusadersGame.GamePad
 {
+    /// <summary>A formation slot as a pad element: A picks up its hero or drops the dragged one; the stick moves the drag.</summary>
     public class GamepadFormationSlot : GamepadElement<FormationSlot>
     {
         /// <summary>The slot's highlight shows while it is selected (or holds the selected card's hero).</summary>
@@ -15,7 +15,58 @@ namespace CrusadersGame.GamePad
             return true;
         }
 
-        public override bool OnGamepadButton(GamepadButton button, GamepadButtonMode mode) { throw new NotImplementedException(); }
-        public override bool OnGamepadAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector) { throw new NotImplementedException(); }
+        public override bool OnGamepadButton(GamepadButton button, GamepadButtonMode mode)
+        {
+            if (ParentObject == null || button != GamepadButton.A || mode != GamepadButtonMode.Down)
+            {
+                return false;
+            }
+            ConsoleCrusadersGameScreen screen = Screen;
+            if (screen.CurrentDragSlot != null)
+            {
+                screen.StopDragHero();
+                return true;
+            }
+            if (ParentObject.HasHero)
+            {
+                screen.SetDragHero(ParentObject);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>While a hero is dragged, the left stick moves the selection and the drag with it.</summary>
+        public override bool OnGamepadAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector)
+        {
+            if (ParentObject == null || axis != GamepadAxis.LeftStick || Screen.CurrentDragSlot == null)
+            {
+                return false;
+            }
+            if (mode == GamepadAxisMode.Start)
+            {
+                GamepadManager.Instance.Moved(vector);
+                GamepadFormationSlot over = GamepadManager.Instance.SelectedElement as GamepadFormationSlot;
+                if (over != null)
+                {
+                    Screen.SetDragFormationSlot(over.ParentObject);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>The slot and its hero, as the display's text dump names the element.</summary>
+        public override string ToString()
+        {
+            if (ParentObject == null)
+            {
+                return "Slot";
+            }
+            return "Slot " + ParentObject.SlotID + ": " + (ParentObject.HasHero ? ParentObject.GetHero().Def.Name : "empty");
+        }
+
+        private ConsoleCrusadersGameScreen Screen
+        {
+            get { return (ConsoleCrusadersGameScreen)ParentObject.Formation.Campaign.GameController.GameScreen; }
+        }
     }
 }

@@ -27,19 +27,49 @@ namespace CrusadersGame.GameScreen
         public CampaignEventDispatcher EventDispatcher { get; private set; }
         public CrusadersGameController GameController { get; internal set; }
         public GameRuleSet CurrentRules { get; private set; }
-        public AreaDef CurrentArea { get; private set; }
+        public AreaDef CurrentArea { get; internal set; }
         public AdventureDef AdventureDef { get; private set; }
         public HeroHandler HeroHandler { get; private set; }
         public double Gold { get; private set; }
         public double BaseDPS { get { throw new NotImplementedException(); } }
         public double AttackBasedDPS { get { throw new NotImplementedException(); } }
         public double ClickDamage { get { return Def.ClickDamage * ClickLevel; } }
-        public int HighestAvailableAreaLevel { get { throw new NotImplementedException(); } }
-        public void BuyClickLevels(int levels) { throw new NotImplementedException(); }
+        /// <summary>The area after the highest one whose quest is done.</summary>
+        public int HighestAvailableAreaLevel { get { return HighestAreaCompleted + 1; } }
+
+        /// <summary>Buys click levels with gold; refused when the gold falls short.</summary>
+        public void BuyClickLevels(int levels)
+        {
+            if (SpendGold(ClickLevelsCost(levels)))
+            {
+                ClickLevel += levels;
+                EventDispatcher.FireGoldChanged(this, Gold);
+            }
+        }
+
         public void RemoveEffectKey(EffectKey key) { throw new NotImplementedException(); }
 
         internal CampaignDef Def { get; private set; }
         internal int ClickLevel { get; private set; }
+        /// <summary>The highest area level whose quest is done (0 for none).</summary>
+        internal int HighestAreaCompleted { get; set; }
+
+        /// <summary>Takes the gold when there is enough (the caller tells the change); false when short.</summary>
+        internal bool SpendGold(double amount)
+        {
+            if (amount > Gold)
+            {
+                return false;
+            }
+            Gold -= amount;
+            return true;
+        }
+
+        internal void AddGold(double amount)
+        {
+            Gold += amount;
+            EventDispatcher.FireGoldChanged(this, Gold);
+        }
 
         /// <summary>Gold for the next `levels` click levels: level n to n+1 costs the click cost x growth^(n-1).</summary>
         internal double ClickLevelsCost(int levels)

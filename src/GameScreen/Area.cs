@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using CrusadersGame.GameScreen.Distractions;
 using CrusadersGame.Defs;
 using CrusadersGame.Effects;
 using CrusadersGame.GameScreen.Background;
@@ -9,8 +11,25 @@ using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>The live area: its level and quest, and what it puts on the field.</summary>
     public class Area
     {
+        /// <summary>Area level `level` of the campaign; its quest is done already when the campaign passed it.</summary>
+        public Area(CrusadersGameController controller, int level)
+        {
+            GameController = controller;
+            ActiveCampaignData campaign = controller.ActiveCampaignData;
+            Def = campaign.Def.Areas[(level - 1) % campaign.Def.Areas.Count];
+            AreaLevel = new AreaLevel(level, level <= campaign.HighestAreaCompleted ? 0 : Def.QuestKills);
+            Drawable layer = controller.GameScreen.CharacterLayer;
+            Distractions = Def.Distractions.Select(data => new Distraction(campaign, data, layer)).ToList();
+            controller.GooberManager.ShowGoobers(Def, layer);
+            Active = true;
+        }
+
+        internal AreaDef Def { get; private set; }
+        internal List<Distraction> Distractions { get; private set; }
+
         public ObjectPool<DamageText> damageTextPool;
         public CrusadersGameController GameController { get; private set; }
         public EffectKeyCollection EffectKeys { get; private set; }
@@ -31,6 +50,16 @@ namespace CrusadersGame.GameScreen
         public void HealAllMonstersPercent(double percent) { throw new NotImplementedException(); }
         public IEnumerable<Monster> GetMonstersInRange(float x, float y, float range) { throw new NotImplementedException(); }
         public Monster ActivateMonster(MonsterDef def, MonsterGenerator generator, int x, int y, bool flag) { throw new NotImplementedException(); }
-        public void GotoPrevArea(bool fromUser) { throw new NotImplementedException(); }
+        public void GotoPrevArea(bool fromUser)
+        {
+            GameController.SetActiveAreaByID(AreaLevel.Level - 1, fromUser);
+        }
+
+        /// <summary>The area ends: what it put on the field goes.</summary>
+        internal void Deactivate()
+        {
+            Active = false;
+            Distractions.ForEach(distraction => distraction.Remove());
+        }
     }
 }

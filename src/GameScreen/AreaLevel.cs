@@ -1,7 +1,14 @@
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>The level of the live area and the kills its quest still needs.</summary>
     public class AreaLevel
     {
+        public AreaLevel(int level, int questRemaining)
+        {
+            Level = level;
+            QuestRemaining = questRemaining;
+        }
+
         public int Level { get; private set; }
         public int QuestRemaining { get; private set; }
     }

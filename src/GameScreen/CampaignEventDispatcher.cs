@@ -3,6 +3,7 @@ using CrusadersGame.Defs;
 
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>The campaign's events.</summary>
     public class CampaignEventDispatcher
     {
         public event Action<ActiveCampaignData, MonsterDef> MonsterKilled;
@@ -15,6 +16,35 @@ namespace CrusadersGame.GameScreen
         public event Action<ActiveCampaignData, BuffDef> BuffInventoryChanged;
         public void FireDOTKilledMonster(Monster monster, Hero hero, AttackDef attack) { throw new NotImplementedException(); }
         public void FireMonsterExplosionKills(int count) { throw new NotImplementedException(); }
-        public void FireConsoleDragHeroChanged(FormationSlot slot) { throw new NotImplementedException(); }
+
+        /// <summary>The pad's drag of a hero began or ended (null); nothing in the game listens to it.</summary>
+        public void FireConsoleDragHeroChanged(FormationSlot slot)
+        {
+        }
+
+        internal void FireHeroLevelAmount(ActiveCampaignData campaign, int amount)
+        {
+            if (HeroLevelAmount != null) HeroLevelAmount(campaign, amount);
+        }
+
+        internal void FireGoldChanged(ActiveCampaignData campaign, double gold)
+        {
+            if (GoldChanged != null) GoldChanged(campaign, gold);
+        }
+
+        internal void FireHeroLeveled(ActiveCampaignData campaign, Hero hero)
+        {
+            if (HeroLeveled != null) HeroLeveled(campaign, hero);
+        }
+
+        internal void FireHeroUpgradeAdded(ActiveCampaignData campaign, Hero hero, UpgradeDef upgrade)
+        {
+            if (HeroUpgradeAdded != null) HeroUpgradeAdded(campaign, hero, upgrade);
+        }
+
+        internal void FireHeroSlotChanged(ActiveCampaignData campaign, Hero hero)
+        {
+            if (HeroSlotChanged != null) HeroSlotChanged(campaign, hero);
+        }
     }
 }

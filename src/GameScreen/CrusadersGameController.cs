@@ -2,6 +2,7 @@ using System;
 using CrusadersGame.GameChanges.GameRules;
 using CrusadersGame.User;
 using UnityGameEngine;
+using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GameScreen
 {
@@ -16,7 +17,13 @@ namespace CrusadersGame.GameScreen
             ActiveCampaignData = userData.ActiveCampaignData;
             ActiveCampaignData.GameController = this;
             Formation = new Formation(ActiveCampaignData);
+            GooberManager = new GooberManager(this);
+            SetActiveAreaByID(1, false);
         }
+
+        /// <summary>Seconds the screen takes to move to another area.</summary>
+        private const float TransitionSeconds = 1f;
+        private readonly SimpleTimer transitionTimer = new SimpleTimer();
 
         public ActiveCampaignData ActiveCampaignData { get; private set; }
         public UserData UserData { get; private set; }
@@ -42,6 +49,17 @@ namespace CrusadersGame.GameScreen
             Paused = false;
         }
 
-        public void SetActiveAreaByID(int areaID, bool fromUser) { throw new NotImplementedException(); }
+        /// <summary>Goes to area level areaID (1 at the least); the first area of a session needs no transition.</summary>
+        public void SetActiveAreaByID(int areaID, bool fromUser)
+        {
+            if (Area != null)
+            {
+                Area.Deactivate();
+                Transistioning = true;
+                transitionTimer.Start(TransitionSeconds, () => Transistioning = false);
+            }
+            Area = new Area(this, Math.Max(1, areaID));
+            ActiveCampaignData.CurrentArea = Area.Def;
+        }
     }
 }

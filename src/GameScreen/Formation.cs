@@ -13,6 +13,7 @@ namespace CrusadersGame.GameScreen
         /// <summary>The campaign's slots; its starting heroes take the first ones, in order.</summary>
         public Formation(ActiveCampaignData campaign)
         {
+            Campaign = campaign;
             foreach (FormationSlotDef def in campaign.Def.FormationSlots)
             {
                 var slot = new FormationSlot(this, true);
@@ -26,6 +27,14 @@ namespace CrusadersGame.GameScreen
         }
 
         public IEnumerable<FormationSlot> Slots { get { return slots; } }
+
+        internal ActiveCampaignData Campaign { get; private set; }
+
+        /// <summary>A hero was seated, moved or benched.</summary>
+        internal void TellSlotChanged(Hero hero)
+        {
+            Campaign.EventDispatcher.FireHeroSlotChanged(Campaign, hero);
+        }
         public int NumAliveHeroes { get { throw new NotImplementedException(); } }
         public Rect FormationBounds { get { throw new NotImplementedException(); } }
         public IEnumerable<FormationSlot> GetAttackTargets(AttackDef.AttackTarget target) { throw new NotImplementedException(); }

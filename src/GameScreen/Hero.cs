@@ -64,8 +64,30 @@ namespace CrusadersGame.GameScreen
             return new Pair<int, int>(Level - previous, target - previous);
         }
 
-        public void BulkLevelUp(int levels, bool flagA, bool flagB) { throw new NotImplementedException(); }
-        public void AddUpgradesInLevelRange(int fromLevel, int count) { throw new NotImplementedException(); }
+        /// <summary>Buys `levels` levels with the campaign's gold (recruits at level 0); refused when the gold falls short.</summary>
+        public void BulkLevelUp(int levels, bool flagA, bool flagB)
+        {
+            if (levels <= 0 || !campaign.SpendGold(FutureLevelCost(levels)))
+            {
+                return;
+            }
+            Level += levels;
+            campaign.EventDispatcher.FireGoldChanged(campaign, campaign.Gold);
+            campaign.EventDispatcher.FireHeroLeveled(campaign, this);
+        }
+
+        /// <summary>Takes the upgrades not bought yet whose required level lies in [fromLevel, fromLevel + count).</summary>
+        public void AddUpgradesInLevelRange(int fromLevel, int count)
+        {
+            foreach (UpgradeDef upgrade in GetNextUpgrades())
+            {
+                if (upgrade.RequiredLevel >= fromLevel && upgrade.RequiredLevel < fromLevel + count)
+                {
+                    upgradesBought.Add(upgrade);
+                    campaign.EventDispatcher.FireHeroUpgradeAdded(campaign, this, upgrade);
+                }
+            }
+        }
         public bool CheckHasEffect(string effectKey) { throw new NotImplementedException(); }
         public double AttackDamage(AttackDef attackDef, FieldedMode fielded, TargetsMode targets, ChainedAttacksMode chained) { throw new NotImplementedException(); }
         public void AttackStarted(HeroAttackInstance attack) { throw new NotImplementedException(); }

@@ -8,6 +8,13 @@ namespace CrusadersGame.User
         public static bool DisableFlashingEffects { get; set; }
         public static int LeftDPadHotkey { get; set; }
         public static int RightDPadHotkey { get; set; }
-        public static void AutoProgressManualToggle(bool on) { throw new NotImplementedException(); }
+        /// <summary>The player turned auto-progress on (going forward) or off (going back).</summary>
+        public static void AutoProgressManualToggle(bool on)
+        {
+            AutoProgress = on;
+        }
+
+        /// <summary>Go on to the next area by itself once the quest is done.</summary>
+        internal static bool AutoProgress { get; private set; }
     }
 }

@@ -1,7 +1,5 @@
 using System.Text.RegularExpressions;
-using CrusadersGame;
 using CrusadersGame.Dialogs;
-using UnityGameEngine.Display;
 using UnityGameEngine.GamePad;
 using Xunit;
 
@@ -11,20 +9,13 @@ namespace Game.Tests
 {
     public class StartTests
     {
-        private static void Press(GameStart game, GamepadButton button)
-        {
-            GamepadManager.Instance.PressButton(button);
-            game.Frame(1f / 30f);
-            GamepadManager.Instance.ReleaseButton(button);
-        }
-
         [Fact]
         public void StartShowsTheMainScreenFromTheData()
         {
-            GameStart game = GameStart.Start();
-            game.Frame(1f / 30f);
+            var play = new Play();
+            play.Tick(0.1f);
 
-            string screen = DisplayTree.Write(game.Screen);
+            string screen = play.Show();
             Assert.Equal(12, Regex.Matches(screen, "ConsoleHeroCard").Count);
             Assert.Contains("> ConsoleHeroCard", screen);
             Assert.Contains("\"Sir Aldous\"", screen);
@@ -37,21 +28,21 @@ namespace Game.Tests
         [Fact]
         public void StartOpensTheMainMenuOnceAndBClosesIt()
         {
-            GameStart game = GameStart.Start();
+            var play = new Play();
 
-            Press(game, GamepadButton.Start);
+            play.Press(GamepadButton.Start);
             Assert.True(MainMenuDialog.IsOpen);
-            Assert.Single(Regex.Matches(DisplayTree.Write(game.Screen), "Dialog: MainMenuDialog"));
-            Assert.Contains("[Settings]", DisplayTree.Write(game.Screen));
+            Assert.Single(Regex.Matches(play.Show(), "Dialog: MainMenuDialog"));
+            Assert.Contains("[Settings]", play.Show());
 
-            Press(game, GamepadButton.B);
+            play.Press(GamepadButton.B);
             Assert.False(MainMenuDialog.IsOpen);
-            Assert.DoesNotContain("MainMenuDialog", DisplayTree.Write(game.Screen));
+            Assert.DoesNotContain("MainMenuDialog", play.Show());
 
-            Press(game, GamepadButton.Start);
-            Press(game, GamepadButton.Start);
+            play.Press(GamepadButton.Start);
+            play.Press(GamepadButton.Start);
             Assert.False(MainMenuDialog.IsOpen);
-            Assert.DoesNotContain("MainMenuDialog", DisplayTree.Write(game.Screen));
+            Assert.DoesNotContain("MainMenuDialog", play.Show());
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in of the engine (Unity and the maker's engine layer): not the real engine; it draws nothing.
 using System;
 using System.Text;
+using UnityEngine;
 using UnityGameEngine.Dialogs;
 using UnityGameEngine.GamePad;
 
@@ -13,9 +14,12 @@ namespace UnityGameEngine.Display
     {
         /// <summary>
         /// One line per visible node that shows something: text in quotes, a button as [label]
-        /// (plus " (disabled)"), a dialog as "Dialog: ClassName", a pad element otherwise showing
-        /// nothing as its class name; the pad's selected element gets "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their subtree;
-        /// nodes that show nothing print no line and leave their children at the same indent.
+        /// (plus " (disabled)"), a dialog as "Dialog: ClassName", an icon as &lt;its graphic&gt;, a
+        /// tinted graphic with its colour, greyed text with " (greyed)", a pad element otherwise
+        /// showing nothing as its ToString (its class name by default); the pad's selected element
+        /// gets "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their
+        /// subtree; nodes that show nothing print no line and leave their children at the same
+        /// indent.
         /// </summary>
         public static string Write(Drawable root)
         {
@@ -66,7 +70,11 @@ namespace UnityGameEngine.Display
             string line = Describe(node);
             if (line == null && (isSelected || node is IGamepadElement))
             {
-                line = node.GetType().Name;
+                line = node.ToString();
+                if (line == node.GetType().FullName)
+                {
+                    line = node.GetType().Name;
+                }
             }
 
             int childDepth = depth;
@@ -82,7 +90,8 @@ namespace UnityGameEngine.Display
             }
 
             DrawableButton button = node as DrawableButton;
-            Drawable skipped = button != null ? button.LabelNode : null;
+            UniformScaledGraphic icon = node as UniformScaledGraphic;
+            Drawable skipped = button != null ? button.LabelNode : icon != null ? icon.Contents : null;
             foreach (Drawable child in node.Children)
             {
                 if (child != skipped)
@@ -104,12 +113,39 @@ namespace UnityGameEngine.Display
             {
                 return "[" + button.Label + "]" + (button.Enabled ? string.Empty : " (disabled)");
             }
+            string line = null;
             string text = node.GetText();
             if (text.Length > 0)
             {
-                return "\"" + text.Replace("\r", string.Empty).Replace("\n", "\\n") + "\"";
+                line = "\"" + text.Replace("\r", string.Empty).Replace("\n", "\\n") + "\"" + (node.Greyscale ? " (greyed)" : string.Empty);
             }
-            return null;
+            UniformScaledGraphic icon = node as UniformScaledGraphic;
+            if (icon != null && icon.Contents.Graphic != null)
+            {
+                line = GraphicText(icon.Contents);
+            }
+            if (node.Graphic != null && node.Tint != Color.white)
+            {
+                line = (line ?? GraphicText(node)) + " (" + ColourText(node.Tint) + ")";
+            }
+            return line;
+        }
+
+        /// <summary>An icon as &lt;its graphic's name&gt;, or &lt;#its id&gt;.</summary>
+        private static string GraphicText(Drawable node)
+        {
+            return "<" + (node.Graphic.Name ?? "#" + node.Graphic.ID) + ">";
+        }
+
+        private static string ColourText(Color colour)
+        {
+            if (colour == Color.green) return "green";
+            if (colour == Color.red) return "red";
+            if (colour == Color.yellow) return "yellow";
+            if (colour == Color.blue) return "blue";
+            if (colour == Color.gray) return "gray";
+            if (colour == Color.black) return "black";
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.##},{1:0.##},{2:0.##}", colour.r, colour.g, colour.b);
         }
     }
 }

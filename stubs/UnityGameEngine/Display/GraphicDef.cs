@@ -19,6 +19,9 @@ namespace UnityGameEngine.Display
 
         public int ID { get; set; }
 
+        /// <summary>Engine use: the name the graphic was asked for by, null for one asked for by id.</summary>
+        internal string Name { get; set; }
+
         public List<GraphicSequence> Sequences { get { return sequences; } }
 
         /// <summary>Engine use: a blank placeholder of 10 sequences of 10 frames of 100 x 100 px.</summary>

@@ -44,6 +44,7 @@ namespace UnityGameEngine.Display
                     nameIds[name] = id;
                 }
                 def = GraphicDef.CreatePlaceholder(id);
+                def.Name = name;
                 byName[name] = def;
                 byId[id] = def;
             }

@@ -14,6 +14,9 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
     {
         public const int LEVEL_TO_UPGRADE = -1;
 
+        /// <summary>The level-up amounts DPad down and up step through, lowest first.</summary>
+        private static readonly int[] LevelUpAmounts = { 1, 10, 25, 100, LEVEL_TO_UPGRADE };
+
         private readonly CrusadersGameController controller;
         private readonly ConsoleAttackPanel attackPanel;
         private ConsoleCrusadersGameScreen.ScreenMode mode;
@@ -37,8 +40,20 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
             this.mode = mode;
         }
 
-        public void ConsoleCycleLevelUpAmount(int step) { throw new NotImplementedException(); }
-        public void HeroSelected(Hero hero) { throw new NotImplementedException(); }
+        /// <summary>Steps the level-up amount (stopping at either end) and tells the campaign.</summary>
+        public void ConsoleCycleLevelUpAmount(int step)
+        {
+            int index = Math.Max(0, Math.Min(Array.IndexOf(LevelUpAmounts, LevelUpAmount) + step, LevelUpAmounts.Length - 1));
+            LevelUpAmount = LevelUpAmounts[index];
+            controller.ActiveCampaignData.EventDispatcher.FireHeroLevelAmount(controller.ActiveCampaignData, LevelUpAmount);
+        }
+
+        /// <summary>Shows the hero in the card panel.</summary>
+        public void HeroSelected(Hero hero)
+        {
+            CardPanel.Init(hero);
+            Layout();
+        }
 
         /// <summary>The first seated hero is selected; the attack panel follows the level amount and the gold.</summary>
         internal void Init()
