@@ -9,9 +9,19 @@ namespace CrusadersGame.Defs
     public class CrusadersGameDataSet
     {
         private readonly Dictionary<int, HeroDef> heroDefines = new Dictionary<int, HeroDef>();
+        private readonly Dictionary<int, EffectDef> effectDefines = new Dictionary<int, EffectDef>();
 
         public CrusadersGameDataSet(Dictionary<string, object> data)
         {
+            foreach (var key in ReadObjects(data, "effect_key_defines"))
+            {
+                EffectKeyDef.Define(new EffectKeyDef(key));
+            }
+            foreach (var effect in ReadObjects(data, "effect_defines"))
+            {
+                var def = new EffectDef(effect);
+                effectDefines[def.ID] = def;
+            }
             foreach (var hero in ReadObjects(data, "hero_defines"))
             {
                 var def = new HeroDef(hero);
@@ -22,7 +32,11 @@ namespace CrusadersGame.Defs
 
         public static CrusadersGameDataSet Instance { get; internal set; }
         public string GetTextDefineByKey(string key) { throw new NotImplementedException(); }
-        public EffectDef GetEffectDefByID(int id) { throw new NotImplementedException(); }
+        public EffectDef GetEffectDefByID(int id)
+        {
+            EffectDef def;
+            return effectDefines.TryGetValue(id, out def) ? def : null;
+        }
 
         public HeroDef GetHeroDefByID(int id)
         {

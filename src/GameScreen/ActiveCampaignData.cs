@@ -47,7 +47,14 @@ namespace CrusadersGame.GameScreen
             }
         }
 
-        public void RemoveEffectKey(EffectKey key) { throw new NotImplementedException(); }
+        /// <summary>Takes an applied key out of the collection it is in.</summary>
+        public void RemoveEffectKey(EffectKey key)
+        {
+            if (key.Collection != null)
+            {
+                key.Collection.RemoveKey(key);
+            }
+        }
 
         internal CampaignDef Def { get; private set; }
         internal int ClickLevel { get; private set; }

@@ -21,6 +21,7 @@ namespace CrusadersGame.GameScreen
             ActiveCampaignData campaign = controller.ActiveCampaignData;
             Def = campaign.Def.Areas[(level - 1) % campaign.Def.Areas.Count];
             AreaLevel = new AreaLevel(level, level <= campaign.HighestAreaCompleted ? 0 : Def.QuestKills);
+            EffectKeys = new EffectKeyCollection(campaign, null) { Parent = campaign.EffectKeys };
             Drawable layer = controller.GameScreen.CharacterLayer;
             Distractions = Def.Distractions.Select(data => new Distraction(campaign, data, layer)).ToList();
             controller.GooberManager.ShowGoobers(Def, layer);
@@ -59,6 +60,7 @@ namespace CrusadersGame.GameScreen
         internal void Deactivate()
         {
             Active = false;
+            EffectKeys.Parent = null;
             Distractions.ForEach(distraction => distraction.Remove());
         }
     }

@@ -18,7 +18,7 @@ namespace CrusadersGame.GameScreen
             this.campaign = campaign;
             Def = def;
             Type = HeroType.None;
-            EffectKeys = new EffectKeyCollection(campaign, this);
+            EffectKeys = new EffectKeyCollection(campaign, this) { Parent = campaign.EffectKeys };
             Alive = true;
         }
 

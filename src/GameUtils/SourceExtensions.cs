@@ -1,10 +1,19 @@
-using System;
 using CrusadersGame.Effects;
 
 namespace CrusadersGame.GameUtils
 {
     public static class SourceExtensions
     {
-        public static T GetThisAs<T>(this IEffectSource source) where T : class { throw new NotImplementedException(); }
+        /// <summary>The source itself when it is a T, else what it gives as a T, else null.</summary>
+        public static T GetThisAs<T>(this IEffectSource source) where T : class
+        {
+            T self = source as T;
+            if (self != null)
+            {
+                return self;
+            }
+            ISource<T> view = source as ISource<T>;
+            return view != null ? view.GetAs() : null;
+        }
     }
 }
