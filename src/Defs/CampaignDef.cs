@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using CrusadersGame.GameChanges.GameRules;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Defs
@@ -16,7 +17,14 @@ namespace CrusadersGame.Defs
             ClickDamage = SafeRead.Double(data, "click_damage");
             ClickCost = SafeRead.Double(data, "click_cost");
             ClickCostGrowth = SafeRead.Double(data, "click_cost_growth");
-            Areas = CrusadersGameDataSet.ReadObjects(data, "areas").Select(area => new AreaDef(area)).ToList();
+            Rules = new GameRuleSet(SafeRead.DictStrObj(data, "rules"));
+            MonsterHealth = SafeRead.Double(data, "monster_health");
+            MonsterHealthGrowth = SafeRead.Double(data, "monster_health_growth");
+            MonsterDPS = SafeRead.Double(data, "monster_dps");
+            MonsterDPSGrowth = SafeRead.Double(data, "monster_dps_growth");
+            MonsterGold = SafeRead.Double(data, "monster_gold");
+            MonsterGoldGrowth = SafeRead.Double(data, "monster_gold_growth");
+            Areas = CrusadersGameDataSet.ReadObjects(data, "areas").Select(area => new AreaDef(area, this)).ToList();
             FormationSlots = new List<FormationSlotDef>();
             foreach (var slot in CrusadersGameDataSet.ReadObjects(data, "formation"))
             {
@@ -36,6 +44,14 @@ namespace CrusadersGame.Defs
         internal double ClickCost { get; private set; }
         internal double ClickCostGrowth { get; private set; }
         internal List<FormationSlotDef> FormationSlots { get; private set; }
+        internal GameRuleSet Rules { get; private set; }
+        /// <summary>A monster's health, attack DPS and gold at area level 1, and their growth for each level above.</summary>
+        internal double MonsterHealth { get; private set; }
+        internal double MonsterHealthGrowth { get; private set; }
+        internal double MonsterDPS { get; private set; }
+        internal double MonsterDPSGrowth { get; private set; }
+        internal double MonsterGold { get; private set; }
+        internal double MonsterGoldGrowth { get; private set; }
         /// <summary>The areas in order; area level n is the ((n - 1) mod count)th.</summary>
         internal List<AreaDef> Areas { get; private set; }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Defs
 {
@@ -10,6 +11,7 @@ namespace CrusadersGame.Defs
     {
         private readonly Dictionary<int, HeroDef> heroDefines = new Dictionary<int, HeroDef>();
         private readonly Dictionary<int, EffectDef> effectDefines = new Dictionary<int, EffectDef>();
+        private readonly Dictionary<int, Dictionary<string, object>> monsterDefines = new Dictionary<int, Dictionary<string, object>>();
 
         public CrusadersGameDataSet(Dictionary<string, object> data)
         {
@@ -26,6 +28,10 @@ namespace CrusadersGame.Defs
             {
                 var def = new HeroDef(hero);
                 heroDefines[def.ID] = def;
+            }
+            foreach (var monster in ReadObjects(data, "monster_defines"))
+            {
+                monsterDefines[SafeRead.Int(monster, "id")] = monster;
             }
             CampaignDefines = ReadObjects(data, "campaign_defines").Select(campaign => new CampaignDef(campaign)).ToList();
         }
@@ -49,6 +55,12 @@ namespace CrusadersGame.Defs
         public IEnumerable<ResetCurrencyDef> ResetCurrencyDefines { get; private set; }
         public List<NewsDef> NewsDefines { get; private set; }
 
+        /// <summary>A monster's data; each spawn builds its own MonsterDef from it (AreaDef.CreateMonsterDef).</summary>
+        internal Dictionary<string, object> GetMonsterData(int id)
+        {
+            return monsterDefines[id];
+        }
+
         internal IEnumerable<HeroDef> HeroDefines { get { return heroDefines.Values; } }
         internal List<CampaignDef> CampaignDefines { get; private set; }
 
@@ -71,6 +83,19 @@ namespace CrusadersGame.Defs
                 return Enumerable.Empty<Dictionary<string, object>>();
             }
             return ((List<object>)list).OfType<Dictionary<string, object>>();
+        }
+
+        /// <summary>A number of the data, or null when the key is missing.</summary>
+        internal static double? ReadNullable(Dictionary<string, object> data, string key)
+        {
+            return data != null && data.ContainsKey(key) && data[key] != null ? (double?)SafeRead.Double(data, key) : null;
+        }
+
+        /// <summary>An enum value named in the data (any case), or the fallback.</summary>
+        internal static T ReadEnum<T>(Dictionary<string, object> data, string key, T fallback) where T : struct
+        {
+            T value;
+            return Enum.TryParse(SafeRead.GetString(data, key), true, out value) ? value : fallback;
         }
 
         /// <summary>A JSON value as the engine's readers take it: dictionaries, lists, long, double, string, bool or null.</summary>

@@ -15,6 +15,12 @@ namespace CrusadersGame.Defs
             Graphic = SafeRead.Int(data, "graphic");
             BaseCost = SafeRead.Double(data, "base_cost");
             CostGrowth = SafeRead.Double(data, "cost_growth");
+            Health = SafeRead.Double(data, "health");
+            BaseDPS = SafeRead.Double(data, "base_dps");
+            AttackData = SafeRead.DictStrObj(data, "attack");
+            UltimateData = SafeRead.DictStrObj(data, "ultimate");
+            var frames = SafeRead.DictStrObj(data, "animation_frames");
+            AnimationFrames = frames == null ? null : new AnimationSequencesDef(frames);
             Upgrades = new List<UpgradeDef>();
             foreach (var upgrade in CrusadersGameDataSet.ReadObjects(data, "upgrades"))
             {
@@ -36,6 +42,13 @@ namespace CrusadersGame.Defs
         /// <summary>Gold to recruit the hero (level 0 to 1); each later level costs CostGrowth times the one before.</summary>
         internal double BaseCost { get; private set; }
         internal double CostGrowth { get; private set; }
+        /// <summary>The hero's health in the formation.</summary>
+        internal double Health { get; private set; }
+        /// <summary>Damage a second at level 1.</summary>
+        internal double BaseDPS { get; private set; }
+        /// <summary>The hero's attack and ultimate attack: each hero builds its own AttackDef from them.</summary>
+        internal Dictionary<string, object> AttackData { get; private set; }
+        internal Dictionary<string, object> UltimateData { get; private set; }
         /// <summary>Upgrades, ascending by required level.</summary>
         internal List<UpgradeDef> Upgrades { get; private set; }
     }

@@ -1,11 +1,55 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Defs
 {
+    /// <summary>
+    /// A monster as one spawn of it: its data, with its health, damage and gold worked out for an
+    /// area level. Each spawn has its own copy, changed at run time (power boosts, footprint).
+    /// </summary>
     public class MonsterDef
     {
+        /// <summary>The monster's data at an area level, with the campaign's curves for health, attack and gold.</summary>
+        public MonsterDef(Dictionary<string, object> data, int level, CampaignDef campaign)
+        {
+            ID = SafeRead.Int(data, "id");
+            Name = SafeRead.GetString(data, "name");
+            Level = level;
+            Tags = SafeRead.ListString(data, "tags", new List<string>(), false);
+            Graphic = SafeRead.Int(data, "graphic");
+            Scale = (float)(CrusadersGameDataSet.ReadNullable(data, "scale") ?? 1);
+            AnimationFrames = new MonsterAnimationFrames(SafeRead.DictStrObj(data, "animation_frames"));
+            Sounds = SafeRead.DictStrObj(data, "sounds") ?? new Dictionary<string, object>();
+            Properties = SafeRead.DictStrObj(data, "properties") ?? new Dictionary<string, object>();
+            HealthType = CrusadersGameDataSet.ReadEnum(data, "health_type", MonsterHealthType.Normal);
+            HealthMultiplier = CrusadersGameDataSet.ReadNullable(data, "health_multiplier") ?? 1;
+            OverrideHealthMultiplier = CrusadersGameDataSet.ReadNullable(data, "override_health_multiplier");
+            double multiplier = OverrideHealthMultiplier ?? HealthMultiplier;
+            MaxHealth = HealthType == MonsterHealthType.HitsBased ? multiplier : Curve(campaign.MonsterHealth, campaign.MonsterHealthGrowth, level) * multiplier;
+            Boss = SafeRead.Bool(data, "boss");
+            HealthBarRangeY = (float)SafeRead.Double(data, "health_bar_range_y");
+            UndeadRespawnTime = CrusadersGameDataSet.ReadNullable(data, "undead_respawn_time");
+            Speed = SafeRead.Double(data, "speed");
+            Passable = !data.ContainsKey("passable") || SafeRead.Bool(data, "passable");
+            var attack = SafeRead.DictStrObj(data, "attack");
+            Attack = attack == null ? null : new AttackDef(attack);
+            IsRanged = SafeRead.Bool(data, "is_ranged");
+            AttackOffset = ReadVector(data, "attack_offset");
+            ShootOffset = ReadVector(data, "shoot_offset");
+            ShootFrame = SafeRead.Int(data, "shoot_frame");
+            AttackFrame = (int?)CrusadersGameDataSet.ReadNullable(data, "attack_frame");
+            AttackDPS = Curve(campaign.MonsterDPS, campaign.MonsterDPSGrowth, level) * (CrusadersGameDataSet.ReadNullable(data, "attack_multiplier") ?? 1);
+            Gold = Curve(campaign.MonsterGold, campaign.MonsterGoldGrowth, level) * (CrusadersGameDataSet.ReadNullable(data, "gold_multiplier") ?? 1);
+            PowerBoosts = SafeRead.Bool(data, "power_boosts");
+            HitStuns = SafeRead.Bool(data, "hit_stuns");
+            AllowStun = SafeRead.Bool(data, "allow_stun");
+            EffectsOnHit = ReadEffects(data, "effects_on_hit");
+            EffectsWhenHit = ReadEffects(data, "effects_when_hit");
+        }
+
         public int ID { get; private set; }
         public string Name { get; private set; }
         public int Level { get; private set; }
@@ -40,7 +84,13 @@ namespace CrusadersGame.Defs
         public int ShootFrame { get; private set; }
         public int? AttackFrame { get; private set; }
         public double AttackDPS { get; set; }
-        public double GetAttackDamage(AttackDef attack) { throw new NotImplementedException(); }
+
+        /// <summary>One blow: the attack's DPS over its cooldown.</summary>
+        public double GetAttackDamage(AttackDef attack)
+        {
+            return AttackDPS * attack.CooldownTime;
+        }
+
         public bool OneShotDamage { get; private set; }
         public bool InstaWipe { get; private set; }
         public string InstaKill { get; private set; }
@@ -61,7 +111,32 @@ namespace CrusadersGame.Defs
         public double? RemoveIndestructibleTimer { get; private set; }
         public Dictionary<string, object> SpecialAbility { get; private set; }
         public Dictionary<string, object> SpawnsOnDeath { get; private set; }
-        public IEnumerable<AdditionalMonsterEffects> GetOtherMonsterEffects() { throw new NotImplementedException(); }
+
+        /// <summary>No monster of this slice gives other monsters effects.</summary>
+        public IEnumerable<AdditionalMonsterEffects> GetOtherMonsterEffects()
+        {
+            return Enumerable.Empty<AdditionalMonsterEffects>();
+        }
+
+        /// <summary>Gold the campaign gets for the kill.</summary>
+        internal double Gold { get; private set; }
+
+        /// <summary>The campaign's value at area level 1, grown by its rate for each level above.</summary>
+        private static double Curve(double first, double growth, int level)
+        {
+            return first * Math.Pow(growth, level - 1);
+        }
+
+        private static Vector2 ReadVector(Dictionary<string, object> data, string key)
+        {
+            var vector = SafeRead.DictStrObj(data, key);
+            return new Vector2((float)SafeRead.Double(vector, "x"), (float)SafeRead.Double(vector, "y"));
+        }
+
+        private static List<EffectDef> ReadEffects(Dictionary<string, object> data, string key)
+        {
+            return data.ContainsKey(key) ? CrusadersGameDataSet.ReadObjects(data, key).Select(effect => new EffectDef(effect)).ToList() : null;
+        }
 
         public enum MonsterHealthType
         {
@@ -83,8 +158,18 @@ namespace CrusadersGame.Defs
             public float YOffset;
         }
 
+        /// <summary>The sequence of the monster's graphic for each animation.</summary>
         public class MonsterAnimationFrames
         {
+            public MonsterAnimationFrames(Dictionary<string, object> data)
+            {
+                Idle = SafeRead.Int(data, "idle");
+                Walk = SafeRead.Int(data, "walk");
+                Attack = SafeRead.Int(data, "attack");
+                GetHit = SafeRead.Int(data, "get_hit");
+                KOed = SafeRead.Int(data, "ko");
+            }
+
             public int Idle, Walk, Attack, GetHit, KOed;
         }
     }

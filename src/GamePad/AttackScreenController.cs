@@ -4,14 +4,16 @@ using System.Linq;
 using CrusadersGame.GameScreen;
 using CrusadersGame.GameScreen.Distractions;
 using UnityGameEngine.GamePad;
+using UnityGameEngine.GameScreenController.UIElements.GamepadHighlights;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GamePad
 {
-    /// <summary>Attack mode: the live area's distractions are what the pad selects.</summary>
+    /// <summary>Attack mode: the live area's monsters and distractions are what the pad selects.</summary>
     public class AttackScreenController : ConsoleScreenController
     {
         private readonly ObjectPool<GamepadDistraction> distractionPool = new ObjectPool<GamepadDistraction>();
+        private readonly ObjectPool<GamepadMonster> monsterPool = new ObjectPool<GamepadMonster>();
         private readonly List<IGamepadElement> elements = new List<IGamepadElement>();
 
         public AttackScreenController(CrusadersGameController controller)
@@ -29,50 +31,100 @@ namespace CrusadersGame.GamePad
 
         public override void Clear()
         {
-            ClearElements();
+            foreach (IGamepadElement element in elements.ToList())
+            {
+                Release(element);
+            }
         }
 
-        /// <summary>In attack mode, the pad's elements are built again once one of them has left the field.</summary>
+        /// <summary>
+        /// In attack mode the monsters' elements follow them, and the pad reads the elements again
+        /// once a monster or a distraction came or left.
+        /// </summary>
         public override void Update(float timeElapsed)
         {
             var screen = (ConsoleCrusadersGameScreen)controller.GameScreen;
-            if (screen.ActiveMode == ConsoleCrusadersGameScreen.ScreenMode.Attack
-                && elements.OfType<GamepadDistraction>().Any(element => !element.ParentObject.Active))
+            if (screen.ActiveMode != ConsoleCrusadersGameScreen.ScreenMode.Attack)
+            {
+                return;
+            }
+            foreach (GamepadMonster element in elements.OfType<GamepadMonster>())
+            {
+                element.X = element.ParentObject.X;
+                element.Y = element.ParentObject.Y;
+            }
+            if (elements.Any(element => !Wanted(element)) || TargetableMonsters().Count() + ActiveDistractions().Count() != elements.Count)
             {
                 GamepadManager.Instance.RefreshOwner();
             }
         }
 
-        /// <summary>A pad element over each active distraction of the live area.</summary>
+        /// <summary>
+        /// A pad element over each monster that can be hit and each active distraction of the live
+        /// area; the elements of those still there stay, so the selection stays.
+        /// </summary>
         public override IEnumerable<IGamepadElement> GenerateElements()
         {
-            ClearElements();
-            foreach (Distraction distraction in controller.Area.Distractions.Where(distraction => distraction.Active))
+            foreach (IGamepadElement element in elements.Where(element => !Wanted(element)).ToList())
             {
-                GamepadDistraction element = distractionPool.GetNextObject();
-                element.Init(distraction);
-                element.X = distraction.Graphic.X;
-                element.Y = distraction.Graphic.Y;
-                controller.GameScreen.CharacterLayer.addChild(element);
-                elements.Add(element);
+                Release(element);
             }
-            return elements;
+            foreach (Monster monster in TargetableMonsters().Where(monster => !elements.OfType<GamepadMonster>().Any(element => element.ParentObject == monster)).ToList())
+            {
+                Add(monsterPool.GetNextObject(), monster, monster.X, monster.Y);
+            }
+            foreach (Distraction distraction in ActiveDistractions().Where(distraction => !elements.OfType<GamepadDistraction>().Any(element => element.ParentObject == distraction)).ToList())
+            {
+                Add(distractionPool.GetNextObject(), distraction, distraction.Graphic.X, distraction.Graphic.Y);
+            }
+            return elements.ToList();
         }
 
-        private void ClearElements()
+        private IEnumerable<Monster> TargetableMonsters()
         {
-            foreach (GamepadDistraction element in elements.OfType<GamepadDistraction>())
+            return controller.Area.ActiveMonsters.Where(monster => monster.IsAlive && monster.Attackable && !monster.Transitioning);
+        }
+
+        private IEnumerable<Distraction> ActiveDistractions()
+        {
+            return controller.Area.Distractions.Where(distraction => distraction.Active);
+        }
+
+        private bool Wanted(IGamepadElement element)
+        {
+            GamepadMonster monster = element as GamepadMonster;
+            return monster != null ? TargetableMonsters().Contains(monster.ParentObject) : ((GamepadDistraction)element).ParentObject.Active;
+        }
+
+        private void Add<T>(GamepadElement<T> element, T parent, float x, float y)
+        {
+            element.Init(parent);
+            element.X = x;
+            element.Y = y;
+            controller.GameScreen.CharacterLayer.addChild(element);
+            elements.Add(element);
+        }
+
+        /// <summary>Deselected first while it still has its monster or distraction, whose look it changes back.</summary>
+        private void Release(IGamepadElement element)
+        {
+            if (GamepadManager.Instance.SelectedElement == element)
             {
-                // Deselected while it still has its distraction, whose outline it takes off.
-                if (GamepadManager.Instance.SelectedElement == element)
-                {
-                    GamepadManager.Instance.SelectElement(null);
-                }
-                element.Deinit();
-                element.RemoveFromParent();
-                distractionPool.ReturnObject(element);
+                GamepadManager.Instance.SelectElement(null);
             }
-            elements.Clear();
+            elements.Remove(element);
+            GamepadMonster monster = element as GamepadMonster;
+            if (monster != null)
+            {
+                monster.Deinit();
+                monster.RemoveFromParent();
+                monsterPool.ReturnObject(monster);
+                return;
+            }
+            GamepadDistraction distraction = (GamepadDistraction)element;
+            distraction.Deinit();
+            distraction.RemoveFromParent();
+            distractionPool.ReturnObject(distraction);
         }
     }
 }

@@ -2,6 +2,7 @@ using CrusadersGame.GameScreen;
 using UnityEngine;
 using UnityGameEngine.GamePad;
 using UnityGameEngine.GameScreenController.UIElements.GamepadHighlights;
+using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GamePad
 {
@@ -54,14 +55,19 @@ namespace CrusadersGame.GamePad
             return true;
         }
 
-        /// <summary>The slot and its hero, as the display's text dump names the element.</summary>
+        /// <summary>The slot and its hero's health, as the display's text dump names the element.</summary>
         public override string ToString()
         {
             if (ParentObject == null)
             {
                 return "Slot";
             }
-            return "Slot " + ParentObject.SlotID + ": " + (ParentObject.HasHero ? ParentObject.GetHero().Def.Name : "empty");
+            if (!ParentObject.HasHero)
+            {
+                return "Slot " + ParentObject.SlotID + ": empty";
+            }
+            Hero hero = ParentObject.GetHero();
+            return "Slot " + ParentObject.SlotID + ": " + hero.Def.Name + " " + Utils.FormatBigNumber(hero.Health) + "/" + Utils.FormatBigNumber(hero.Def.Health);
         }
 
         private ConsoleCrusadersGameScreen Screen

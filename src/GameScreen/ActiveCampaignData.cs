@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CrusadersGame.Defs;
 using CrusadersGame.Effects;
 using CrusadersGame.GameChanges.GameRules;
@@ -16,6 +17,7 @@ namespace CrusadersGame.GameScreen
             EventDispatcher = new CampaignEventDispatcher();
             HeroHandler = new HeroHandler(this, data.HeroDefines);
             Gold = def.StartingGold;
+            CurrentRules = def.Rules;
             ClickLevel = 1;
             foreach (int heroID in def.StartingHeroes)
             {
@@ -31,8 +33,9 @@ namespace CrusadersGame.GameScreen
         public AdventureDef AdventureDef { get; private set; }
         public HeroHandler HeroHandler { get; private set; }
         public double Gold { get; private set; }
-        public double BaseDPS { get { throw new NotImplementedException(); } }
-        public double AttackBasedDPS { get { throw new NotImplementedException(); } }
+        /// <summary>The party's damage a second: the seated heroes'.</summary>
+        public double BaseDPS { get { return HeroHandler.Heroes.Sum(hero => hero.DPS); } }
+        public double AttackBasedDPS { get { return BaseDPS; } }
         public double ClickDamage { get { return Def.ClickDamage * ClickLevel; } }
         /// <summary>The area after the highest one whose quest is done.</summary>
         public int HighestAvailableAreaLevel { get { return HighestAreaCompleted + 1; } }
@@ -44,6 +47,7 @@ namespace CrusadersGame.GameScreen
             {
                 ClickLevel += levels;
                 EventDispatcher.FireGoldChanged(this, Gold);
+                EventDispatcher.FireClickDamageChanged(this);
             }
         }
 

@@ -11,5 +11,16 @@ namespace CrusadersGame.GameScreen
 
         public int Level { get; private set; }
         public int QuestRemaining { get; private set; }
+
+        /// <summary>A kill counts for the quest; true when it completes it.</summary>
+        internal bool CountKill()
+        {
+            if (QuestRemaining == 0)
+            {
+                return false;
+            }
+            QuestRemaining--;
+            return QuestRemaining == 0;
+        }
     }
 }

@@ -22,6 +22,32 @@ namespace CrusadersGame.GameScreen
         {
         }
 
+        /// <summary>The click damage changed (click levels bought).</summary>
+        internal event Action<ActiveCampaignData> ClickDamageChanged;
+
+        /// <summary>The party's DPS changed without the player's doing (a hero went down or got up).</summary>
+        internal event Action<ActiveCampaignData> DPSChanged;
+
+        internal void FireClickDamageChanged(ActiveCampaignData campaign)
+        {
+            if (ClickDamageChanged != null) ClickDamageChanged(campaign);
+        }
+
+        internal void FireDPSChanged(ActiveCampaignData campaign)
+        {
+            if (DPSChanged != null) DPSChanged(campaign);
+        }
+
+        internal void FireMonsterKilled(ActiveCampaignData campaign, MonsterDef monster)
+        {
+            if (MonsterKilled != null) MonsterKilled(campaign, monster);
+        }
+
+        internal void FireAllHeroesKilled(ActiveCampaignData campaign)
+        {
+            if (AllHeroesKilled != null) AllHeroesKilled(campaign);
+        }
+
         internal void FireHeroLevelAmount(ActiveCampaignData campaign, int amount)
         {
             if (HeroLevelAmount != null) HeroLevelAmount(campaign, amount);

@@ -16,10 +16,18 @@ namespace CrusadersGame.GameScreen
             UserData = userData;
             ActiveCampaignData = userData.ActiveCampaignData;
             ActiveCampaignData.GameController = this;
+            CurrentRules = ActiveCampaignData.CurrentRules;
+            PlayAreaRect = new GamePlayAreaRect(GameSettings.ScreenWidth, PlayAreaTop, PlayAreaBottom);
+            TutorialEvents = new TutorialEvents();
+            TutorialController = new TutorialController();
             Formation = new Formation(ActiveCampaignData);
             GooberManager = new GooberManager(this);
             SetActiveAreaByID(1, false);
         }
+
+        /// <summary>The fight takes place between these heights, above the bottom bar.</summary>
+        private const int PlayAreaTop = 200;
+        private const int PlayAreaBottom = 600;
 
         /// <summary>Seconds the screen takes to move to another area.</summary>
         private const float TransitionSeconds = 1f;

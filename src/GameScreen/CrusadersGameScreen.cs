@@ -35,6 +35,17 @@ namespace CrusadersGame.GameScreen
         public Drawable CharacterLayer { get { return characterLayer; } }
         public Drawable UILayer { get; private set; }
         public UIController UIController { get { return uiController; } }
-        public virtual void Update(float timeElapsed) { }
+        /// <summary>One frame of the game, unless it is paused: the live area and its monsters, then the heroes' figures.</summary>
+        public virtual void Update(float timeElapsed)
+        {
+            if (!gameController.Paused)
+            {
+                gameController.Area.Update(timeElapsed);
+                foreach (FormationSlot slot in gameController.Formation.Slots)
+                {
+                    slot.HeroGraphic.Update(timeElapsed);
+                }
+            }
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CrusadersGame.Defs;
 using CrusadersGame.GameScreen.Formations.Character;
 using UnityEngine;
@@ -10,9 +12,14 @@ namespace CrusadersGame.GameScreen
     /// <summary>A seat of the formation, or (not in the formation) the bench's drag slot.</summary>
     public class FormationSlot
     {
+        /// <summary>How far in front of the seat (toward the monsters) a monster stands to hit.</summary>
+        private const int FrontDistance = 40;
+
         private readonly bool inFormation;
         private Hero hero;
         private FormationSlot dragOverSlot;
+        private readonly HashSet<Monster> attackers = new HashSet<Monster>();
+        private readonly Dictionary<MonsterTarget, long> rangedAttackersUntil = new Dictionary<MonsterTarget, long>();
 
         /// <summary>inFormation false: the slot only carries a hero for a drag and does not seat it.</summary>
         public FormationSlot(Formation formation, bool inFormation)
@@ -21,6 +28,10 @@ namespace CrusadersGame.GameScreen
             this.inFormation = inFormation;
             DragClip = new Drawable();
             OnDragged = Dropped;
+            if (inFormation)
+            {
+                HeroGraphic = new FormationCharacter(this);
+            }
         }
 
         internal Formation Formation { get; private set; }
@@ -36,18 +47,59 @@ namespace CrusadersGame.GameScreen
         }
 
         public FormationCharacter HeroGraphic { get; private set; }
-        public int AttackX { get { throw new NotImplementedException(); } }
-        public int AttackY { get { throw new NotImplementedException(); } }
-        public Vector2 SlotPosition { get { throw new NotImplementedException(); } }
+
+        /// <summary>Where a monster stands to hit the hero here: just in front of the seat.</summary>
+        public int AttackX { get { return (int)SlotPosition.x + FrontDistance; } }
+        public int AttackY { get { return (int)SlotPosition.y; } }
+        public Vector2 SlotPosition { get { return SlotBasePosition; } }
         public Vector2 SlotBasePosition { get { return SlotDef.Position; } }
-        public bool Attackable { get { throw new NotImplementedException(); } }
-        public bool ContainsTargetableHero { get { throw new NotImplementedException(); } }
-        public void KillHero() { throw new NotImplementedException(); }
-        public void DamageHero(double amount, bool flag, Monster attacker, Hero.HeroDamageType type) { throw new NotImplementedException(); }
-        public void AddAttacker(Monster monster) { throw new NotImplementedException(); }
-        public void RemoveAttacker(Monster monster) { throw new NotImplementedException(); }
-        public void AddRangedAttacker(MonsterTarget monster, double duration) { throw new NotImplementedException(); }
-        public bool IsMonsterAttacking(Monster monster) { throw new NotImplementedException(); }
+        public bool Attackable { get { return ContainsTargetableHero; } }
+        public bool ContainsTargetableHero { get { return hero != null && hero.Alive; } }
+
+        public void KillHero()
+        {
+            if (ContainsTargetableHero)
+            {
+                hero.Kill();
+                Formation.HeroDown();
+            }
+        }
+
+        /// <summary>The hero takes the blow, made stronger or weaker by the attacker's effects (the flag's meaning is unknown).</summary>
+        public void DamageHero(double amount, bool flag, Monster attacker, Hero.HeroDamageType type)
+        {
+            if (!ContainsTargetableHero)
+            {
+                return;
+            }
+            if (hero.TakeDamage(amount * (attacker == null ? 1 : attacker.GetAttackDamageMod())))
+            {
+                Formation.HeroDown();
+            }
+        }
+
+        public void AddAttacker(Monster monster)
+        {
+            attackers.Add(monster);
+        }
+
+        public void RemoveAttacker(Monster monster)
+        {
+            attackers.Remove(monster);
+        }
+
+        /// <summary>A monster shooting at this slot counts as attacking it for that many seconds.</summary>
+        public void AddRangedAttacker(MonsterTarget monster, double duration)
+        {
+            rangedAttackersUntil[monster] = Utils.GetTimer() + (long)(duration * 1000);
+        }
+
+        public bool IsMonsterAttacking(Monster monster)
+        {
+            long now = Utils.GetTimer();
+            return attackers.Contains(monster)
+                || rangedAttackersUntil.Any(pair => pair.Key.TargetMonster == monster && pair.Value > now);
+        }
         /// <summary>The hero's figure, lifted while the hero is dragged.</summary>
         public Drawable DragClip { get; private set; }
         public Action<FormationSlot, Vector2, bool> OnDragged;
@@ -81,6 +133,24 @@ namespace CrusadersGame.GameScreen
             {
                 DragClip.LoadFromGraphicID(hero.HeroGraphic);
             }
+            if (HeroGraphic != null)
+            {
+                ShowFigure();
+            }
+        }
+
+        /// <summary>The seated hero's figure stands at the seat on the character layer; an empty seat shows none.</summary>
+        private void ShowFigure()
+        {
+            if (hero == null)
+            {
+                HeroGraphic.RemoveFromParent();
+                return;
+            }
+            HeroGraphic.LoadFromGraphicID(hero.HeroGraphic);
+            HeroGraphic.X = SlotBasePosition.x;
+            HeroGraphic.Y = SlotBasePosition.y;
+            Formation.Campaign.GameController.GameScreen.CharacterLayer.addChild(HeroGraphic);
         }
 
         public void ConsoleDragInitiated()

@@ -20,6 +20,30 @@ namespace CrusadersGame.GameScreen
             Type = HeroType.None;
             EffectKeys = new EffectKeyCollection(campaign, this) { Parent = campaign.EffectKeys };
             Alive = true;
+            Health = def.Health;
+            Attack = def.AttackData == null ? null : new AttackDef(def.AttackData);
+            Ultimate = def.UltimateData == null ? null : new AttackDef(def.UltimateData);
+        }
+
+        /// <summary>The hero's own attack and ultimate attack, with their cooldowns.</summary>
+        internal AttackDef Attack { get; private set; }
+        internal AttackDef Ultimate { get; private set; }
+
+        /// <summary>
+        /// Damage a second while seated and standing: the base DPS times the level, doubled by each
+        /// upgrade bought, through the hero's hero_dps_mod chain (the campaign's keys included).
+        /// </summary>
+        internal double DPS
+        {
+            get
+            {
+                if (Benched || !Alive || Level == 0)
+                {
+                    return 0;
+                }
+                double dps = Def.BaseDPS * Level * Math.Pow(2, upgradesBought.Count);
+                return EffectKeys.GetEffectChainValue("hero_dps_mod", dps, null);
+            }
         }
 
         public HeroDef Def { get; private set; }
@@ -33,6 +57,8 @@ namespace CrusadersGame.GameScreen
         public bool Alive { get; private set; }
         public bool IsEscort { get; private set; }
         public FormationSlot Slot { get; internal set; }
+        /// <summary>Health left; at 0 the hero is down until the party is revived.</summary>
+        internal double Health { get; private set; }
         public int HeroPortraitGraphic { get { return Def.PortraitGraphic; } }
         public int HeroGraphic { get { return Def.Graphic; } }
         /// <summary>Gold for the next level (recruiting, at level 0).</summary>
@@ -65,6 +91,33 @@ namespace CrusadersGame.GameScreen
         }
 
         /// <summary>Buys `levels` levels with the campaign's gold (recruits at level 0); refused when the gold falls short.</summary>
+        /// <summary>Takes damage; true when it brings the hero down.</summary>
+        internal bool TakeDamage(double amount)
+        {
+            if (!Alive)
+            {
+                return false;
+            }
+            Health = Math.Max(0, Health - amount);
+            if (Health == 0)
+            {
+                Alive = false;
+            }
+            return !Alive;
+        }
+
+        internal void Kill()
+        {
+            TakeDamage(Health);
+        }
+
+        /// <summary>Back on its feet with full health.</summary>
+        internal void Revive()
+        {
+            Alive = true;
+            Health = Def.Health;
+        }
+
         public void BulkLevelUp(int levels, bool flagA, bool flagB)
         {
             if (levels <= 0 || !campaign.SpendGold(FutureLevelCost(levels)))
@@ -88,15 +141,33 @@ namespace CrusadersGame.GameScreen
                 }
             }
         }
-        public bool CheckHasEffect(string effectKey) { throw new NotImplementedException(); }
-        public double AttackDamage(AttackDef attackDef, FieldedMode fielded, TargetsMode targets, ChainedAttacksMode chained) { throw new NotImplementedException(); }
-        public void AttackStarted(HeroAttackInstance attack) { throw new NotImplementedException(); }
-        public void AttackLanded(HeroAttackInstance attack, MonsterTarget target, Target.DamageResult result, double amount) { throw new NotImplementedException(); }
-        public void AttackDone(HeroAttackInstance attack) { throw new NotImplementedException(); }
+        public bool CheckHasEffect(string effectKey)
+        {
+            return EffectKeys.GetEffectsByKey(effectKey).Any();
+        }
+        /// <summary>One hit of an attack: the DPS over the attack's cooldown.</summary>
+        public double AttackDamage(AttackDef attackDef, FieldedMode fielded, TargetsMode targets, ChainedAttacksMode chained)
+        {
+            return DPS * attackDef.CooldownTime;
+        }
+
+        /// <summary>Nothing in this slice counts a hero's attacks.</summary>
+        public void AttackStarted(HeroAttackInstance attack)
+        {
+        }
+
+        public void AttackLanded(HeroAttackInstance attack, MonsterTarget target, Target.DamageResult result, double amount)
+        {
+        }
+
+        public void AttackDone(HeroAttackInstance attack)
+        {
+        }
 
         public enum HeroDamageType
         {
-            Melee
+            Melee,
+            Ranged
         }
 
         public enum FieldedMode

@@ -1455,7 +1455,6 @@ namespace CrusadersGame.GameScreen
                     attackCenterPoint = attackCenterPoint * .3f + currentAttackTarget.SlotPosition * .7f;
                 }
                 PopMissedText(attackCenterPoint);
-                return;
             }
             else
             {
@@ -1840,6 +1839,7 @@ namespace CrusadersGame.GameScreen
                 if (lastAttackMissed)
                 {
                     PopMissedText(new Vector2(target.X, target.Y));
+                    FinishProjectile();
                     return;
                 }
                 else
@@ -3334,7 +3334,7 @@ namespace CrusadersGame.GameScreen
 
         private static ObjectPool<Drawable> overlayGraphicPool = new ObjectPool<Drawable>();
 
-        private GraphicDef selectDef;
+        private GraphicDef selectDef = GraphicFactory.Instance.GetGraphicDefByName("MonsterSelect");
         private bool selected;
         private float unselectedAlpha = 0.5f;
 
@@ -3511,7 +3511,7 @@ namespace CrusadersGame.GameScreen
         public bool OnGamepadSelectionChanged(bool wasSelected)
         {
             selected = wasSelected;
-            MonsterOverlay overlay = FindOverlay(selectDef, true, 1, false);
+            MonsterOverlay overlay = FindOverlay(selectDef, true, 1, true);
             if (overlay != null)
             {
                 overlay.Overlay.Alpha = selected ? 1 : unselectedAlpha;

@@ -1,10 +1,16 @@
-using System;
-
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>The "kraken" special ability; no monster of this slice uses it, so it keeps the plain behaviour of its base.</summary>
     public class MonsterSpecialAbilityKraken : MonsterSpecialAbilityHandler, IMonsterOverrides
     {
-        public MonsterSpecialAbilityKraken(CrusadersGameController controller) { }
-        public MonsterSpecialHandlerOverrides GetOverrides(Monster monster, CrusadersGameController controller) { throw new NotImplementedException(); }
+        public MonsterSpecialAbilityKraken(CrusadersGameController controller) : base(controller)
+        {
+        }
+
+        /// <summary>Overrides for a monster with this handler: none (null target and count).</summary>
+        public MonsterSpecialHandlerOverrides GetOverrides(Monster monster, CrusadersGameController controller)
+        {
+            return new MonsterSpecialHandlerOverrides();
+        }
     }
 }

@@ -1,10 +1,14 @@
-using System;
-
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>Tutorial flow; no tutorial runs in this slice, so holding and resuming it do nothing.</summary>
     public class TutorialController
     {
-        public void PauseForDialog() { throw new NotImplementedException(); }
-        public void ResumeAfterDialog() { throw new NotImplementedException(); }
+        public void PauseForDialog()
+        {
+        }
+
+        public void ResumeAfterDialog()
+        {
+        }
     }
 }

@@ -1,10 +1,14 @@
-using System;
-
 namespace CrusadersGame.GameScreen
 {
+    /// <summary>Tutorial hooks; no tutorial runs in this slice, so nothing listens and they do nothing.</summary>
     public class TutorialEvents
     {
-        public void FireMonsterHalfway() { throw new NotImplementedException(); }
-        public void FireMonsterClicked() { throw new NotImplementedException(); }
+        public void FireMonsterHalfway()
+        {
+        }
+
+        public void FireMonsterClicked()
+        {
+        }
     }
 }

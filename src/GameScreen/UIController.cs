@@ -1,36 +1,82 @@
-using System;
+using System.Globalization;
+using CrusadersGame.Effects;
+using CrusadersGame.GameScreen.UIComponents;
 using CrusadersGame.GameScreen.UIComponents.BottomBar;
 using UnityGameEngine.Display;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GameScreen
 {
-    /// <summary>The main screen's UI on the UI layer: the campaign's gold at the top, the bottom bar.</summary>
+    /// <summary>
+    /// The main screen's UI on the UI layer: the campaign's gold at the top, the messages of a DPS
+    /// or spell damage change in the middle, and the bottom bar.
+    /// </summary>
     public class UIController
     {
         private readonly CrusadersGameController controller;
+        private readonly Drawable uiLayer;
         private readonly Drawable goldText = new Drawable();
+        private readonly Drawable bossPowerupText = new Drawable();
+        private readonly ConsoleDPSMessage dpsMessage = new ConsoleDPSMessage();
+        private readonly ConsoleSpellDamageMessage spellDamageMessage = new ConsoleSpellDamageMessage();
 
         public UIController(CrusadersGameController controller, Drawable uiLayer)
         {
             this.controller = controller;
+            this.uiLayer = uiLayer;
             BottomBar = new BottomBar(controller);
             uiLayer.addChild(goldText);
+            uiLayer.addChild(dpsMessage);
+            uiLayer.addChild(spellDamageMessage);
             uiLayer.addChild(BottomBar);
             goldText.X = GameSettings.UnsafeSpaceSide;
             goldText.Y = GameSettings.UnsafeSpaceEnd;
+            dpsMessage.Y = GameSettings.ScreenHeight / 4;
+            spellDamageMessage.Y = dpsMessage.Y + 50;
         }
 
         public CrusadersGame.GameScreen.UIComponents.BottomBar.BottomBar BottomBar { get; private set; }
-        public void ShowBossPowerupPopup(bool isBoss, float powerMultiplier) { throw new NotImplementedException(); }
-        public void HideBossPowerupPopup() { throw new NotImplementedException(); }
 
-        /// <summary>Fills the bottom bar's panels with the campaign.</summary>
+        /// <summary>Shows (or updates) the power-up banner across the top of the UI layer.</summary>
+        public void ShowBossPowerupPopup(bool isBoss, float powerMultiplier)
+        {
+            string who = isBoss ? "Boss" : "Monster";
+            bossPowerupText.SetText(who + " powered up! x" + powerMultiplier.ToString("0.##", CultureInfo.InvariantCulture), "Tiamat26", "center");
+            bossPowerupText.TextAreaWidth = GameSettings.ScreenWidth;
+            bossPowerupText.Y = goldText.Y + 40;
+            uiLayer.addChild(bossPowerupText);
+        }
+
+        public void HideBossPowerupPopup()
+        {
+            bossPowerupText.RemoveFromParent();
+        }
+
+        /// <summary>
+        /// Fills the bottom bar's panels with the campaign, and joins the messages to its changes: a
+        /// level, an upgrade or a seat change is the player's DPS change; a hero going down or up,
+        /// or an effect on the heroes' DPS, is not.
+        /// </summary>
         internal void Init()
         {
+            ActiveCampaignData campaign = controller.ActiveCampaignData;
             BottomBar.Init();
-            ShowGold(controller.ActiveCampaignData, controller.ActiveCampaignData.Gold);
-            controller.ActiveCampaignData.EventDispatcher.GoldChanged += ShowGold;
+            ShowGold(campaign, campaign.Gold);
+            dpsMessage.Init(campaign);
+            spellDamageMessage.Init(campaign);
+            campaign.EventDispatcher.GoldChanged += ShowGold;
+            campaign.EventDispatcher.HeroLeveled += (data, hero) => PlayerChangedDPS(data);
+            campaign.EventDispatcher.HeroUpgradeAdded += (data, hero, upgrade) => PlayerChangedDPS(data);
+            campaign.EventDispatcher.HeroSlotChanged += (data, hero) => PlayerChangedDPS(data);
+            campaign.EventDispatcher.DPSChanged += dpsMessage.DPSChanged;
+            campaign.EffectKeys.AddCallback("hero_dps_mod", (type, key, collection) => dpsMessage.DPSChanged(campaign));
+            campaign.EventDispatcher.ClickDamageChanged += spellDamageMessage.SpellDamageChanged;
+        }
+
+        private void PlayerChangedDPS(ActiveCampaignData campaign)
+        {
+            dpsMessage.UserActionEvent(campaign);
+            dpsMessage.DPSChanged(campaign);
         }
 
         private void ShowGold(ActiveCampaignData campaign, double gold)

@@ -1,10 +1,14 @@
-using System;
 using System.Collections.Generic;
 
 namespace CrusadersGame.GameScreen.Background
 {
+    /// <summary>Scrolling background of the area; its backgrounds have no tagged regions in this slice.</summary>
     public class ScrollingBackground
     {
-        public List<BackgroundRegion> GetRegionsAtLocation(int x, int y) { throw new NotImplementedException(); }
+        /// <summary>Regions at a point: always an empty list here, never null.</summary>
+        public List<BackgroundRegion> GetRegionsAtLocation(int x, int y)
+        {
+            return new List<BackgroundRegion>();
+        }
     }
 }

@@ -139,15 +139,9 @@ namespace CrusadersGame.GameScreen.UIComponents
             this.dpsText.Alpha = 1.0f;
             bool DPSIncrease = this.newDps >= this.dps;
 
-            if (this.dps == 0 && showHundred)
-            {
-                // Halving the baseline makes the percentage below come out at exactly 100. For
-                // example, newDps 50 gives a baseline of 25 and a 100 percent rise.
-                this.dps = this.newDps / 2;
-                this.showHundred = false;
-            }
-
-            double DPSChangePercent = ((this.newDps) / (this.dps) * 100) - 100;
+            // From a zero baseline the rise is shown as 100 percent.
+            double DPSChangePercent = this.dps == 0 ? 100 : ((this.newDps) / (this.dps) * 100) - 100;
+            this.showHundred = false;
 
             DPSChangePercent = Math.Round(DPSChangePercent, 1);
 

@@ -15,9 +15,9 @@ namespace UnityGameEngine.Display
         /// <summary>
         /// One line per visible node that shows something: text in quotes, a button as [label]
         /// (plus " (disabled)"), a dialog as "Dialog: ClassName", an icon as &lt;its graphic&gt;, a
-        /// tinted graphic with its colour, greyed text with " (greyed)", a pad element otherwise
-        /// showing nothing as its ToString (its class name by default); the pad's selected element
-        /// gets "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their
+        /// tinted graphic or text with its colour, a bar (a node of textured quads) with its width,
+        /// greyed text with " (greyed)", a pad element otherwise showing nothing as its ToString
+        /// (its class name by default); the pad's selected element gets "> ". Nodes that are hidden (Visible false or Alpha 0) are skipped with their
         /// subtree; nodes that show nothing print no line and leave their children at the same
         /// indent.
         /// </summary>
@@ -68,6 +68,12 @@ namespace UnityGameEngine.Display
             }
             bool isSelected = selected != null && ReferenceEquals(node, selected);
             string line = Describe(node);
+            float barWidth = 0;
+            bool bar = line == null && IsBar(node, out barWidth);
+            if (bar)
+            {
+                line = "[bar " + Math.Round(barWidth) + "px]";
+            }
             if (line == null && (isSelected || node is IGamepadElement))
             {
                 line = node.ToString();
@@ -94,11 +100,33 @@ namespace UnityGameEngine.Display
             Drawable skipped = button != null ? button.LabelNode : icon != null ? icon.Contents : null;
             foreach (Drawable child in node.Children)
             {
-                if (child != skipped)
+                if (child != skipped && !bar)
                 {
                     WriteNode(sb, child, childDepth, selected);
                 }
             }
+        }
+
+        /// <summary>A node whose shown children are all textured quads and nothing else is a bar: their widths add up.</summary>
+        private static bool IsBar(Drawable node, out float width)
+        {
+            width = 0;
+            bool any = false;
+            foreach (Drawable child in node.Children)
+            {
+                if (!IsShown(child))
+                {
+                    continue;
+                }
+                DrawableSprite sprite = child.Sprite;
+                if (sprite == null || !sprite.IsQuad || child.Children.Count > 0 || child.GetText().Length > 0)
+                {
+                    return false;
+                }
+                width += sprite.BoxWidth * Math.Abs(child.ScaleX);
+                any = true;
+            }
+            return any;
         }
 
         /// <summary>What a node shows, or null when it shows nothing.</summary>
@@ -124,7 +152,7 @@ namespace UnityGameEngine.Display
             {
                 line = GraphicText(icon.Contents);
             }
-            if (node.Graphic != null && node.Tint != Color.white)
+            if ((node.Graphic != null || line != null) && node.Tint != Color.white)
             {
                 line = (line ?? GraphicText(node)) + " (" + ColourText(node.Tint) + ")";
             }

@@ -392,6 +392,9 @@ namespace UnityGameEngine.Display
             sprite = null;
         }
 
+        /// <summary>Engine use: the node's sprite, null when it has none.</summary>
+        internal DrawableSprite Sprite { get { return sprite; } }
+
         public DrawableSprite GetSprite()
         {
             if (sprite == null)

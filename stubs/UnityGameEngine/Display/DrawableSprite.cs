@@ -17,6 +17,9 @@ namespace UnityGameEngine.Display
         internal float BoxWidth { get; private set; }
         internal float BoxHeight { get; private set; }
 
+        /// <summary>Engine use: the box is a textured quad (a piece of a bar, say), not a solid box.</summary>
+        internal bool IsQuad { get; private set; }
+
         internal Color BorderColor { get; private set; }
         internal Color FillColor { get; private set; }
         internal Rect PixelRect { get; private set; }
@@ -34,6 +37,7 @@ namespace UnityGameEngine.Display
         /// <summary>One textured quad: the node takes the pixel rect.</summary>
         public void SetSimpleBox(Rect pixelRect, int textureId, Rect uvRect)
         {
+            IsQuad = true;
             PixelRect = pixelRect;
             TextureId = textureId;
             UVRect = uvRect;

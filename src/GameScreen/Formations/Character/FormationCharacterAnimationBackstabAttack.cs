@@ -1,6 +1,14 @@
+using CrusadersGame.GameScreen;
+using UnityEngine;
+
 namespace CrusadersGame.GameScreen.Formations.Character
 {
-    public class FormationCharacterAnimationBackstabAttack : FormationCharacterAnimationAttack
+    /// <summary>"backstab": the jump attack, the figure appearing behind its target.</summary>
+    public class FormationCharacterAnimationBackstabAttack : FormationCharacterAnimationJumpAttack
     {
+        protected override Vector2 StandAt(MonsterTarget target)
+        {
+            return new Vector2(target.X + StandOff, target.Y);
+        }
     }
 }

@@ -4,8 +4,13 @@ using CrusadersGame.GameScreen;
 
 namespace CrusadersGame.GameScreen.Formations.Character
 {
-    public class FormationCharacterAnimationNrakkUltimate : FormationCharacterAnimation
+    /// <summary>Nrakk's ultimate (NRAKK_ULT): the whirl on every monster of the attack's targets.</summary>
+    public class FormationCharacterAnimationNrakkUltimate : FormationCharacterAnimationWhirlAttack
     {
-        public void Start(AnimationSequencesDef sequences, HeroAttackInstance attack, Action<bool> onFinished) { throw new NotImplementedException(); }
+        public void Start(AnimationSequencesDef sequences, HeroAttackInstance attack, Action<bool> onFinished)
+        {
+            double damage = attack.Hero.AttackDamage(attack.AttackDef, Hero.FieldedMode.UseFieldedStatus, Hero.TargetsMode.ForSingleTarget, Hero.ChainedAttacksMode.ThisAttackOnly);
+            Start(sequences, attack, attack.TargetSource, damage, onFinished);
+        }
     }
 }

@@ -1,0 +1,47 @@
+using CrusadersGame.GameScreen;
+using UnityEngine;
+using UnityGameEngine.GamePad;
+using UnityGameEngine.GameScreenController.UIElements.GamepadHighlights;
+using UnityGameEngine.Utilities;
+
+namespace CrusadersGame.GamePad
+{
+    /// <summary>A monster as a pad element in attack mode: selecting it shows its selection overlay; A clicks it.</summary>
+    public class GamepadMonster : GamepadElement<Monster>
+    {
+        public override bool OnGamepadSelectionChanged(bool wasSelected)
+        {
+            highlight.Alpha = wasSelected ? 1 : 0;
+            if (ParentObject != null)
+            {
+                ParentObject.OnGamepadSelectionChanged(wasSelected);
+            }
+            return true;
+        }
+
+        public override bool OnGamepadButton(GamepadButton button, GamepadButtonMode mode)
+        {
+            if (ParentObject == null || button != GamepadButton.A || mode != GamepadButtonMode.Down)
+            {
+                return false;
+            }
+            ParentObject.MonsterClicked(ParentObject.MonsterGraphic);
+            return true;
+        }
+
+        public override bool OnGamepadAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector)
+        {
+            return false;
+        }
+
+        /// <summary>The monster and its health, as the display's text dump names the element.</summary>
+        public override string ToString()
+        {
+            if (ParentObject == null)
+            {
+                return "Monster";
+            }
+            return ParentObject.MonsterDef.Name + " " + Utils.FormatBigNumber(System.Math.Max(0, ParentObject.Health)) + "/" + Utils.FormatBigNumber(ParentObject.MonsterDef.MaxHealth);
+        }
+    }
+}

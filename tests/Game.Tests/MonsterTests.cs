@@ -1,0 +1,150 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using CrusadersGame.Defs;
+using CrusadersGame.Effects;
+using CrusadersGame.GamePad;
+using CrusadersGame.GameScreen;
+using UnityGameEngine.GamePad;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MonsterTests
+    {
+        private static Area Area(Play play)
+        {
+            return play.Campaign.GameController.Area;
+        }
+
+        /// <summary>
+        /// A monster of the data spawned by the area as its generator does, already in the play
+        /// area; the hero is benched first (A, Y), so that no attack but the test's own hits it.
+        /// </summary>
+        private static Monster Spawn(Play play, int monsterID)
+        {
+            if (!play.Hero(1).Benched)
+            {
+                play.Press(GamepadButton.A);
+                play.Press(GamepadButton.Y);
+            }
+            Monster monster = Area(play).ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(monsterID, null), null, 1500, 400, false);
+            monster.DoneTransitioning();
+            return monster;
+        }
+
+        [Fact]
+        public void TheAreaSpawnsMonstersThatWalkTowardTheParty()
+        {
+            var play = new Play();
+            play.Tick(0.1f);
+            Monster first = Area(play).ActiveMonsters.Single();
+            float spawnX = first.X;
+            Assert.Contains(first.MonsterDef.Name + " Lvl 1", play.Show());
+
+            play.Tick(3);
+            Assert.True(first.X < spawnX - 300);
+            Assert.Equal(2, Area(play).ActiveMonsters.Count());
+        }
+
+        [Fact]
+        public void AMonsterReachingThePartyHurtsTheFrontHero()
+        {
+            var play = new Play();
+            Monster goblin = Area(play).ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(1, null), null, 900, 360, false);
+            goblin.DoneTransitioning();
+
+            play.Tick(2);
+            Assert.Contains(play.Campaign.GameController.Formation.Slots.First(), goblin.CurrentAttackTargets);
+            Assert.DoesNotContain("Slot 0: Sir Aldous 100/100", play.Show());
+        }
+
+        [Fact]
+        public void AMonsterGivenItsHealthInDamageDiesGivesGoldAndCountsForTheQuest()
+        {
+            var play = new Play();
+            Monster goblin = Spawn(play, 1);
+
+            Target.DamageResult result = goblin.MonsterTarget.Damage(goblin.Health, 1, null);
+            Assert.True(result.Killed);
+            play.Tick(0.4f);
+            Assert.False(goblin.IsAlive);
+            Assert.Equal(103, play.Campaign.Gold);
+            Assert.Equal(9, Area(play).AreaLevel.QuestRemaining);
+            play.Tick(1);
+            Assert.DoesNotContain(goblin, Area(play).ActiveMonsters);
+        }
+
+        [Fact]
+        public void TheHealthBarFollowsTheHealth()
+        {
+            var play = new Play();
+            Monster goblin = Spawn(play, 1);
+            Assert.DoesNotContain("[bar", play.Show());
+
+            goblin.MonsterTarget.Damage(5, 1, null);
+            play.Tick(1);
+            string half = Regex.Match(play.Show(), @"\[bar (\d+)px\]").Groups[1].Value;
+            goblin.MonsterTarget.Damage(2.5, 1, null);
+            play.Tick(1);
+            string quarter = Regex.Match(play.Show(), @"\[bar (\d+)px\]").Groups[1].Value;
+            Assert.InRange(int.Parse(quarter), int.Parse(half) / 2 - 1, int.Parse(half) / 2 + 1);
+        }
+
+        [Fact]
+        public void InAttackModeAClicksTheSelectedMonster()
+        {
+            var play = new Play();
+            Monster goblin = Spawn(play, 1);
+            play.Left(0, 1);
+            GamepadManager.Instance.SelectElement(play.Game.Screen.ConsoleScreenController.ActiveElements.OfType<GamepadMonster>().Single(element => element.ParentObject == goblin));
+            Assert.Contains("> Goblin 10/10", play.Show());
+
+            play.Press(GamepadButton.A);
+            Assert.Equal(9, goblin.Health);
+            Assert.Contains("> Goblin 9/10", play.Show());
+        }
+
+        [Fact]
+        public void EffectsChangeTheDamageAMonsterTakes()
+        {
+            var play = new Play();
+            Monster goblin = Spawn(play, 1);
+            var effect = new Effect(play.Campaign.GameController, new SimpleEffectSource("test"), EffectDef.GetEffectDefFromString("monster_take_damage_mod,50", null), play.Campaign);
+            effect.CheckRequirementsAndApply();
+
+            goblin.MonsterTarget.Damage(4, 1, null);
+            Assert.Equal(4, goblin.Health);
+        }
+
+        [Fact]
+        public void AHitsBasedMonsterCountsHitsAndAnArmoredOneShrugsOffClicks()
+        {
+            var play = new Play();
+            Monster beetle = Spawn(play, 3);
+            Assert.Equal(6, beetle.MonsterDef.MaxHealth);
+            beetle.MonsterTarget.Damage(1000, 1, null);
+            Assert.Equal(5, beetle.Health);
+
+            Monster orc = Spawn(play, 5);
+            double health = orc.Health;
+            orc.DamageMonster(5, Monster.MonsterDamageCategory.Click, 1);
+            Assert.Equal(health, orc.Health);
+            orc.MonsterTarget.Damage(5, 1, null);
+            Assert.True(orc.Health < health);
+        }
+
+        [Fact]
+        public void AnUndeadMonsterRisesAgainWithoutGivingItsGold()
+        {
+            var play = new Play();
+            Monster skeleton = Spawn(play, 4);
+
+            skeleton.MonsterTarget.Damage(skeleton.Health, 1, null);
+            Assert.False(skeleton.IsAlive);
+            Assert.Equal(100, play.Campaign.Gold);
+            play.Tick(4.5f);
+            Assert.True(skeleton.IsAlive);
+            Assert.Equal(skeleton.MonsterDef.MaxHealth, skeleton.Health);
+        }
+    }
+}
