@@ -520,7 +520,7 @@ namespace CrusadersGame.GamePad
                         }
                         else
                         {
-                            if (isWaitingForAreaChange == false)
+                            if (isWaitingForAreaChange == false && !areaChangedWhileHeld)
                             {
                                 StartAreaChange(vector);
                             }
@@ -532,6 +532,7 @@ namespace CrusadersGame.GamePad
                     }
                     else if (mode == GamepadAxisMode.Release)
                     {
+                        areaChangedWhileHeld = false;
                         CheckContinueAreaChange(Vector2.zero);
                     }
                     break;
@@ -629,6 +630,8 @@ namespace CrusadersGame.GamePad
         public bool AreaChangeDirection { get{ if (waitingToGo == AreaDirection.NONE) return true; else return (waitingToGo == AreaDirection.NEXT); } }
 
         bool isWaitingForAreaChange;
+        // Set by an area change and cleared when the stick is released, so one hold changes the area once.
+        bool areaChangedWhileHeld;
         /// <summary>
         /// Backward is only allowed above level 1. Forward is only allowed once no quests remain.
         /// Any other input resets the timer and starts nothing.
@@ -691,6 +694,7 @@ namespace CrusadersGame.GamePad
         private void ChangeArea()
         {
             isWaitingForAreaChange = false;
+            areaChangedWhileHeld = true;
 
             switch (waitingToGo)
             {

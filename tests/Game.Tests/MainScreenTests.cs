@@ -212,6 +212,46 @@ namespace Game.Tests
             Assert.Equal(10, area.AreaLevel.QuestRemaining);
         }
 
+        [Fact]
+        public void HoldingTheRightStickChangesTheAreaOnceItsQuestIsDone()
+        {
+            var play = new Play();
+            KillTheQuest(play);
+            Assert.Equal(2, play.Campaign.HighestAvailableAreaLevel);
+
+            HoldRightStick(play, 1, 1.2f);
+            Assert.Equal(2, UserDataArea().AreaLevel.Level);
+            Assert.True(play.Campaign.GameController.Transistioning);
+
+            // Going forward turned auto-progress on: the next quest done moves on by itself.
+            play.Tick(1.5f);
+            KillTheQuest(play);
+            Assert.Equal(3, UserDataArea().AreaLevel.Level);
+
+            play.Tick(1.5f);
+            HoldRightStick(play, -1, 4);
+            Assert.Equal(2, UserDataArea().AreaLevel.Level);
+        }
+
+        private static void KillTheQuest(Play play)
+        {
+            Area area = UserDataArea();
+            while (UserDataArea() == area && area.AreaLevel.QuestRemaining > 0)
+            {
+                Monster goblin = UserDataArea().ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(1, null), null, 1500, 400, false);
+                goblin.DoneTransitioning();
+                goblin.MonsterTarget.Damage(goblin.Health, 1, null);
+                play.Tick(0.5f);
+            }
+        }
+
+        private static void HoldRightStick(Play play, float x, float seconds)
+        {
+            GamepadManager.Instance.MoveStick(GamepadAxis.RightStick, new UnityEngine.Vector2(x, 0));
+            play.Tick(seconds);
+            GamepadManager.Instance.ReleaseStick(GamepadAxis.RightStick);
+        }
+
         private static Area UserDataArea()
         {
             return CrusadersGame.User.UserData.Instance.ActiveCampaignData.GameController.Area;

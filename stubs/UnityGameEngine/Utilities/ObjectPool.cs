@@ -23,10 +23,14 @@ namespace UnityGameEngine.Utilities
         }
     }
 
-    /// <summary>Pool of objects built with a one-argument constructor, of T or of a given subtype.</summary>
+    /// <summary>
+    /// Pool of objects built with a one-argument constructor, of T or of a given subtype. An object
+    /// is handed back out only for the argument it was built with.
+    /// </summary>
     public class ObjectPool<T, TArg>
     {
-        private readonly Stack<T> free = new Stack<T>();
+        private readonly List<KeyValuePair<T, TArg>> free = new List<KeyValuePair<T, TArg>>();
+        private readonly Dictionary<object, TArg> builtWith = new Dictionary<object, TArg>();
         private readonly Type concreteType;
 
         public ObjectPool() : this(typeof(T)) { }
@@ -38,14 +42,24 @@ namespace UnityGameEngine.Utilities
 
         public T GetNextObject(TArg arg)
         {
-            return free.Count > 0 ? free.Pop() : (T)Activator.CreateInstance(concreteType, arg);
+            int index = free.FindLastIndex(pair => Equals(pair.Value, arg));
+            if (index >= 0)
+            {
+                T reused = free[index].Key;
+                free.RemoveAt(index);
+                return reused;
+            }
+            T built = (T)Activator.CreateInstance(concreteType, arg);
+            builtWith[built] = arg;
+            return built;
         }
 
         public void ReturnObject(T obj)
         {
-            if (obj != null && !free.Contains(obj))
+            TArg arg;
+            if (obj != null && builtWith.TryGetValue(obj, out arg) && !free.Exists(pair => ReferenceEquals(pair.Key, obj)))
             {
-                free.Push(obj);
+                free.Add(new KeyValuePair<T, TArg>(obj, arg));
             }
         }
     }
