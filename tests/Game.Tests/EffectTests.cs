@@ -19,15 +19,18 @@ namespace Game.Tests
         public void ACampaignEffectShowsInTheCollectionsUnderIt()
         {
             var play = new Play();
-            EffectKeyCollection area = play.Campaign.GameController.Area.EffectKeys;
+            var goblin = play.Campaign.GameController.Area.ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(1, null), null, 1500, 400, false);
+            goblin.DoneTransitioning();
+            EffectKeyCollection monster = goblin.EffectKeys;
 
             Effect slow = Apply(play, "monster_speed_mod,-25", play.Campaign);
-            Assert.Single(area.GetEffectsByKey("monster_speed_mod"));
+            Assert.Single(monster.GetEffectsByKey("monster_speed_mod"));
             Assert.Single(play.Hero(1).EffectKeys.GetEffectsByKey("monster_speed_mod"));
-            Assert.Equal(0.75, area.GetEffectChainValue("monster_speed_mod", 1, null), 6);
+            Assert.Equal(0.75, monster.GetEffectChainValue("monster_speed_mod", 1, null), 6);
+            Assert.Equal(goblin.MonsterDef.Speed * 0.75, goblin.GetCurrentSpeed(), 3);
 
             slow.UnApply();
-            Assert.Equal(1, area.GetEffectChainValue("monster_speed_mod", 1, null));
+            Assert.Equal(1, monster.GetEffectChainValue("monster_speed_mod", 1, null));
         }
 
         [Fact]
@@ -58,6 +61,23 @@ namespace Game.Tests
             Assert.Single(campaign.GetEffectsByKey("gold_multiplier"));
             play.Tick(0.6f);
             Assert.Empty(campaign.GetEffectsByKey("gold_multiplier"));
+        }
+
+        [Fact]
+        public void AGoblinsBlowHalvesTheHeroDamageForThreeSeconds()
+        {
+            var play = new Play();
+            var area = play.Campaign.GameController.Area;
+            CrusadersGame.GameScreen.Monster goblin = area.ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(1, null), null, 900, 360, false);
+            goblin.DoneTransitioning();
+            play.Tick(1.5f);
+            Assert.Single(play.Hero(1).EffectKeys.GetEffectsByKey("hero_dps_mod"));
+            Assert.Equal(0.5, play.Campaign.BaseDPS, 6);
+
+            goblin.MonsterTarget.Damage(goblin.Health, 1, null);
+            play.Tick(3.5f);
+            Assert.Empty(play.Hero(1).EffectKeys.GetEffectsByKey("hero_dps_mod"));
+            Assert.Equal(1, play.Campaign.BaseDPS, 6);
         }
 
         [Fact]
