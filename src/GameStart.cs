@@ -30,6 +30,7 @@ namespace CrusadersGame
             // TV-safe margins: 5% of the width at the sides, 5% of the height at the bottom.
             GameSettings.UnsafeSpaceSide = 96;
             GameSettings.UnsafeSpaceEnd = 54;
+            GameSettings.LoadLocalSettings();
 
             using (var reader = new StreamReader(typeof(GameStart).Assembly.GetManifestResourceStream("game-data.json")))
             {

@@ -12,8 +12,17 @@ namespace Game.Tests
     {
         private const float FrameSeconds = 1f / 30f;
 
-        public Play()
+        /// <summary>A new start; a new player's local settings unless the last start's are kept.</summary>
+        public Play(bool keepLocalSettings = false)
         {
+            string settings = System.IO.Path.Combine(System.AppContext.BaseDirectory, "local-settings.json");
+            if (!keepLocalSettings)
+            {
+                System.IO.File.Delete(settings);
+                GameSettings.DontShowUpgradeWarning = false;
+                UserOptions.DisableBlood = false;
+                UserOptions.DisableFlashingEffects = false;
+            }
             Game = GameStart.Start();
         }
 
