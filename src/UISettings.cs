@@ -1,7 +1,9 @@
 namespace CrusadersGame
 {
+    /// <summary>Layout choices of the UI.</summary>
     public static class UISettings
     {
-        public static bool LargeCreditsDialog { get; internal set; }
+        /// <summary>The console shows the credits full screen.</summary>
+        public static bool LargeCreditsDialog { get { return GameSettings.IsConsole; } }
     }
 }

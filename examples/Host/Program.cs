@@ -79,6 +79,17 @@ internal static class Program
                     found.OnClick();
                 }
                 break;
+            case "type":
+                DrawableTextField field = DrawableTextField.Focused;
+                if (field == null)
+                {
+                    Console.WriteLine("no text field has focus");
+                }
+                else
+                {
+                    field.SetText(field.GetText() + line.Substring(words[0].Length).Trim(), field.GetFont());
+                }
+                break;
             case "show":
                 Console.Write(DisplayTree.Write(game.Screen));
                 break;

@@ -12,6 +12,8 @@ namespace CrusadersGame.Defs
         private readonly Dictionary<int, HeroDef> heroDefines = new Dictionary<int, HeroDef>();
         private readonly Dictionary<int, EffectDef> effectDefines = new Dictionary<int, EffectDef>();
         private readonly Dictionary<int, Dictionary<string, object>> monsterDefines = new Dictionary<int, Dictionary<string, object>>();
+        private readonly Dictionary<int, ChestTypeDef> chestTypeDefines = new Dictionary<int, ChestTypeDef>();
+        private readonly Dictionary<string, object> textDefines;
 
         public CrusadersGameDataSet(Dictionary<string, object> data)
         {
@@ -34,10 +36,28 @@ namespace CrusadersGame.Defs
                 monsterDefines[SafeRead.Int(monster, "id")] = monster;
             }
             CampaignDefines = ReadObjects(data, "campaign_defines").Select(campaign => new CampaignDef(campaign)).ToList();
+            ResetCurrencyDefines = ReadObjects(data, "reset_currency_defines").Select(currency => new ResetCurrencyDef(currency)).ToList();
+            ResetTierDefines = ReadObjects(data, "reset_tier_defines").Select(tier => new ResetTierDef(tier)).ToList();
+            FormationLayouts = ReadObjects(data, "formation_layouts").Select(layout => new FormationLayoutDef(layout)).ToList();
+            foreach (var chest in ReadObjects(data, "chest_type_defines"))
+            {
+                var def = new ChestTypeDef(chest);
+                chestTypeDefines[def.ID] = def;
+            }
+            BuffDefines = ReadObjects(data, "buff_defines").Select(buff => new BuffDef(buff)).ToList();
+            FamiliarDefines = ReadObjects(data, "familiar_defines").Select(familiar => new FamiliarDef(familiar)).ToList();
+            textDefines = SafeRead.DictStrObj(data, "text_defines");
+            NewsDefines = ReadObjects(data, "news_defines").Select(news => new NewsDef(news)).ToList();
         }
 
         public static CrusadersGameDataSet Instance { get; internal set; }
-        public string GetTextDefineByKey(string key) { throw new NotImplementedException(); }
+        /// <summary>A text of the data's "text_defines" by its key; null when there is none.</summary>
+        public string GetTextDefineByKey(string key)
+        {
+            object text;
+            return textDefines.TryGetValue(key, out text) ? text as string : null;
+        }
+
         public EffectDef GetEffectDefByID(int id)
         {
             EffectDef def;
@@ -50,9 +70,20 @@ namespace CrusadersGame.Defs
             return heroDefines.TryGetValue(id, out def) ? def : null;
         }
 
-        public ChestTypeDef GetChestTypeDefByID(int id) { throw new NotImplementedException(); }
-        public ResetCurrencyDef GetResetCurrencyDefByID(int id) { throw new NotImplementedException(); }
+        public ChestTypeDef GetChestTypeDefByID(int id)
+        {
+            ChestTypeDef def;
+            return chestTypeDefines.TryGetValue(id, out def) ? def : null;
+        }
+
+        public ResetCurrencyDef GetResetCurrencyDefByID(int id)
+        {
+            return ResetCurrencyDefines.FirstOrDefault(def => def.ID == id);
+        }
+
         public IEnumerable<ResetCurrencyDef> ResetCurrencyDefines { get; private set; }
+        /// <summary>The tiers of blessings of every favor, in the data's order.</summary>
+        internal List<ResetTierDef> ResetTierDefines { get; private set; }
         public List<NewsDef> NewsDefines { get; private set; }
 
         /// <summary>A monster's data; each spawn builds its own MonsterDef from it (AreaDef.CreateMonsterDef).</summary>
@@ -63,6 +94,10 @@ namespace CrusadersGame.Defs
 
         internal IEnumerable<HeroDef> HeroDefines { get { return heroDefines.Values; } }
         internal List<CampaignDef> CampaignDefines { get; private set; }
+        /// <summary>The layouts the formation wheel offers.</summary>
+        internal List<FormationLayoutDef> FormationLayouts { get; private set; }
+        internal List<BuffDef> BuffDefines { get; private set; }
+        internal List<FamiliarDef> FamiliarDefines { get; private set; }
 
         /// <summary>Reads the game data (JSON) into the data set that Instance serves.</summary>
         internal static CrusadersGameDataSet Load(string json)

@@ -12,6 +12,7 @@ namespace CrusadersGame.Defs
             SeatID = SafeRead.Int(data, "seat_id");
             Name = SafeRead.GetString(data, "name");
             PortraitGraphic = SafeRead.Int(data, "portrait_graphic");
+            PortraitCenterOffset = new Vector2(PortraitSize / 2f, PortraitSize / 2f);
             Graphic = SafeRead.Int(data, "graphic");
             BaseCost = SafeRead.Double(data, "base_cost");
             CostGrowth = SafeRead.Double(data, "cost_growth");
@@ -33,7 +34,12 @@ namespace CrusadersGame.Defs
         public string Name { get; private set; }
         public AnimationSequencesDef AnimationFrames { get; private set; }
         public int PortraitGraphic { get; private set; }
+
+        /// <summary>The point of the portrait graphic that goes on a card's centre: the portrait's middle.</summary>
         public Vector2 PortraitCenterOffset { get; private set; }
+
+        /// <summary>Width and height of a portrait graphic, in px.</summary>
+        private const int PortraitSize = 100;
 
         /// <summary>Seat the hero belongs to (one hero of each seat can be fielded).</summary>
         internal int SeatID { get; private set; }

@@ -277,9 +277,8 @@ namespace CrusadersGame.Dialogs
             //Multi-Resolution Support
             if(UISettings.LargeCreditsDialog)
             {
-                // In the large layout the background is resized to the content height, so
-                // PopulateContentDrawable must run before this.
-                background.GetSprite().SetAsBox(DialogWidth, (int)textPosY, Color.red, new Color(0.1f, 0.1f, 0.1f, 1.0f));
+                // In the large layout the background is a box the size of the dialog.
+                background.GetSprite().SetAsBox(DialogWidth, DialogHeight, Color.red, new Color(0.1f, 0.1f, 0.1f, 1.0f));
             }
             //Multi-Resolution Support Ended
         }

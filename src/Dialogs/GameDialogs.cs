@@ -3,6 +3,7 @@ using CrusadersGame.Dialogs.BlessingsStore;
 using CrusadersGame.Dialogs.Inventory;
 using CrusadersGame.Dialogs.News;
 using CrusadersGame.Dialogs.OpenChest;
+using CrusadersGame.Dialogs.Shop;
 using CrusadersGame.GameScreen;
 using CrusadersGame.GameScreen.UIComponents;
 using CrusadersGame.User;
@@ -21,6 +22,12 @@ namespace CrusadersGame.Dialogs
         private NewsletterDialog newsletter;
         private CreditsDialog credits;
         private SettingsDialog settings;
+        private HeroInfoPanelDialog heroInfoPanel;
+        private OpenChestDialog openChest;
+        private ShopDialog shop;
+        private InventoryItemSelectDialog itemSelect;
+        private ColoredGameToolTip toolTip;
+        private ChangelogDialog changelog;
 
         public static GameDialogs Instance { get; } = new GameDialogs();
 
@@ -38,6 +45,12 @@ namespace CrusadersGame.Dialogs
                 newsletter = null;
                 credits = null;
                 settings = null;
+                heroInfoPanel = null;
+                openChest = null;
+                shop = null;
+                itemSelect = null;
+                toolTip = null;
+                changelog = null;
             }
         }
 
@@ -78,14 +91,58 @@ namespace CrusadersGame.Dialogs
             settings.Show();
         }
 
-        public void ShowHeroInfoPanelDialog(Hero hero, CrusadersGameController controller, int x, int y) { throw new NotImplementedException(); }
-        public void ShowPrettyMessageBox(string text, string okText, string cancelText, Action<bool> onResult) { throw new NotImplementedException(); }
-        public void ShowResetUpgradeWarningMessage(string text, Action<bool> onResult, Action<bool> onDontShowAgainToggled) { throw new NotImplementedException(); }
-        public OpenChestDialog ShowOpenChestDialog(CrusadersGameController controller, Action onClose) { throw new NotImplementedException(); }
-        public void ShowShopDialog(ActiveCampaignData campaign, CrusadersGameController controller, Action onClose) { throw new NotImplementedException(); }
-        public void ShowInventoryItemSelectDialog(InventoryItemData item, int x, int y, Action<int> onConfirm) { throw new NotImplementedException(); }
-        public void ShowColoredToolTip(ToolTipData data, int x, int y, ColoredGameToolTip.Position position) { throw new NotImplementedException(); }
-        public void HideColoredToolTip() { throw new NotImplementedException(); }
-        public void ShowChangelogDialog(UserData userData) { throw new NotImplementedException(); }
+        public void ShowHeroInfoPanelDialog(Hero hero, CrusadersGameController controller, int x, int y)
+        {
+            (heroInfoPanel = heroInfoPanel ?? new HeroInfoPanelDialog(dialogLayer)).Show(hero, x, y);
+        }
+
+        /// <summary>The game's Yes/No box on the dialog layer; onResult(true) on OK.</summary>
+        public void ShowPrettyMessageBox(string text, string okText, string cancelText, Action<bool> onResult)
+        {
+            new PrettyMessageBox(dialogLayer, text, okText, cancelText, onResult).ShowDialog();
+        }
+
+        /// <summary>A blessing's spend warning with a "Don't show again" toggle, told at once of each change.</summary>
+        public void ShowResetUpgradeWarningMessage(string text, Action<bool> onResult, Action<bool> onDontShowAgainToggled)
+        {
+            new PrettyMessageBox(dialogLayer, text, "Yes", "No", onResult, onDontShowAgainToggled).ShowDialog();
+        }
+        /// <summary>Opens the chest dialog empty; the caller opens chests in it (OpenLoot).</summary>
+        public OpenChestDialog ShowOpenChestDialog(CrusadersGameController controller, Action onClose)
+        {
+            (openChest = openChest ?? new OpenChestDialog(dialogLayer)).Show(onClose);
+            return openChest;
+        }
+
+        public void ShowShopDialog(ActiveCampaignData campaign, CrusadersGameController controller, Action onClose)
+        {
+            (shop = shop ?? new ShopDialog(dialogLayer)).Show(onClose);
+        }
+
+        /// <summary>The amount picker, centred on (x, y).</summary>
+        public void ShowInventoryItemSelectDialog(InventoryItemData item, int x, int y, Action<int> onConfirm)
+        {
+            (itemSelect = itemSelect ?? new InventoryItemSelectDialog(dialogLayer)).Show(item, x, y, onConfirm);
+        }
+
+        /// <summary>Shows the one tooltip on top of the dialog layer.</summary>
+        public void ShowColoredToolTip(ToolTipData data, int x, int y, ColoredGameToolTip.Position position)
+        {
+            toolTip = toolTip ?? new ColoredGameToolTip();
+            toolTip.Show(data, x, y, position);
+            dialogLayer.addChild(toolTip);
+        }
+
+        public void HideColoredToolTip()
+        {
+            if (toolTip != null)
+            {
+                toolTip.RemoveFromParent();
+            }
+        }
+        public void ShowChangelogDialog(UserData userData)
+        {
+            (changelog = changelog ?? new ChangelogDialog(dialogLayer)).Show();
+        }
     }
 }

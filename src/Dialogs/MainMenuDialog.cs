@@ -1,6 +1,5 @@
 using System;
 using CrusadersGame.GameScreen;
-using UnityEngine;
 using UnityGameEngine.Dialogs;
 using UnityGameEngine.Display;
 using UnityGameEngine.GamePad;
@@ -59,7 +58,7 @@ namespace CrusadersGame.Dialogs
         /// <summary>The menu closes, then the button's dialog opens.</summary>
         private void AddButton(string text, Action open)
         {
-            var button = new MenuButton(text);
+            var button = new PadButton("Button_SimpleBlue", text);
             button.OnClick = () =>
             {
                 Hide();
@@ -70,35 +69,6 @@ namespace CrusadersGame.Dialogs
             button.Y = Spacing + buttonCount * (ButtonHeight + Spacing);
             addChild(button);
             buttonCount++;
-        }
-
-        /// <summary>A menu button the pad can select; A clicks it.</summary>
-        private class MenuButton : DrawableButton, IGamepadElement
-        {
-            public MenuButton(string text) : base("Button_SimpleBlue", text)
-            {
-            }
-
-            public bool OnGamepadSelectionChanged(bool wasSelected)
-            {
-                Tint = wasSelected ? Color.yellow : Color.white;
-                return true;
-            }
-
-            public bool OnGamepadButton(GamepadButton button, GamepadButtonMode mode)
-            {
-                if (button == GamepadButton.A && mode == GamepadButtonMode.Down && Enabled && OnClick != null)
-                {
-                    OnClick();
-                    return true;
-                }
-                return false;
-            }
-
-            public bool OnGamepadAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector)
-            {
-                return false;
-            }
         }
     }
 }

@@ -124,13 +124,13 @@ namespace CrusadersGame.Dialogs
             LayoutDisplay();
         }
 
-        private void ShowInvalidEmailMessage(string email)
+        private void ShowInvalidEmailMessage(string email, Action onSuccess)
         {
             fancyIconDisplay.Init(702, "Newsletter Sign-Up",
                 "\"" + email + "\" does not appear to be a valid email address", "Try re-entering your email");
             fancyIconDisplay.AddTextField();
             fancyIconDisplay.SetButtons(new List<string> { "Retry", "Close" },
-                new List<Action> { () => SubmitEmail(() => { ShowThankYouForSigningUpMessage(); }), () => { Hide(false); } });
+                new List<Action> { () => SubmitEmail(onSuccess), () => { Hide(false); } });
             LayoutDisplay();
         }
 
@@ -168,7 +168,7 @@ namespace CrusadersGame.Dialogs
             }
             else
             {
-                ShowInvalidEmailMessage(email);
+                ShowInvalidEmailMessage(email, onSuccess);
             }
         }
 

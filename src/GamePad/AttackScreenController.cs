@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using CrusadersGame.GameScreen;
@@ -9,20 +8,22 @@ using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GamePad
 {
-    /// <summary>Attack mode: the live area's monsters and distractions are what the pad selects.</summary>
+    /// <summary>Attack mode: the live area's monsters and distractions are what the pad selects; its wheel is the ultimate wheel.</summary>
     public class AttackScreenController : ConsoleScreenController
     {
         private readonly ObjectPool<GamepadDistraction> distractionPool = new ObjectPool<GamepadDistraction>();
         private readonly ObjectPool<GamepadMonster> monsterPool = new ObjectPool<GamepadMonster>();
         private readonly List<IGamepadElement> elements = new List<IGamepadElement>();
+        private readonly UltimateWheelHandler wheelHandler;
 
         public AttackScreenController(CrusadersGameController controller)
         {
             this.controller = controller;
+            wheelHandler = new UltimateWheelHandler(controller);
         }
 
         public override ConsoleCrusadersGameScreen.ScreenMode Mode { get { return ConsoleCrusadersGameScreen.ScreenMode.Attack; } }
-        public override WheelHandler WheelHandler { get { throw new NotImplementedException(); } }
+        public override WheelHandler WheelHandler { get { return wheelHandler; } }
         public override IEnumerable<IGamepadElement> ActiveElements { get { return elements; } }
 
         public override void Init()

@@ -387,6 +387,7 @@ namespace CrusadersGame.GamePad
                         break;
                     case GamepadButton.DPadLeft:
                     case GamepadButton.DPadRight:
+                        DPadDialogHotkey(button);
                         break;
                     case GamepadButton.A:
                         if (activeMode == ScreenMode.Cards)
@@ -438,9 +439,11 @@ namespace CrusadersGame.GamePad
                 {
                     case GamepadButton.LeftBump:
                         // The game stays paused while the ultimate wheel is open. It resumes when
-                        // LeftBump is released.
-                        this.gameController.Pause();
-                        ActivateWheel(attackScreen.WheelHandler, WheelType.Ultimate);
+                        // LeftBump is released or a wedge is confirmed.
+                        if (ActivateWheel(attackScreen.WheelHandler, WheelType.Ultimate))
+                        {
+                            this.gameController.Pause();
+                        }
                         break;
                     case GamepadButton.LeftTrigger:
                         
@@ -811,6 +814,7 @@ namespace CrusadersGame.GamePad
                             case GamepadButton.A:
                                 gamepadManager.WheelSelectionConfirmed(button);
                                 RemoveWheel(WheelType.Menu);
+                                gameController.Resume();
                                 return true;
                         }
                     }

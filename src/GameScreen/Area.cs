@@ -26,7 +26,6 @@ namespace CrusadersGame.GameScreen
         private readonly ObjectPool<Monster, CrusadersGameController> monsterPool = new ObjectPool<Monster, CrusadersGameController>();
         private readonly HashSet<Monster> wiredMonsters = new HashSet<Monster>();
         private readonly List<Monster> monsters = new List<Monster>();
-        private readonly List<KeyValuePair<Monster, AdditionalMonsterEffects>> additionalEffects = new List<KeyValuePair<Monster, AdditionalMonsterEffects>>();
         private readonly MonsterGenerator generator;
         private readonly IEffectSource clickSource = new SimpleEffectSource("Clicking");
         private bool failed;
@@ -72,14 +71,13 @@ namespace CrusadersGame.GameScreen
         {
         }
 
+        /// <summary>No monster of this slice gives others effects (MonsterDef.GetOtherMonsterEffects is empty).</summary>
         public void AddAdditionalMonsterEffects(Monster monster, AdditionalMonsterEffects effects)
         {
-            additionalEffects.Add(new KeyValuePair<Monster, AdditionalMonsterEffects>(monster, effects));
         }
 
         public void RemoveAdditionalMonsterEffects(Monster monster, AdditionalMonsterEffects effects)
         {
-            additionalEffects.Remove(new KeyValuePair<Monster, AdditionalMonsterEffects>(monster, effects));
         }
 
         public FormationSlot GetAttackTarget(AttackDef.AttackTarget target)

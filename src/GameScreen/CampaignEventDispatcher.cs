@@ -72,5 +72,10 @@ namespace CrusadersGame.GameScreen
         {
             if (HeroSlotChanged != null) HeroSlotChanged(campaign, hero);
         }
+
+        internal void FireBuffInventoryChanged(ActiveCampaignData campaign, BuffDef buff)
+        {
+            if (BuffInventoryChanged != null) BuffInventoryChanged(campaign, buff);
+        }
     }
 }

@@ -9,6 +9,14 @@ namespace CrusadersGame.GameScreen
     /// <summary>Hub of one game session: the player's data, the campaign, the formation and the screen.</summary>
     public class CrusadersGameController
     {
+        /// <summary>The fight takes place between these heights, above the bottom bar.</summary>
+        private const int PlayAreaTop = 200;
+        private const int PlayAreaBottom = 600;
+
+        /// <summary>Seconds the screen takes to move to another area.</summary>
+        private const float TransitionSeconds = 1f;
+        private readonly SimpleTimer transitionTimer = new SimpleTimer();
+
         public CrusadersGameController(CrusadersGameScreen gameScreen, UnityGameEngine.Game game, UserData userData)
         {
             GameScreen = gameScreen;
@@ -25,14 +33,6 @@ namespace CrusadersGame.GameScreen
             SetActiveAreaByID(1, false);
         }
 
-        /// <summary>The fight takes place between these heights, above the bottom bar.</summary>
-        private const int PlayAreaTop = 200;
-        private const int PlayAreaBottom = 600;
-
-        /// <summary>Seconds the screen takes to move to another area.</summary>
-        private const float TransitionSeconds = 1f;
-        private readonly SimpleTimer transitionTimer = new SimpleTimer();
-
         public ActiveCampaignData ActiveCampaignData { get; private set; }
         public UserData UserData { get; private set; }
         public GameRuleSet CurrentRules { get; private set; }
@@ -47,6 +47,7 @@ namespace CrusadersGame.GameScreen
         public UnityGameEngine.Game Game { get; private set; }
         public bool Paused { get; private set; }
         public bool Transistioning { get; private set; }
+
         public void Pause()
         {
             Paused = true;

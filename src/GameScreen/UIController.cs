@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using CrusadersGame.Effects;
 using CrusadersGame.GameScreen.UIComponents;
 using CrusadersGame.GameScreen.UIComponents.BottomBar;
@@ -61,6 +62,11 @@ namespace CrusadersGame.GameScreen
         {
             ActiveCampaignData campaign = controller.ActiveCampaignData;
             BottomBar.Init();
+            // The cards learn which heroes the campaign starts with seated (before the DPS message listens).
+            foreach (Hero hero in campaign.HeroHandler.Heroes.Where(hero => !hero.Benched))
+            {
+                campaign.EventDispatcher.FireHeroSlotChanged(campaign, hero);
+            }
             ShowGold(campaign, campaign.Gold);
             dpsMessage.Init(campaign);
             spellDamageMessage.Init(campaign);

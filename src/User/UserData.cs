@@ -16,6 +16,12 @@ namespace CrusadersGame.User
             EventDispatcher = new UserEventDispatcher();
             ActiveCampaignData = new ActiveCampaignData(data.CampaignDefines[0], data);
             RedRubies = SafeRead.Int(details, "red_rubies");
+            ResetCurrencyHandler = new UserResetCurrencyHandler(details, data);
+            ResetUpgradeHandler = new UserResetUpgradeHandler(details, data, this);
+            ObjectiveHandler = new UserObjectiveHandler(ActiveCampaignData, ResetUpgradeHandler, data);
+            EventDispatcher.GameStarted += userData => ObjectiveHandler.ReapplyEffects(userData.ActiveCampaignData.GameController);
+            ChestHandler = new UserChestHandler(SafeRead.DictStrObj(details, "chests"));
+            BuffHandler = new UserBuffHandler(SafeRead.DictStrObj(details, "buffs"), data);
             NewsletterEmail = SafeRead.GetString(details, "newsletter_email");
         }
 
@@ -35,11 +41,36 @@ namespace CrusadersGame.User
         public UserResetCurrencyHandler ResetCurrencyHandler { get; private set; }
         public UserChestHandler ChestHandler { get; private set; }
         public UserBuffHandler BuffHandler { get; private set; }
-        public int RedRubies { get; private set; }
-        public void SetLastNewsSeen(int newsId) { throw new NotImplementedException(); }
+        /// <summary>The player's premium gems, as the game server last told them.</summary>
+        public int RedRubies { get; internal set; }
+        /// <summary>Keeps the newest news seen in the player's state at the game server.</summary>
+        public void SetLastNewsSeen(int newsId)
+        {
+            GameServer.Instance.Call("set_last_news_seen", new Dictionary<string, object> { { "news_id", newsId } });
+        }
+
         public bool SignedUpForNewsLetter { get { return NewsletterEmail != null; } }
         public string NewsletterEmail { get; private set; }
-        public void SubmitNewsletterEmail(string email, Action<Dictionary<string, object>> onResponse) { throw new NotImplementedException(); }
-        public void UnsubscribeNewsletter(Action<Dictionary<string, object>> onResponse) { throw new NotImplementedException(); }
+        /// <summary>Signs the player up for the newsletter (or changes the address) at the game server; the server's answer goes to onResponse.</summary>
+        public void SubmitNewsletterEmail(string email, Action<Dictionary<string, object>> onResponse)
+        {
+            Dictionary<string, object> response = GameServer.Instance.Call("submit_newsletter_email", new Dictionary<string, object> { { "email", email } });
+            if (SafeRead.Bool(response, "success"))
+            {
+                NewsletterEmail = email;
+            }
+            onResponse(response);
+        }
+
+        /// <summary>Takes the player off the newsletter at the game server; the server's answer goes to onResponse.</summary>
+        public void UnsubscribeNewsletter(Action<Dictionary<string, object>> onResponse)
+        {
+            Dictionary<string, object> response = GameServer.Instance.Call("unsubscribe_newsletter", null);
+            if (SafeRead.Bool(response, "success"))
+            {
+                NewsletterEmail = null;
+            }
+            onResponse(response);
+        }
     }
 }

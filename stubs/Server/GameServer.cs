@@ -11,14 +11,20 @@ namespace Server
 
         private int redRubies;
         private string newsletterEmail;
-        private readonly Dictionary<int, double> currencyAmounts = new Dictionary<int, double>();
+        private int lastNewsSeen;
+        /// <summary>A new player's favor: 1000 of the permanent favor (id 1) and 200 of the event favor (id 2).</summary>
+        private readonly Dictionary<int, double> currencyAmounts = new Dictionary<int, double> { { 1, 1000 }, { 2, 200 } };
         private readonly Dictionary<int, double> currencySpent = new Dictionary<int, double>();
-        private readonly Dictionary<int, long> lastConvertTimes = new Dictionary<int, long>();
+        private readonly Dictionary<int, Dictionary<string, object>> lastConverts = new Dictionary<int, Dictionary<string, object>>();
+        /// <summary>The event favor must be converted a week after the server started.</summary>
+        private readonly Dictionary<int, long> forceConvertTimes = new Dictionary<int, long> { { 2, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400 } };
         private readonly Dictionary<int, int> upgradeLevels = new Dictionary<int, int>();
         private readonly Dictionary<int, int> upgradeCurrencies = new Dictionary<int, int>();
-        private readonly Dictionary<int, int> chests = new Dictionary<int, int>();
-        private readonly Dictionary<int, int> buffs = new Dictionary<int, int>();
+        /// <summary>A new player's chests and buffs (by chest type and buff id): a few of the data's.</summary>
+        private readonly Dictionary<int, int> chests = new Dictionary<int, int> { { 1, 3 } };
+        private readonly Dictionary<int, int> buffs = new Dictionary<int, int> { { 1, 5 }, { 2, 3 } };
         private readonly Dictionary<int, int> heroCards = new Dictionary<int, int>();
+        private readonly Dictionary<int, int> familiars = new Dictionary<int, int>();
         private readonly Random random = new Random();
 
         /// <summary>Premium gems start at 0; only a test's own call sets them.</summary>
@@ -37,8 +43,10 @@ namespace Server
                 case "convert_reset_currency": return ConvertResetCurrency(request);
                 case "use_buff": return UseBuff(request);
                 case "open_chest": return OpenChest(request);
+                case "purchase_familiar": return PurchaseFamiliar(request);
                 case "submit_newsletter_email": return SubmitNewsletterEmail(request);
                 case "unsubscribe_newsletter": return UnsubscribeNewsletter();
+                case "set_last_news_seen": lastNewsSeen = ReadInt(request, "news_id"); return Success("last_news_seen", lastNewsSeen);
                 case "store_purchase": return Failure("unpaid");
                 default: return Failure("unknown call " + call);
             }
@@ -51,7 +59,44 @@ namespace Server
             {
                 { "red_rubies", redRubies },
                 { "newsletter_email", newsletterEmail },
+                { "chests", IdCounts(chests) },
+                { "buffs", IdCounts(buffs) },
+                { "hero_cards", IdCounts(heroCards) },
+                { "familiars", IdCounts(familiars) },
+                { "last_news_seen", lastNewsSeen },
+                { "time", DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                { "reset_currencies", ResetCurrencies() },
+                { "reset_upgrades", ResetUpgrades() },
             };
+        }
+
+        /// <summary>Each favor's balance, spend, forced-conversion time and last conversion.</summary>
+        private List<object> ResetCurrencies()
+        {
+            var currencies = new List<object>();
+            foreach (var pair in currencyAmounts)
+            {
+                currencies.Add(new Dictionary<string, object>
+                {
+                    { "id", pair.Key },
+                    { "amount", pair.Value },
+                    { "spent", Get(currencySpent, pair.Key) },
+                    { "force_convert_time", Get(forceConvertTimes, pair.Key) },
+                    { "last_convert", Get(lastConverts, pair.Key) },
+                });
+            }
+            return currencies;
+        }
+
+        /// <summary>Each blessing's level.</summary>
+        private List<object> ResetUpgrades()
+        {
+            var upgrades = new List<object>();
+            foreach (var pair in upgradeLevels)
+            {
+                upgrades.Add(new Dictionary<string, object> { { "id", pair.Key }, { "level", pair.Value } });
+            }
+            return upgrades;
         }
 
         /// <summary>Takes the price from the favor's balance and raises the blessing one level.</summary>
@@ -98,8 +143,8 @@ namespace Server
             int toID = ReadInt(request, "to_currency_id");
             double multiplier = ReadDouble(request, "multiplier");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            long last;
-            if (lastConvertTimes.TryGetValue(fromID, out last) && now - last < ReadDouble(request, "cooldown_seconds"))
+            Dictionary<string, object> last;
+            if (lastConverts.TryGetValue(fromID, out last) && now - (long)last["time"] < ReadDouble(request, "cooldown_seconds"))
             {
                 return Failure("cooldown");
             }
@@ -111,7 +156,7 @@ namespace Server
             double earned = converted * multiplier;
             currencyAmounts[fromID] = 0;
             currencyAmounts[toID] = Get(currencyAmounts, toID) + earned;
-            lastConvertTimes[fromID] = now;
+            lastConverts[fromID] = new Dictionary<string, object> { { "time", now }, { "converted", converted }, { "earned", earned }, { "reset_currency_id", toID } };
             return Success("time", now, "converted", converted, "earned", earned, "reset_currency_id", toID);
         }
 
@@ -148,10 +193,23 @@ namespace Server
                 case "hero": heroCards[id] = Get(heroCards, id) + count; break;
                 case "buff": buffs[id] = Get(buffs, id) + count; break;
                 case "chest": chests[id] = Get(chests, id) + count; break;
-                case "red_rubies": redRubies += count; break;
                 default: return Failure("unknown loot");
             }
             return Success("loot", new List<object> { loot }, "chests_left", chests[chestID]);
+        }
+
+        /// <summary>Takes the familiar's price from the red rubies and gives it to the player.</summary>
+        private Dictionary<string, object> PurchaseFamiliar(Dictionary<string, object> request)
+        {
+            int familiarID = ReadInt(request, "familiar_id");
+            int cost = ReadInt(request, "gem_cost");
+            if (cost < 0 || redRubies < cost)
+            {
+                return Failure("not enough red rubies");
+            }
+            redRubies -= cost;
+            familiars[familiarID] = Get(familiars, familiarID) + 1;
+            return Success("familiar_id", familiarID, "red_rubies", redRubies);
         }
 
         private Dictionary<string, object> SubmitNewsletterEmail(Dictionary<string, object> request)
@@ -188,6 +246,17 @@ namespace Server
         private static Dictionary<string, object> Failure(string reason)
         {
             return new Dictionary<string, object> { { "success", false }, { "failure_reason", reason } };
+        }
+
+        /// <summary>Counts by id as a JSON object: the ids as keys.</summary>
+        private static Dictionary<string, object> IdCounts(Dictionary<int, int> counts)
+        {
+            var result = new Dictionary<string, object>();
+            foreach (var pair in counts)
+            {
+                result[pair.Key.ToString()] = pair.Value;
+            }
+            return result;
         }
 
         private static T Get<T>(Dictionary<int, T> values, int key)

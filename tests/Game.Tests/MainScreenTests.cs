@@ -30,13 +30,15 @@ namespace Game.Tests
         [Fact]
         public void StickBrowsesTheCardsAndTheirLookFollowsSeatAndGold()
         {
+            // Seated: Sir Aldous's card and his panel (its box and its glow) are green; a benched hero's are not.
             var play = new Play();
-            Assert.Contains("<ContainerBox1> (green)", play.Show());
+            Assert.Contains("  <ContainerBox1> (green)", play.Show());
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(play.Show(), "\\(green\\)").Count);
 
             play.Left(1, 0);
             Assert.Contains("\"Brenna Stormshield\"", play.Show());
             Assert.Contains("\"(X) Recruit for [DPSBar_Coin] {40}\"", play.Show());
-            Assert.DoesNotContain("(green)", play.Show());
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(play.Show(), "\\(green\\)"));
             Assert.Same(play.Hero(2), play.Game.Screen.UIController.BottomBar.CardPanel.Hero);
 
             play.Left(-1, 0);

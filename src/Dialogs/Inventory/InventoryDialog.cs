@@ -96,7 +96,10 @@ namespace CrusadersGame.Dialogs.Inventory
 			{
 				Debug.Log("Selected " + item.chestDef.Name+" from inventory");
 				var pv = GameDialogs.Instance.ShowOpenChestDialog(gameController, null);
-				pv.OpenLoot(item.chestDef, null, null);
+				for (var i = 0; i < numToUse; i++)
+				{
+					pv.OpenLoot(item.chestDef, null, null);
+				}
 				Hide();
 			}
 			else if (item.Type == InventoryItemData.ItemType.Gem)
@@ -120,6 +123,12 @@ namespace CrusadersGame.Dialogs.Inventory
 				{
 					gameController.UserData.BuffHandler.UserActivateBuff(gameController, item.buffDef.ID);
 				}
+
+				// The list the pages are drawn from takes the new count as well.
+				int index = inventory.FindIndex(entry => entry.buffDef == item.buffDef);
+				InventoryItemData owned = inventory[index];
+				owned.Amount = item.buffDef.InventoryAmount;
+				inventory[index] = owned;
 			}
 		}
 

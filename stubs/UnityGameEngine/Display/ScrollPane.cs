@@ -15,10 +15,13 @@ namespace UnityGameEngine.Display
         /// <summary>Engine use: total size of the items along the scroll direction, in px.</summary>
         internal float ScrollSize { get; set; }
 
-        /// <summary>Total scrollable size in px (the width for a horizontal list).</summary>
+        /// <summary>Engine use: size of the visible area along the scroll direction, in px.</summary>
+        internal float ViewSize { get; set; }
+
+        /// <summary>How far the content scrolls, in px: its size past the visible area (along the width for a horizontal list).</summary>
         public float GetScrollHeight()
         {
-            return ScrollSize;
+            return System.Math.Max(0f, ScrollSize - ViewSize);
         }
     }
 }

@@ -155,6 +155,7 @@ namespace UnityGameEngine.Display
                 position += (Horz ? item.Width : item.Height) + (i < items.Count - 1 ? spacing : 0);
             }
             ScrollPane.ScrollSize = position;
+            ScrollPane.ViewSize = Horz ? viewWidth : viewHeight;
             ScrollTo(scrollPosition);
         }
 

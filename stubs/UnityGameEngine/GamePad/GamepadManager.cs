@@ -11,8 +11,9 @@ namespace UnityGameEngine.GamePad
     /// Input router: one owner at a time (the top of an owner stack: the screen at the bottom,
     /// open dialogs above it), the owner's elements, the selected element, spatial navigation and
     /// the selector wheel. A button or stick event goes first to the selected element, then, if
-    /// that returns false, to the owner. The host feeds it through PressButton, ReleaseButton,
-    /// MoveStick and ReleaseStick; hold and sustain run on EnterFrameManager frames.
+    /// that returns false, to the owner (to the owner alone while the wheel is shown). The host
+    /// feeds it through PressButton, ReleaseButton, MoveStick and ReleaseStick; hold and sustain
+    /// run on EnterFrameManager frames.
     /// </summary>
     public class GamepadManager
     {
@@ -235,18 +236,12 @@ namespace UnityGameEngine.GamePad
             }
         }
 
-        /// <summary>For the host: makes the owner the bottom of the owner stack (the main screen).</summary>
+        /// <summary>For the host: makes the owner (a new game's main screen) the only owner.</summary>
         public void SetOwner(IGamepadElementOwner owner)
         {
             IGamepadElementOwner before = Owner;
-            if (owners.Count == 0)
-            {
-                owners.Add(owner);
-            }
-            else
-            {
-                owners[0] = owner;
-            }
+            owners.Clear();
+            owners.Add(owner);
             OwnerMayHaveChanged(before);
         }
 
@@ -347,10 +342,11 @@ namespace UnityGameEngine.GamePad
             }
         }
 
+        /// <summary>While the selector wheel is shown, the owner alone gets the input.</summary>
         private void RouteButton(GamepadButton button, GamepadButtonMode mode)
         {
             bool handled = false;
-            if (SelectedElement != null)
+            if (SelectedElement != null && !IsSelectorWheelActive)
             {
                 handled = SelectedElement.OnGamepadButton(button, mode);
             }
@@ -367,7 +363,7 @@ namespace UnityGameEngine.GamePad
         private void RouteAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector)
         {
             bool handled = false;
-            if (SelectedElement != null)
+            if (SelectedElement != null && !IsSelectorWheelActive)
             {
                 handled = SelectedElement.OnGamepadAxis(axis, mode, vector);
             }
