@@ -134,7 +134,12 @@ namespace CrusadersGame.Effects
             AppliedEffects.Clear();
         }
 
-        public static double DistanceFromPartyValue(Monster monster, CrusadersGameController controller, PartyDistanceMode mode, double amount, Dictionary<string, object> data) { throw new NotImplementedException(); }
+        /// <summary>The amount changed by the monster's distance in front of the party: amount + distance x the data's slope.</summary>
+        public static double DistanceFromPartyValue(Monster monster, CrusadersGameController controller, PartyDistanceMode mode, double amount, Dictionary<string, object> data)
+        {
+            double distance = Math.Max(0, monster.X - controller.Formation.FormationBounds.xMax);
+            return amount + distance * SafeRead.Double(data, "slope");
+        }
 
         internal void AddKey(EffectKey key)
         {

@@ -14,8 +14,15 @@ namespace CrusadersGame.GameScreen
         public event Action<ActiveCampaignData, Hero, UpgradeDef> HeroUpgradeAdded;
         public event Action<ActiveCampaignData, Hero> HeroSlotChanged;
         public event Action<ActiveCampaignData, BuffDef> BuffInventoryChanged;
-        public void FireDOTKilledMonster(Monster monster, Hero hero, AttackDef attack) { throw new NotImplementedException(); }
-        public void FireMonsterExplosionKills(int count) { throw new NotImplementedException(); }
+        /// <summary>A hero's damage over time killed a monster (the kill itself pays as any other); nothing in the game listens to it.</summary>
+        public void FireDOTKilledMonster(Monster monster, Hero hero, AttackDef attack)
+        {
+        }
+
+        /// <summary>Monsters killed by another's explosion; nothing in the game listens to it.</summary>
+        public void FireMonsterExplosionKills(int count)
+        {
+        }
 
         /// <summary>The pad's drag of a hero began or ended (null); nothing in the game listens to it.</summary>
         public void FireConsoleDragHeroChanged(FormationSlot slot)
