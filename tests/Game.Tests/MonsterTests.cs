@@ -96,7 +96,12 @@ namespace Game.Tests
             var play = new Play();
             Monster goblin = Spawn(play, 1);
             play.Left(0, 1);
-            GamepadManager.Instance.SelectElement(play.Game.Screen.ConsoleScreenController.ActiveElements.OfType<GamepadMonster>().Single(element => element.ParentObject == goblin));
+            Assert.Contains("> Goblin 10/10", play.Show());
+
+            // The stick moves between the monster and the chest above it.
+            play.Left(0, 1);
+            Assert.Contains("> GamepadDistraction", play.Show());
+            play.Left(0, -1);
             Assert.Contains("> Goblin 10/10", play.Show());
 
             play.Press(GamepadButton.A);

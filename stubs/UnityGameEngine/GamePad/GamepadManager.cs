@@ -11,9 +11,9 @@ namespace UnityGameEngine.GamePad
     /// Input router: one owner at a time (the top of an owner stack: the screen at the bottom,
     /// open dialogs above it), the owner's elements, the selected element, spatial navigation and
     /// the selector wheel. A button or stick event goes first to the selected element, then, if
-    /// that returns false, to the owner (to the owner alone while the wheel is shown). The host
-    /// feeds it through PressButton, ReleaseButton, MoveStick and ReleaseStick; hold and sustain
-    /// run on EnterFrameManager frames.
+    /// that returns false, to the owner (to the owner alone while the wheel is shown); a push of the
+    /// left stick that neither takes moves the selection. The host feeds it through PressButton,
+    /// ReleaseButton, MoveStick and ReleaseStick; hold and sustain run on EnterFrameManager frames.
     /// </summary>
     public class GamepadManager
     {
@@ -294,9 +294,14 @@ namespace UnityGameEngine.GamePad
             UpdateFrames();
             if (fresh)
             {
-                RouteAxis(axis, GamepadAxisMode.Start, vector);
-                RouteAxis(axis, GamepadAxisMode.Press, vector);
-                RouteAxis(axis, GamepadAxisMode.Down, vector);
+                bool handled = RouteAxis(axis, GamepadAxisMode.Start, vector);
+                handled |= RouteAxis(axis, GamepadAxisMode.Press, vector);
+                handled |= RouteAxis(axis, GamepadAxisMode.Down, vector);
+                // A push of the left stick that nobody took moves the selection that way.
+                if (!handled && axis == GamepadAxis.LeftStick && !IsSelectorWheelActive)
+                {
+                    Moved(vector);
+                }
             }
         }
 
@@ -360,7 +365,8 @@ namespace UnityGameEngine.GamePad
             }
         }
 
-        private void RouteAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector)
+        /// <summary>True when the element or the owner took it.</summary>
+        private bool RouteAxis(GamepadAxis axis, GamepadAxisMode mode, Vector2 vector)
         {
             bool handled = false;
             if (SelectedElement != null && !IsSelectorWheelActive)
@@ -369,8 +375,9 @@ namespace UnityGameEngine.GamePad
             }
             if (!handled && Owner != null)
             {
-                Owner.OnGamepadOwnerAxis(axis, mode, vector);
+                handled = Owner.OnGamepadOwnerAxis(axis, mode, vector);
             }
+            return handled;
         }
 
         /// <summary>Registers the frame callback while a button is held or a stick pushed.</summary>
