@@ -85,10 +85,16 @@ namespace CrusadersGame.GameScreen
         /// <summary>Gold for the next `levels` click levels: level n to n+1 costs the click cost x growth^(n-1).</summary>
         internal double ClickLevelsCost(int levels)
         {
+            return StepsCost(Def.ClickCost, Def.ClickCostGrowth, ClickLevel - 1, levels);
+        }
+
+        /// <summary>The cost of `steps` steps from step `from` on, step n costing first x growth^n.</summary>
+        internal static double StepsCost(double first, double growth, int from, int steps)
+        {
             double cost = 0;
-            for (int level = ClickLevel; level < ClickLevel + levels; level++)
+            for (int step = from; step < from + steps; step++)
             {
-                cost += Def.ClickCost * Math.Pow(Def.ClickCostGrowth, level - 1);
+                cost += first * Math.Pow(growth, step);
             }
             return cost;
         }

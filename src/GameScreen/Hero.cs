@@ -67,12 +67,7 @@ namespace CrusadersGame.GameScreen
         /// <summary>Gold for the next `levels` levels: level n to n+1 costs the base cost x growth^n.</summary>
         public double FutureLevelCost(int levels)
         {
-            double cost = 0;
-            for (int level = Level; level < Level + levels; level++)
-            {
-                cost += Def.BaseCost * Math.Pow(Def.CostGrowth, level);
-            }
-            return cost;
+            return ActiveCampaignData.StepsCost(Def.BaseCost, Def.CostGrowth, Level, levels);
         }
 
         /// <summary>Upgrades not bought yet, ascending by required level.</summary>
