@@ -193,6 +193,11 @@ namespace CrusadersGame.GameScreen
         private void Dropped(FormationSlot slot, Vector2 point, bool dropped)
         {
             Hero benched = slot.hero;
+            if (dropped)
+            {
+                // Dropped off the formation: the hero takes no seat when the drag stops.
+                slot.dragOverSlot = null;
+            }
             if (dropped && benched != null && slot.inFormation)
             {
                 slot.Init(null);

@@ -85,7 +85,6 @@ namespace CrusadersGame.GameScreen
             return new Pair<int, int>(Level - previous, target - previous);
         }
 
-        /// <summary>Buys `levels` levels with the campaign's gold (recruits at level 0); refused when the gold falls short.</summary>
         /// <summary>Takes damage; true when it brings the hero down.</summary>
         internal bool TakeDamage(double amount)
         {
@@ -113,6 +112,7 @@ namespace CrusadersGame.GameScreen
             Health = Def.Health;
         }
 
+        /// <summary>Buys `levels` levels with the campaign's gold (recruits at level 0); refused when the gold falls short.</summary>
         public void BulkLevelUp(int levels, bool flagA, bool flagB)
         {
             if (levels <= 0 || !campaign.SpendGold(FutureLevelCost(levels)))

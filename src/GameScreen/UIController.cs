@@ -67,10 +67,11 @@ namespace CrusadersGame.GameScreen
             {
                 campaign.EventDispatcher.FireHeroSlotChanged(campaign, hero);
             }
-            ShowGold(campaign, campaign.Gold);
+            // And the gold it starts with (the gold line and the cards' can-level icons).
+            campaign.EventDispatcher.GoldChanged += ShowGold;
+            campaign.EventDispatcher.FireGoldChanged(campaign, campaign.Gold);
             dpsMessage.Init(campaign);
             spellDamageMessage.Init(campaign);
-            campaign.EventDispatcher.GoldChanged += ShowGold;
             campaign.EventDispatcher.HeroLeveled += (data, hero) => PlayerChangedDPS(data);
             campaign.EventDispatcher.HeroUpgradeAdded += (data, hero, upgrade) => PlayerChangedDPS(data);
             campaign.EventDispatcher.HeroSlotChanged += (data, hero) => PlayerChangedDPS(data);

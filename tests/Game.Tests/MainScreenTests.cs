@@ -33,6 +33,7 @@ namespace Game.Tests
             // Seated: Sir Aldous's card and his panel (its box and its glow) are green; a benched hero's are not.
             var play = new Play();
             Assert.Contains("  <ContainerBox1> (green)", play.Show());
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(play.Show(), "<ConsoleLevelUpIcon>").Count);
             Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(play.Show(), "\\(green\\)").Count);
 
             play.Left(1, 0);
@@ -161,6 +162,13 @@ namespace Game.Tests
             play.Press(GamepadButton.B);
             Assert.Same(brennasCard, GamepadManager.Instance.SelectedElement);
             Assert.True(play.Hero(2).Benched);
+
+            // Y drops her off the formation: every seat stays as it was.
+            play.Press(GamepadButton.A);
+            play.Left(0, 1);
+            play.Press(GamepadButton.Y);
+            Assert.True(play.Hero(2).Benched);
+            Assert.Contains("Slot 0: Sir Aldous", play.Show());
 
             play.Press(GamepadButton.A);
             play.Left(0, 1);
