@@ -76,7 +76,11 @@ namespace CrusadersGame.GameScreen
             campaign.EventDispatcher.HeroUpgradeAdded += (data, hero, upgrade) => PlayerChangedDPS(data);
             campaign.EventDispatcher.HeroSlotChanged += (data, hero) => PlayerChangedDPS(data);
             campaign.EventDispatcher.DPSChanged += dpsMessage.DPSChanged;
-            campaign.EffectKeys.AddCallback("hero_dps_mod", (type, key, collection) => dpsMessage.DPSChanged(campaign));
+            // Each hero's keys hear the hero's own effects and the campaign's.
+            foreach (Hero hero in campaign.HeroHandler.Heroes)
+            {
+                hero.EffectKeys.AddCallback("hero_dps_mod", (type, key, collection) => dpsMessage.DPSChanged(campaign));
+            }
             campaign.EventDispatcher.ClickDamageChanged += spellDamageMessage.SpellDamageChanged;
         }
 

@@ -64,6 +64,31 @@ namespace Game.Tests
             Assert.Contains("\"DPS Increased by 1 (100%)\"", play.Show());
             play.Tick(7);
             Assert.DoesNotContain("DPS Increased", play.Show());
+
+            // Benching the only hero: the amounts show without their sign; from 0, nothing rose is 0 percent.
+            play.Press(GamepadButton.A);
+            play.Press(GamepadButton.Y);
+            play.Tick(0.6f);
+            Assert.Contains("\"DPS Decreased by 2 (100%)\"", play.Show());
+            play.Tick(7);
+            play.Left(1, 0);
+            play.Press(GamepadButton.X);
+            play.Tick(0.6f);
+            Assert.Contains("\"DPS Increased by 0 (0%)\"", play.Show());
+        }
+
+        [Fact]
+        public void ALevelUpDuringAGoblinsBlowShowsThePlayersChangeAlone()
+        {
+            var play = new Play();
+            Goblin(play, 900);
+            play.Tick(1.5f);
+            Assert.Equal(0.5, play.Campaign.BaseDPS, 6);
+
+            play.Press(GamepadButton.DPadUp);
+            play.Press(GamepadButton.X);
+            play.Tick(0.6f);
+            Assert.Contains("\"DPS Increased by 5 (1000%)\"", play.Show());
         }
 
         [Fact]

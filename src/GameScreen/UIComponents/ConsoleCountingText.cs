@@ -4,7 +4,7 @@ using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GameScreen.UIComponents
 {
-    /// <summary>A text "Prefix value (percent%)" that counts up to its new values.</summary>
+    /// <summary>A text "Prefix value (percent%)" that counts up to its new values; the prefix tells the sign, so the numbers show without it.</summary>
     public class ConsoleCountingText : Drawable
     {
         /// <summary>Seconds the counting takes.</summary>
@@ -40,7 +40,7 @@ namespace CrusadersGame.GameScreen.UIComponents
 
         private void Show(double shownValue, double shownPercent)
         {
-            SetText(Prefix + Utils.FormatBigNumber(shownValue) + " (" + shownPercent.ToString("0.#", CultureInfo.InvariantCulture) + "%)", font, align);
+            SetText(Prefix + Utils.FormatBigNumber(System.Math.Abs(shownValue)) + " (" + System.Math.Abs(shownPercent).ToString("0.#", CultureInfo.InvariantCulture) + "%)", font, align);
         }
     }
 }

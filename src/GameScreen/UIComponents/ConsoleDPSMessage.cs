@@ -31,8 +31,8 @@ namespace CrusadersGame.GameScreen.UIComponents
 
 
         /// <summary>
-        /// Marks a zero starting DPS, so the next message shows a 100 percent rise instead of
-        /// dividing by zero.
+        /// Marks a zero baseline DPS, so a message shows a 100 percent rise (0 when nothing rose)
+        /// instead of dividing by zero.
         /// </summary>
         bool showHundred;
 
@@ -75,10 +75,7 @@ namespace CrusadersGame.GameScreen.UIComponents
         {
             this.dps = activeCampaignData.BaseDPS;
 
-            if (this.dps == 0)
-            {
-                this.showHundred = true;
-            }
+            this.showHundred = this.dps == 0;
         }
 
 
@@ -114,10 +111,7 @@ namespace CrusadersGame.GameScreen.UIComponents
                 {
                     // With no message showing, the baseline just follows the current DPS.
                     this.dps = activeCampaignData.BaseDPS;
-                    if (dps == 0)
-                    {
-                        this.showHundred = true;
-                    }
+                    this.showHundred = dps == 0;
                     this.nonUserActionDPSChange = 0;
                 }
             }
@@ -139,9 +133,8 @@ namespace CrusadersGame.GameScreen.UIComponents
             this.dpsText.Alpha = 1.0f;
             bool DPSIncrease = this.newDps >= this.dps;
 
-            // From a zero baseline the rise is shown as 100 percent.
-            double DPSChangePercent = this.dps == 0 ? 100 : ((this.newDps) / (this.dps) * 100) - 100;
-            this.showHundred = false;
+            // From a zero baseline a rise is shown as 100 percent, and no rise as 0.
+            double DPSChangePercent = this.showHundred ? (this.newDps > this.dps ? 100 : 0) : ((this.newDps) / (this.dps) * 100) - 100;
 
             DPSChangePercent = Math.Round(DPSChangePercent, 1);
 
@@ -171,10 +164,7 @@ namespace CrusadersGame.GameScreen.UIComponents
                 this.dpsText.SetValues(0, 0, false, null, null);
                 this.dpsText.SetValues(0, 0, true, null, null);
                 this.dps = activeCampaignData.BaseDPS;
-                if (dps == 0)
-                {
-                    this.showHundred = true;
-                }
+                this.showHundred = dps == 0;
                 this.nonUserActionDPSChange = 0;
             };
         }
