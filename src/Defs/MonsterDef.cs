@@ -48,6 +48,37 @@ namespace CrusadersGame.Defs
             AllowStun = SafeRead.Bool(data, "allow_stun");
             EffectsOnHit = ReadEffects(data, "effects_on_hit");
             EffectsWhenHit = ReadEffects(data, "effects_when_hit");
+            otherMonsterEffects = CrusadersGameDataSet.ReadObjects(data, "effects_on_other_monsters").Select(effect => new AdditionalMonsterEffects(new EffectDef(effect))).ToList();
+            AdditionalLayers = CrusadersGameDataSet.ReadObjects(data, "additional_layers").Select(layer => new AdditionalLayer { GraphicID = SafeRead.Int(layer, "graphic_id"), ZOffset = (float)SafeRead.Double(layer, "z_offset") }).ToList();
+            DefaultOverlays = CrusadersGameDataSet.ReadObjects(data, "default_overlays").Select(overlay => new DefaultOverlay
+            {
+                Graphic = SafeRead.Int(overlay, "graphic"),
+                IsBottom = SafeRead.Bool(overlay, "is_bottom"),
+                Scale = (float)(CrusadersGameDataSet.ReadNullable(overlay, "scale") ?? 1),
+                XOffset = (float)SafeRead.Double(overlay, "x_offset"),
+                YOffset = (float)SafeRead.Double(overlay, "y_offset")
+            }).ToList();
+            HealthBarBottomOffsetY = CrusadersGameDataSet.ReadNullable(data, "health_bar_bottom_offset_y");
+            HealsAllMonstersPercent = CrusadersGameDataSet.ReadNullable(data, "heals_all_monsters_percent");
+            StaticMonster = SafeRead.Bool(data, "static_monster");
+            StaticPosition = data.ContainsKey("static_position") ? ReadVector(data, "static_position") : (Vector2?)null;
+            BecomeStaticAt = SafeRead.DictStrObj(data, "become_static_at");
+            WaitForMonsterDeath = SafeRead.DictStrObj(data, "wait_for_monster_death");
+            OneShotDamage = SafeRead.Bool(data, "one_shot_damage");
+            InstaWipe = SafeRead.Bool(data, "insta_wipe");
+            InstaKill = SafeRead.GetString(data, "insta_kill");
+            DiesAtFormation = SafeRead.Bool(data, "dies_at_formation");
+            DieAfterDamageHero = SafeRead.Bool(data, "die_after_damage_hero");
+            DieAfterDamageGraphicID = (int?)CrusadersGameDataSet.ReadNullable(data, "die_after_damage_graphic_id");
+            ClickDamageOnly = SafeRead.Bool(data, "click_damage_only");
+            StartClickDamageOnly = SafeRead.Bool(data, "start_click_damage_only");
+            StartInvisible = SafeRead.Bool(data, "start_invisible");
+            RemoveInvisibleTimer = CrusadersGameDataSet.ReadNullable(data, "remove_invisible_timer");
+            Indestructible = SafeRead.Bool(data, "indestructible");
+            StartIndestructible = SafeRead.Bool(data, "start_indestructible");
+            RemoveIndestructibleTimer = CrusadersGameDataSet.ReadNullable(data, "remove_indestructible_timer");
+            SpecialAbility = SafeRead.DictStrObj(data, "special_ability");
+            SpawnsOnDeath = SafeRead.DictStrObj(data, "spawns_on_death");
         }
 
         public int ID { get; private set; }
@@ -112,10 +143,12 @@ namespace CrusadersGame.Defs
         public Dictionary<string, object> SpecialAbility { get; private set; }
         public Dictionary<string, object> SpawnsOnDeath { get; private set; }
 
-        /// <summary>No monster of this slice gives other monsters effects.</summary>
+        private readonly List<AdditionalMonsterEffects> otherMonsterEffects;
+
+        /// <summary>The effects this monster gives the other monsters of its area while it lives.</summary>
         public IEnumerable<AdditionalMonsterEffects> GetOtherMonsterEffects()
         {
-            return Enumerable.Empty<AdditionalMonsterEffects>();
+            return otherMonsterEffects;
         }
 
         /// <summary>Gold the campaign gets for the kill.</summary>

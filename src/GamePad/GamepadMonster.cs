@@ -1,14 +1,30 @@
 using CrusadersGame.GameScreen;
 using UnityEngine;
+using UnityGameEngine.Display;
 using UnityGameEngine.GamePad;
 using UnityGameEngine.GameScreenController.UIElements.GamepadHighlights;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.GamePad
 {
-    /// <summary>A monster as a pad element in attack mode: selecting it shows its selection overlay; A clicks it.</summary>
+    /// <summary>A monster as a pad element in attack mode: selecting it brightens its selection overlay; A clicks it.</summary>
     public class GamepadMonster : GamepadElement<Monster>
     {
+        private static readonly GraphicDef selectDef = GraphicFactory.Instance.GetGraphicDefByName("MonsterSelect");
+
+        /// <summary>The monster carries its selection overlay, dim until selected, while it is a pad element.</summary>
+        public override void Init(Monster parentObject)
+        {
+            base.Init(parentObject);
+            parentObject.AddOverlayGraphic(selectDef, true);
+        }
+
+        public override void Deinit()
+        {
+            ParentObject.RemoveOverlayGraphic(selectDef, true);
+            base.Deinit();
+        }
+
         public override bool OnGamepadSelectionChanged(bool wasSelected)
         {
             highlight.Alpha = wasSelected ? 1 : 0;

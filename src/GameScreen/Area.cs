@@ -28,6 +28,10 @@ namespace CrusadersGame.GameScreen
         private readonly List<Monster> monsters = new List<Monster>();
         private readonly MonsterGenerator generator;
         private readonly IEffectSource clickSource = new SimpleEffectSource("Clicking");
+        /// <summary>The effects living monsters give the others, and the effects given.</summary>
+        private readonly List<KeyValuePair<Monster, AdditionalMonsterEffects>> additionalEffects = new List<KeyValuePair<Monster, AdditionalMonsterEffects>>();
+        private readonly List<KeyValuePair<AdditionalMonsterEffects, Effect>> givenEffects = new List<KeyValuePair<AdditionalMonsterEffects, Effect>>();
+        private readonly List<Drawable> bloodSplatters = new List<Drawable>();
         private bool failed;
 
         /// <summary>Area level `level` of the campaign; its quest is done already when the campaign passed it.</summary>
@@ -66,18 +70,45 @@ namespace CrusadersGame.GameScreen
             return GameController.GameScreen.CharacterLayer;
         }
 
-        /// <summary>The stand-in of the engine draws no ground, so blood leaves no mark.</summary>
+        /// <summary>A splatter on the ground at (x, y), under the monsters, until the area ends; none while the player's Blood setting is off.</summary>
         public void AddBloodSplatter(int x, int y)
         {
+            if (User.UserOptions.DisableBlood)
+            {
+                return;
+            }
+            Drawable splatter = new Drawable("BloodSplatter");
+            splatter.X = x;
+            splatter.Y = y;
+            GetMonsterLayer().addChildAt(splatter, 0);
+            bloodSplatters.Add(splatter);
         }
 
-        /// <summary>No monster of this slice gives others effects (MonsterDef.GetOtherMonsterEffects is empty).</summary>
+        /// <summary>A monster gives its effect to the other monsters of the area, those here and those that come, until it goes.</summary>
         public void AddAdditionalMonsterEffects(Monster monster, AdditionalMonsterEffects effects)
         {
+            additionalEffects.Add(new KeyValuePair<Monster, AdditionalMonsterEffects>(monster, effects));
+            foreach (Monster other in ActiveMonsters.Where(other => other != monster))
+            {
+                GiveAdditionalMonsterEffects(monster, effects, other);
+            }
         }
 
         public void RemoveAdditionalMonsterEffects(Monster monster, AdditionalMonsterEffects effects)
         {
+            additionalEffects.RemoveAll(pair => pair.Value == effects);
+            foreach (KeyValuePair<AdditionalMonsterEffects, Effect> given in givenEffects.Where(given => given.Key == effects))
+            {
+                given.Value.UnApply();
+            }
+            givenEffects.RemoveAll(given => given.Key == effects);
+        }
+
+        private void GiveAdditionalMonsterEffects(Monster monster, AdditionalMonsterEffects effects, Monster other)
+        {
+            var effect = new Effect(GameController, monster, effects.Effect, other);
+            effect.CheckRequirementsAndApply();
+            givenEffects.Add(new KeyValuePair<AdditionalMonsterEffects, Effect>(effects, effect));
         }
 
         public FormationSlot GetAttackTarget(AttackDef.AttackTarget target)
@@ -135,6 +166,10 @@ namespace CrusadersGame.GameScreen
             GetMonsterLayer().addChild(monster);
             monsters.Add(monster);
             monster.Activate(this, generator, def, x, y);
+            foreach (KeyValuePair<Monster, AdditionalMonsterEffects> pair in additionalEffects.Where(pair => pair.Key != monster).ToList())
+            {
+                GiveAdditionalMonsterEffects(pair.Key, pair.Value, monster);
+            }
             return monster;
         }
 
@@ -174,7 +209,7 @@ namespace CrusadersGame.GameScreen
             }
         }
 
-        /// <summary>The area ends: its monsters and what it put on the field go.</summary>
+        /// <summary>The area ends: its monsters and what it put on the field (blood included) go.</summary>
         internal void Deactivate()
         {
             Active = false;
@@ -184,6 +219,7 @@ namespace CrusadersGame.GameScreen
             }
             EffectKeys.Parent = null;
             Distractions.ForEach(distraction => distraction.Remove());
+            bloodSplatters.ForEach(splatter => splatter.RemoveFromParent());
         }
 
         /// <summary>A real death (an undead rising again is none) gives its gold and counts for the quest.</summary>

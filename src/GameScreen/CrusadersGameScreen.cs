@@ -35,7 +35,7 @@ namespace CrusadersGame.GameScreen
         public Drawable CharacterLayer { get { return characterLayer; } }
         public Drawable UILayer { get; private set; }
         public UIController UIController { get { return uiController; } }
-        /// <summary>One frame of the game, unless it is paused: the live area and its monsters, then the heroes' figures.</summary>
+        /// <summary>One frame of the game, unless it is paused: the live area and its monsters, the heroes' figures, then the projectiles.</summary>
         public virtual void Update(float timeElapsed)
         {
             if (!gameController.Paused)
@@ -45,6 +45,7 @@ namespace CrusadersGame.GameScreen
                 {
                     slot.HeroGraphic.Update(timeElapsed);
                 }
+                ProjectileManager.Instance.Update(timeElapsed);
             }
         }
     }

@@ -2194,10 +2194,10 @@ namespace CrusadersGame.GameScreen
             if (powerBoostGraphic == null)
             {
                 powerBoostGraphic = new Drawable("LevelUpFlare");
-                addChild(powerBoostGraphic);
-                powerBoostGraphic.gotoAndPlay(0, Drawable.PlayMode.Forwards);
                 powerBoostGraphic.Y = 40;
             }
+            addChild(powerBoostGraphic);
+            powerBoostGraphic.gotoAndPlay(0, Drawable.PlayMode.Forwards);
             isPowerBoosting = true;
             if (powerBoostTimer == null || !powerBoostTimer.Active)
             {
@@ -3511,7 +3511,7 @@ namespace CrusadersGame.GameScreen
         public bool OnGamepadSelectionChanged(bool wasSelected)
         {
             selected = wasSelected;
-            MonsterOverlay overlay = FindOverlay(selectDef, true, 1, true);
+            MonsterOverlay overlay = FindOverlay(selectDef, true, 1, false);
             if (overlay != null)
             {
                 overlay.Overlay.Alpha = selected ? 1 : unselectedAlpha;

@@ -496,6 +496,7 @@ namespace CrusadersGame.GameScreen
             RemoveChunkLines();
 
             this.barWidth = barWidth ?? DefaultBarWidth;
+            endWidth = 8;
             if (withChunks)
             {
                 // Each bar layer gets numTotalChunks / numBars chunks, and the end caps are the
@@ -932,8 +933,8 @@ namespace CrusadersGame.GameScreen
                     if (a < chunkLines.Count)
                     {
                         // A line is swapped if the separator clip has changed or if it is no
-                        // longer needed. Lines that are no longer needed go back to the pool but
-                        // stay in the list.
+                        // longer needed. Lines that are no longer needed go back to the pool and
+                        // leave the list below.
                         if (chunkLines[a].GraphicName != chunkSeparator.ClipName || a >= numLines)
                         {
                             chunkLines[a].RemoveFromParent();
@@ -965,6 +966,10 @@ namespace CrusadersGame.GameScreen
                         chunkLines[a].Y = -InnerBarPaddingY;
                         innerBarHolder.addChild(chunkLines[a]);
                     }
+                }
+                if (chunkLines.Count > numLines)
+                {
+                    chunkLines.RemoveRange(numLines, chunkLines.Count - numLines);
                 }
                 for (int a = 0; a < chunkLines.Count; a++)
                 {

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using CrusadersGame.Defs;
 using CrusadersGame.Effects;
 using CrusadersGame.GamePad;
 using CrusadersGame.GameScreen;
+using UnityGameEngine.Display;
 using UnityGameEngine.GamePad;
 using Xunit;
 
@@ -20,16 +23,24 @@ namespace Game.Tests
         /// A monster of the data spawned by the area as its generator does, already in the play
         /// area; the hero is benched first (A, Y), so that no attack but the test's own hits it.
         /// </summary>
-        private static Monster Spawn(Play play, int monsterID)
+        private static Monster Spawn(Play play, int monsterID, Dictionary<string, object> properties = null)
         {
             if (!play.Hero(1).Benched)
             {
                 play.Press(GamepadButton.A);
                 play.Press(GamepadButton.Y);
             }
-            Monster monster = Area(play).ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(monsterID, null), null, 1500, 400, false);
+            Monster monster = Area(play).ActivateMonster(play.Campaign.CurrentArea.CreateMonsterDef(monsterID, properties), null, 1500, 400, false);
             monster.DoneTransitioning();
             return monster;
+        }
+
+        /// <summary>The separators on a monster's health bar (plain graphics, which Show() does not list).</summary>
+        private static int Separators(Monster monster)
+        {
+            var bar = (Drawable)typeof(Monster).GetField("healthBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monster);
+            var lines = (List<Drawable>)typeof(MonsterHealthBar).GetField("chunkLines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bar);
+            return lines.Count(line => line.HasParent && line.Parent.Parent == bar);
         }
 
         [Fact]
@@ -136,6 +147,39 @@ namespace Game.Tests
             Assert.Equal(health, orc.Health);
             orc.MonsterTarget.Damage(5, 1, null);
             Assert.True(orc.Health < health);
+        }
+
+        [Fact]
+        public void AHealthBarKeepsItsSeparatorsWhenAnotherChunkedBarChanges()
+        {
+            var play = new Play();
+            Monster first = Spawn(play, 3);
+            for (int hit = 0; hit < 5; hit++)
+            {
+                first.MonsterTarget.Damage(1, 1, null);
+            }
+            play.Tick(1);
+            Monster second = Spawn(play, 3);
+            second.MonsterTarget.Damage(1, 1, null);
+            play.Tick(1);
+            Assert.Equal(5, Separators(second));
+
+            first.MonsterTarget.Damage(1, 1, null);
+            play.Tick(1);
+            Assert.False(first.IsAlive);
+            Assert.Equal(5, Separators(second));
+        }
+
+        [Fact]
+        public void AMonsterWhoseDataSaysSoSpawnsOthersOnDeath()
+        {
+            var play = new Play();
+            var spawns = new Dictionary<string, object> { { "monster_id", 4L }, { "count", 2L } };
+            Monster goblin = Spawn(play, 1, new Dictionary<string, object> { { "spawns_on_death", spawns } });
+
+            goblin.MonsterTarget.Damage(goblin.Health, 1, null);
+            play.Tick(0.4f);
+            Assert.Equal(2, Area(play).ActiveMonsters.Count(monster => monster.MonsterDef.Name == "Skeleton"));
         }
 
         [Fact]
