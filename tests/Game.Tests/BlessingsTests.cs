@@ -126,6 +126,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnConsoleTheListIsDrawnAboveTheDialogsBackground()
+        {
+            Open();
+            var list = ((Drawable)GamepadManager.Instance.SelectedElement).Parent.Parent.Parent.Parent.Parent;
+            // The background is the dialog's lowest child on console.
+            Assert.NotEqual(0, list.Parent.getChildIndex(list));
+        }
+
+        [Fact]
         public void ResetRefundsTheBlessingsAndTakesTheirEffectsAway()
         {
             Open();

@@ -94,8 +94,8 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
         removeChild(connectorChainRight);
         removeChild(topLeftFlair);
         removeChild(topRightFlair);
-        removeChild(bottomLeftFlair);
-        removeChild(bottomRightFlair);
+        bottomLeftFlair.Visible = false;
+        bottomRightFlair.Visible = false;
         removeChild(closeButton);
         SetBottomContextMenu(new[] { GetCMBData(GamepadButton.A, "$Select", "Tiamat22") });
         addChild(bottomContextMenu);
