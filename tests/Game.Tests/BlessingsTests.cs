@@ -113,11 +113,13 @@ namespace Game.Tests
             play.Tick(1.1f);
             Assert.Contains("\"Time until you are forced to convert: 6d 23h", play.Show());
 
-            Click(play, "Convert");
-            Click(play, "Yes");
+            Assert.Contains("> [Convert]", play.Show());
+            play.Press(GamepadButton.A);
+            play.Press(GamepadButton.A);
             Assert.Equal(0, Favor(2).CurrentAmount);
             Assert.Equal(permanent + eventFavor / 2, Favor(1).CurrentAmount);
             Assert.Contains("\"Come back once you have earned more Midwinter Favor.\"", play.Show());
+            Assert.Contains("> [Warnings: On]", play.Show());
 
             play.Tick(601);
             play.Press(GamepadButton.LeftBump);

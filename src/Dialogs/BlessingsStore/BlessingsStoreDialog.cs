@@ -298,6 +298,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
       // Re-selecting the current currency rebuilds the panel so it shows the result of the
       // conversion.
       ResetCurrencyDefSelected(currentCurrency);
+      GamepadManager.Instance.RefreshOwner(GamepadManager.SelectionType.Default);
     }
     #endregion Converting
 
@@ -430,13 +431,14 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
       var elements = Enumerable.Empty<IGamepadElement>();
       elements = elements.Concat(scrollWindow.GetAllGamepadElements());
       elements = elements.Concat(topBox.GetAllGamepadElements());
+      elements = elements.Concat(convertWindow.GetAllGamepadElements());
 
       return elements.ToArray();
     }
 
     public override IGamepadElement GetDefaultGamepadElement()
     {
-      return scrollWindow.GetDefaultGamepadElement();
+      return scrollWindow.GetDefaultGamepadElement() ?? convertWindow.GetAllGamepadElements().FirstOrDefault();
     }
 
     public override bool OnGamepadOwnerButton(GamepadButton button, GamepadButtonMode mode)

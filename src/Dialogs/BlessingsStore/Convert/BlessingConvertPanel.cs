@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityGameEngine.Display;
+using UnityGameEngine.GamePad;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Dialogs.BlessingsStore.Convert {
@@ -80,7 +81,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore.Convert {
         /// <summary>
         /// This is what the player will click to convert
         /// </summary>
-        protected DrawableButton convertButton = new DrawableButton("Button_SimpleGreen", String.Empty);
+        protected DrawableButton convertButton = new PadButton("Button_SimpleGreen", String.Empty);
 
         protected UniformScaledGraphic convertGlow = new UniformScaledGraphic("BlessingsDialog_Convert_Glow");
 
@@ -211,6 +212,11 @@ namespace CrusadersGame.Dialogs.BlessingsStore.Convert {
 
         public void SetCanConvert(bool canConvert) {
             this.convertButton.Enabled = canConvert;
+        }
+
+        /// <summary>The convert button, as a pad element.</summary>
+        public IEnumerable<IGamepadElement> GetAllGamepadElements() {
+            return new[] { (IGamepadElement)this.convertButton };
         }
 
         public void Layout(int width, int height) {

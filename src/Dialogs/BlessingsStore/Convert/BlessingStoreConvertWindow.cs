@@ -2,9 +2,11 @@ using CrusadersGame.Defs;
 using CrusadersGame.GameUtils;
 using CrusadersGame.User;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityGameEngine.Core;
 using UnityGameEngine.Display;
+using UnityGameEngine.GamePad;
 using UnityGameEngine.Utilities;
 
 namespace CrusadersGame.Dialogs.BlessingsStore.Convert
@@ -154,6 +156,11 @@ namespace CrusadersGame.Dialogs.BlessingsStore.Convert
             // and the blocking reason goes into the secondary one.
             this.convertPanel.SetNote(secondaryText, mainText);
             this.convertPanel.SetCanConvert(canConvert);
+        }
+
+        /// <summary>The convert panel's pad elements, while the panel is shown in the dialog.</summary>
+        public IEnumerable<IGamepadElement> GetAllGamepadElements() {
+            return this.HasParent && this.convertPanel.HasParent ? this.convertPanel.GetAllGamepadElements() : new IGamepadElement[0];
         }
 
         public void Layout(int width, int height) {
