@@ -113,7 +113,10 @@ namespace Game.Tests
             play.Tick(1.1f);
             Assert.Contains("\"Time until you are forced to convert: 6d 23h", play.Show());
 
-            Assert.Contains("> [Convert]", play.Show());
+            string shown = play.Show();
+            Assert.Contains("> [Convert]", shown);
+            // The convert window stands above the top box and below the context menu.
+            Assert.True(shown.IndexOf("[Reset]") < shown.IndexOf("[Convert]") && shown.IndexOf("[Convert]") < shown.IndexOf("\"(A) Select\""));
             play.Press(GamepadButton.A);
             play.Press(GamepadButton.A);
             Assert.Equal(0, Favor(2).CurrentAmount);
@@ -131,7 +134,11 @@ namespace Game.Tests
         public void OnConsoleTheListIsDrawnAboveTheDialogsBackground()
         {
             Open();
-            var list = ((Drawable)GamepadManager.Instance.SelectedElement).Parent.Parent.Parent.Parent.Parent;
+            var list = (Drawable)GamepadManager.Instance.SelectedElement;
+            while (!(list.Parent is UnityGameEngine.Dialogs.Dialog))
+            {
+                list = list.Parent;
+            }
             // The background is the dialog's lowest child on console.
             Assert.NotEqual(0, list.Parent.getChildIndex(list));
         }
