@@ -135,6 +135,26 @@ namespace Game.Tests
             Close(play);
         }
 
+        /// <summary>Emptied on the client alone: the server keeps its chests and buffs for the other tests.</summary>
+        [Fact]
+        public void AnEmptiedInventoryClosesWithBAndItsBumpersDoNothing()
+        {
+            GameServer.Instance.SetRedRubies(0);
+            var play = new Play();
+            UserData.Instance.ChestHandler.NonPackChestCounts.Clear();
+            foreach (BuffDef buff in UserData.Instance.BuffHandler.BuffsForInventory)
+            {
+                typeof(BuffDef).GetProperty("InventoryAmount").SetValue(buff, 0);
+            }
+            play.Press(GamepadButton.Start);
+            Click(play, "Inventory");
+
+            play.Press(GamepadButton.RightBump);
+            play.Press(GamepadButton.LeftBump);
+            Assert.Contains("\"Page 1/1\"", play.Show());
+            Close(play);
+        }
+
         [Fact]
         public void BuyTakesTheRubiesAndGivesTheFamiliar()
         {

@@ -98,15 +98,15 @@ namespace CrusadersGame.Dialogs.Inventory
                 && box.CurrData.chestDef == data.chestDef && box.CurrData.buffDef == data.buffDef);
         }
 
-        /// <summary>The boxes of the page that show an item.</summary>
+        /// <summary>The boxes of the page, empty ones included.</summary>
         public IGamepadElement[] GetAllGamepadElements()
         {
-            return boxes.Where(box => box.IsSet).ToArray();
+            return boxes.ToArray<IGamepadElement>();
         }
 
         public IGamepadElement GetDefaultGamepadElement()
         {
-            return boxes[0].IsSet ? boxes[0] : null;
+            return boxes[0];
         }
 
         private void ShowPage()
