@@ -83,7 +83,7 @@ namespace CrusadersGame.Dialogs.OpenChest
             }
         }
 
-        /// <summary>The hero's portrait on a card holder, with the hero's name under it.</summary>
+        /// <summary>The hero's portrait on a card holder, which flashes once as it shows, with the hero's name under it.</summary>
         private void AddHeroCard(int heroID)
         {
             var holder = new CardHeroHolder();
@@ -99,6 +99,7 @@ namespace CrusadersGame.Dialogs.OpenChest
 
             cards.addChild(holder);
             cards.addChild(name);
+            holder.ShowFlash();
             cardCount++;
         }
 
