@@ -7,7 +7,13 @@ namespace Server
 {
     public class GameServer
     {
-        public static GameServer Instance { get; } = new GameServer();
+        public static GameServer Instance { get; private set; } = new GameServer();
+
+        /// <summary>Forgets the player: the next start loads a new player's state (host and tests only).</summary>
+        public static void NewPlayer()
+        {
+            Instance = new GameServer();
+        }
 
         private int redRubies;
         private string newsletterEmail;

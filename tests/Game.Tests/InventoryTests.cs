@@ -15,9 +15,10 @@ namespace Game.Tests
     {
         private const int FamiliarCost = 50;
 
-        /// <summary>A new start with the rubies given, and its inventory opened from the main menu.</summary>
+        /// <summary>A new player's start with the rubies given, and its inventory opened from the main menu.</summary>
         private static Play OpenInventory(int redRubies)
         {
+            GameServer.NewPlayer();
             GameServer.Instance.SetRedRubies(redRubies);
             var play = new Play();
             play.Press(GamepadButton.Start);
@@ -135,19 +136,27 @@ namespace Game.Tests
             Close(play);
         }
 
-        /// <summary>Emptied on the client alone: the server keeps its chests and buffs for the other tests.</summary>
         [Fact]
         public void AnEmptiedInventoryClosesWithBAndItsBumpersDoNothing()
         {
-            GameServer.Instance.SetRedRubies(0);
-            var play = new Play();
-            UserData.Instance.ChestHandler.NonPackChestCounts.Clear();
-            foreach (BuffDef buff in UserData.Instance.BuffHandler.BuffsForInventory)
+            var play = OpenInventory(0);
+            while (Selected().IsSet)
             {
-                typeof(BuffDef).GetProperty("InventoryAmount").SetValue(buff, 0);
+                // A picks the item, DPadRight raises the amount to all of it, A uses (or opens) them.
+                int amount = Selected().CurrData.Amount;
+                play.Press(GamepadButton.A);
+                for (int i = 1; i < amount; i++)
+                {
+                    play.Press(GamepadButton.DPadRight);
+                }
+                play.Press(GamepadButton.A);
+                if (play.Show().Contains("Dialog: OpenChestDialog"))
+                {
+                    play.Press(GamepadButton.B);
+                    play.Press(GamepadButton.Start);
+                    Click(play, "Inventory");
+                }
             }
-            play.Press(GamepadButton.Start);
-            Click(play, "Inventory");
 
             play.Press(GamepadButton.RightBump);
             play.Press(GamepadButton.LeftBump);
