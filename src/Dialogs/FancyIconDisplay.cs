@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityGameEngine.Display;
+using UnityGameEngine.GamePad;
 
 namespace CrusadersGame.Dialogs
 {
@@ -76,7 +77,7 @@ namespace CrusadersGame.Dialogs
             return textField.GetText();
         }
 
-        /// <summary>Replaces the buttons: one a label, clicking it runs its action.</summary>
+        /// <summary>Replaces the buttons: one a label, clicking it (or A on it) runs its action; the first is selected.</summary>
         public void SetButtons(List<string> labels, List<Action> actions)
         {
             foreach (var button in buttons)
@@ -86,11 +87,12 @@ namespace CrusadersGame.Dialogs
             buttons.Clear();
             for (int i = 0; i < labels.Count; i++)
             {
-                var button = new DrawableButton("Button_SimpleBlue", labels[i]);
+                var button = new PadButton("Button_SimpleBlue", labels[i]);
                 button.OnClick = actions[i];
                 buttons.Add(button);
                 addChild(button);
             }
+            GamepadManager.Instance.RefreshOwner();
         }
 
         public void DisableButtons()

@@ -73,18 +73,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NewsletterKeepsAValidAddressAndRefusesAnInvalidOne()
+        public void NewsletterByPadKeepsAValidAddressAndRefusesAnInvalidOne()
         {
             GameServer.Instance.Call("unsubscribe_newsletter", null);
-            var play = Open(new Play(), "Newsletter");
+            var play = new Play();
+            play.Press(GamepadButton.Start);
+            for (int i = 0; i < 4; i++)
+            {
+                play.Left(0, -1);
+            }
+            play.Press(GamepadButton.A);
 
             Type("not-an-address");
-            Click(play, "Submit");
+            play.Press(GamepadButton.A);
             Assert.Contains("\"\"not-an-address\" does not appear to be a valid email address\"", play.Show());
             Assert.Null(SafeRead.GetString(Details(), "newsletter_email"));
+            Assert.Contains("> [Retry]", play.Show());
 
             Type("player@example.com");
-            Click(play, "Retry");
+            play.Press(GamepadButton.A);
             Assert.Contains("\"Thank you for signing up!\"", play.Show());
             Assert.Equal("player@example.com", SafeRead.GetString(Details(), "newsletter_email"));
             Close(play);
