@@ -20,6 +20,7 @@ namespace CrusadersGame.Dialogs
         {
             AddButton("Blessings", () => GameDialogs.Instance.ShowBlessingsStoreDialog(controller));
             AddButton("Inventory", () => GameDialogs.Instance.ShowInventoryDialog(controller));
+            AddButton("Shop", () => GameDialogs.Instance.ShowShopDialog(controller.ActiveCampaignData, controller, null));
             AddButton("News", () => GameDialogs.Instance.ShowNewsDialog(controller.UserData));
             AddButton("Newsletter", () => GameDialogs.Instance.ShowNewsletterDialog());
             AddButton("Credits", () => GameDialogs.Instance.ShowCreditsDialog());

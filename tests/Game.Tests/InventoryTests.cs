@@ -185,16 +185,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuyIsDisabledWhenTheRubiesFallShort()
+        public void ANewPlayerFindsBuyDisabledInTheMainMenusShopByPad()
         {
-            var play = OpenShop(FamiliarCost - 1);
-            Click(play, "Clicking Imp");
-            Assert.Contains("[Buy] (disabled)", play.Show());
+            GameServer.Instance.SetRedRubies(0);
+            var play = new Play();
+            play.Press(GamepadButton.Start);
+            play.Left(0, -1);
+            play.Left(0, -1);
+            play.Press(GamepadButton.A);
+            play.Left(0, -1);
+            play.Press(GamepadButton.A);
+            Assert.Contains("> [Buy] (disabled)", play.Show());
             Assert.Contains("\"Cost 50\" (red)", play.Show());
 
-            Click(play, "Cancel");
+            play.Press(GamepadButton.A);
+            Assert.Contains("Dialog: ConfirmPurchaseFamiliar", play.Show());
+            play.Left(1, 0);
+            play.Press(GamepadButton.A);
             Assert.DoesNotContain("ConfirmPurchaseFamiliar", play.Show());
-            Assert.Contains("\"Red rubies: 49\"", play.Show());
+            Assert.Contains("\"Red rubies: 0\"", play.Show());
             Close(play);
         }
     }

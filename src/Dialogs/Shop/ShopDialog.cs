@@ -79,7 +79,7 @@ namespace CrusadersGame.Dialogs.Shop
 
         private DrawableButton AddButton(string label, int y, Action onClick)
         {
-            var button = new DrawableButton("Button_SimpleBlue", label);
+            var button = new PadButton("Button_SimpleBlue", label);
             button.OnClick = onClick;
             button.X = Margin;
             button.Y = y;
