@@ -187,7 +187,7 @@ namespace Game.Tests
         [Fact]
         public void ANewPlayerFindsBuyDisabledInTheMainMenusShopByPad()
         {
-            GameServer.Instance.SetRedRubies(0);
+            GameServer.NewPlayer();
             var play = new Play();
             play.Press(GamepadButton.Start);
             play.Left(0, -1);
