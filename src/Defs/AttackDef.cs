@@ -86,10 +86,6 @@ namespace CrusadersGame.Defs
                 var sequences = SafeRead.DictStrObj(data, "custom_sequences");
                 CustomSequences = sequences == null ? null : new AnimationSequencesDef(sequences);
                 AttackFrameSequences = CrusadersGameDataSet.ReadObjects(data, "attack_frame_sequences").Select(sequence => new AttackFrameSequence(sequence)).ToList();
-                if (AttackFrameSequences.Count == 0)
-                {
-                    AttackFrameSequences.Add(new AttackFrameSequence(new Dictionary<string, object>()));
-                }
                 ProjectileName = SafeRead.GetString(data, "projectile_name");
                 projectileCount = Math.Max(1, SafeRead.Int(data, "projectile_count"));
                 StunOnHit = (float)SafeRead.Double(data, "stun_on_hit");

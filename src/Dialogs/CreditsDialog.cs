@@ -182,7 +182,7 @@ namespace CrusadersGame.Dialogs
             foreach (var drawable in textList)
             {
                 // Pooled texts were added to content, not to the dialog itself.
-                removeChild(drawable);
+                content.removeChild(drawable);
                 textPool.ReturnObject(drawable);
             }
 

@@ -175,16 +175,16 @@ namespace CrusadersGame.Dialogs
         private void Subscribe(string email, Action WhenDone)
         {
 
-            // The callback runs whatever the response; the response data is ignored, so a failed
-            // request still reaches the success screen.
-            UserData.Instance.SubmitNewsletterEmail(email, (d) => { WhenDone(); });
+            // Only a successful response reaches the success screen; a refused or failed request
+            // shows the address as not valid, with a retry.
+            UserData.Instance.SubmitNewsletterEmail(email, (d) => { if (SafeRead.Bool(d, "success")) WhenDone(); else ShowInvalidEmailMessage(email, WhenDone); });
         }
 
         private void Unsubscribe(Action whenDone)
         {
             // Buttons are disabled while the request runs, so Unsubscribe cannot be sent twice.
             ShowProcessingMessage();
-            UserData.Instance.UnsubscribeNewsletter((d) => { whenDone(); });
+            UserData.Instance.UnsubscribeNewsletter((d) => { if (SafeRead.Bool(d, "success")) whenDone(); else ShowYouveAlreadySignedUp(UserData.Instance.NewsletterEmail); });
         }
     }
 }

@@ -717,8 +717,8 @@ namespace CrusadersGame.GamePad
         #region Wheels
         /// <summary>
         /// Each wheel closes when its open trigger or bumper is released, or when a selection is
-        /// confirmed. RemoveWheel is passed Menu for every wheel, so the menu handler is the one
-        /// marked inactive.
+        /// confirmed. RemoveWheel is passed the wheel's own type, so its handler is the one marked
+        /// inactive.
         /// </summary>
         private bool WheelButtonHandling(GamepadButton button, GamepadButtonMode mode)
         {
@@ -779,7 +779,7 @@ namespace CrusadersGame.GamePad
                         switch(button)
                         {
                             case GamepadButton.LeftTrigger:
-                                RemoveWheel(WheelType.Menu);
+                                RemoveWheel(WheelType.Formation);
                                 return true;
                         }
                     }
@@ -790,7 +790,7 @@ namespace CrusadersGame.GamePad
                             case GamepadButton.A:
                             case GamepadButton.Y:
                                 gamepadManager.WheelSelectionConfirmed(button);
-                                RemoveWheel(WheelType.Menu);
+                                RemoveWheel(WheelType.Formation);
                                 return true;
 
                         }
@@ -802,7 +802,7 @@ namespace CrusadersGame.GamePad
                         switch (button)
                         {
                             case GamepadButton.LeftBump:
-                                RemoveWheel(WheelType.Menu);
+                                RemoveWheel(WheelType.Ultimate);
                                 gameController.Resume();
                                 return true;
                         }
@@ -813,7 +813,7 @@ namespace CrusadersGame.GamePad
                         {
                             case GamepadButton.A:
                                 gamepadManager.WheelSelectionConfirmed(button);
-                                RemoveWheel(WheelType.Menu);
+                                RemoveWheel(WheelType.Ultimate);
                                 gameController.Resume();
                                 return true;
                         }
@@ -843,10 +843,9 @@ namespace CrusadersGame.GamePad
 
         private void RemoveWheel(WheelType type)
         {
-            // The formation and ultimate wheels belong to the active mode's controller. The menu
-            // wheel belongs to the screen.
-            bool isGameWheel = type == WheelType.Formation || type == WheelType.Ultimate;
-            WheelHandler wheelHandler = isGameWheel ? activeScreenController.WheelHandler : menuWheelHandler;
+            // The formation and ultimate wheels belong to the formation and attack controllers,
+            // whatever the mode that opened them. The menu wheel belongs to the screen.
+            WheelHandler wheelHandler = type == WheelType.Formation ? formationScreen.WheelHandler : type == WheelType.Ultimate ? attackScreen.WheelHandler : menuWheelHandler;
             wheelHandler.Active = false;
             gamepadManager.RemoveSelectorWheel();
             activeWheel = WheelType.None;

@@ -703,7 +703,7 @@ namespace CrusadersGame.GameScreen
 				}
 			}
 
-			var effects = mode == MonsterHitMode.BeforeDamage ? sequence.EffectsOnMonstersBeforeDamage : sequence.EffectsOnMonstersAfterDamage;
+			var effects = sequence == null ? null : mode == MonsterHitMode.BeforeDamage ? sequence.EffectsOnMonstersBeforeDamage : sequence.EffectsOnMonstersAfterDamage;
 			if (sequence != null && effects != null)
 			{
 				for (var i = 0; i < effects.Count; ++i)

@@ -126,6 +126,10 @@ namespace CrusadersGame.GameScreen
             monsterGraphic.SetGameObjectName("Monster Graphic");
             monsterGraphic.AnimationCompleted += CurrentAnimationCompleted;
             monsterGraphic.UseSkeletalScaleXFakeFlip = true;
+            monsterGraphic.Events.MouseEnter += (e) => FadeTag(true);
+            monsterGraphic.Events.MouseExit += (e) => FadeTag(false);
+            monsterGraphic.Events.MouseEnter += (e) => BringToFront(true);
+            monsterGraphic.Events.MouseExit += (e) => BringToFront(false);
         }
 
         public int RandomRangedOffset;
@@ -535,7 +539,7 @@ namespace CrusadersGame.GameScreen
             IsStaticMonster = monsterDef.StaticMonster;
             StaticPosition = monsterDef.StaticPosition;
 
-            if (MonsterDef.Attack != null && (MonsterDef.Attack.AnimationInfo.AttackFrameSequences[0].AllData
+            if (MonsterDef.Attack != null && MonsterDef.Attack.AnimationInfo.AttackFrameSequences.Count > 0 && (MonsterDef.Attack.AnimationInfo.AttackFrameSequences[0].AllData
                 .ContainsKey("special_attack_handler")))
             {
                 var dict = SafeRead.DictStrObj(MonsterDef.Attack.AnimationInfo.AttackFrameSequences[0].AllData,
@@ -807,10 +811,6 @@ namespace CrusadersGame.GameScreen
             tagDisplay.Init(monsterDef.Tags, (int)healthBar.BarWidth);
             tagDisplay.Alpha = 0;
 
-            monsterGraphic.Events.MouseEnter += (e) => FadeTag(true);
-            monsterGraphic.Events.MouseExit += (e) => FadeTag(false);
-            monsterGraphic.Events.MouseEnter += (e) => BringToFront(true);
-            monsterGraphic.Events.MouseExit += (e) => BringToFront(false);
 
             SetDefaultWalkTarget();
             currentAttackTargets.Clear();
@@ -2031,7 +2031,7 @@ namespace CrusadersGame.GameScreen
                 controller.ActiveCampaignData.RemoveEffectKey(tmpRemoveEffect);
             }
             tmpRemoveEffects.Clear();
-            if (IsStaticMonster &&
+            if (IsStaticMonster && monsterDef.Attack.AnimationInfo.AttackFrameSequences.Count > 0 &&
                 monsterDef.Attack.AnimationInfo.AttackFrameSequences[0].AllData.ContainsKey("always_new_targets") &&
                 SafeRead.Bool(monsterDef.Attack.AnimationInfo.AttackFrameSequences[0].AllData, "always_new_targets"))
             {
@@ -3116,7 +3116,10 @@ namespace CrusadersGame.GameScreen
                         {
                             monsterGenerator.AddChainedMonster(this, monster);
                         }
-                        monster.DoneTransitioning();
+                        if (monster != null)
+                        {
+                            monster.DoneTransitioning();
+                        }
                     }
                 }
             }
@@ -3405,8 +3408,9 @@ namespace CrusadersGame.GameScreen
         {
             int graphicId = SafeRead.Int(effect.Data, "active_graphic_id");
             GraphicDef def = GraphicFactory.Instance.GetGraphicDefByID(graphicId);
+            float scale = effect.Data.ContainsKey("active_graphic_scale") ? (float)SafeRead.Double(effect.Data, "active_graphic_scale") : 1;
             bool isBottom = effect.Data.ContainsKey("active_graphic_sort") && SafeRead.GetString(effect.Data, "active_graphic_sort") == "bottom";
-            RemoveOverlayGraphic(def, isBottom, 1);
+            RemoveOverlayGraphic(def, isBottom, scale);
         }
 
         public MonsterOverlay FindOverlay(GraphicDef def, bool isBottom, float scale, bool createIfNotFound, float xOffset=0, float yOffset=0)
@@ -3703,11 +3707,11 @@ namespace CrusadersGame.GameScreen
                         if (timeSinceLastDamage >= DoTData.TickTime)
                         {
                             timeSinceLastDamage -= DoTData.TickTime;
-                            dmg = damage*(DoTData.TickTime/DoTData.Time);
+                            dmg += damage*(DoTData.TickTime/DoTData.Time);
                         }
                         if (timeRemaining < 0)
                         {
-                            dmg = damage *((timeSinceLastDamage + timeRemaining) / DoTData.Time);
+                            dmg += damage *((timeSinceLastDamage + timeRemaining) / DoTData.Time);
                             timeRemaining = 0;
                         }
                     }

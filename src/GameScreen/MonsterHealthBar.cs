@@ -219,11 +219,10 @@ namespace CrusadersGame.GameScreen
                 {
                     return 0;
                 }
-                double startHealth = HealthStart;
                 int chunkIndex = GetHealthChunk(health);
-                // This interpolates from the layer's HealthStart, not from where the chunk starts.
-                // The pixel position is only linear across the whole layer when there is a single
-                // chunk.
+                // This interpolates from where the chunk starts: the layer's HealthStart for the
+                // first chunk, the previous chunk's HealthEnd for the others.
+                double startHealth = chunkIndex > 0 ? chunks[chunkIndex - 1].HealthEnd : HealthStart;
                 float val = (float)((health - startHealth) / (chunks[chunkIndex].HealthEnd - startHealth));
                 return chunks[chunkIndex].XEnd * val + chunks[chunkIndex].XStart * (1 - val);
             }

@@ -29,7 +29,7 @@ namespace CrusadersGame.User
         /// <summary>
         /// Asks the server for the level the caller has just added (Progress is already raised and the
         /// cost already taken from the balance). On success the balance is the server's and the
-        /// blessings' effects are applied again; on failure the cost goes back to the balance.
+        /// blessings' effects are applied again; on failure the caller takes its step back.
         /// </summary>
         public void PurchaseResetUpgrade(ResetUpgradeDef def, Action<ResetUpgradeDef, bool> onDone)
         {
@@ -46,11 +46,6 @@ namespace CrusadersGame.User
             {
                 currency.CurrentAmount = SafeRead.Double(response, "amount");
                 userData.ObjectiveHandler.ReapplyEffects(userData.ActiveCampaignData.GameController);
-            }
-            else
-            {
-                currency.CurrentAmount += cost;
-                currency.AmountSpent -= cost;
             }
             onDone(def, success);
         }

@@ -157,6 +157,11 @@ namespace Game.Tests
             Assert.Equal(10 - 1, goblin.Health, 6);
             play.Tick(2.1f);
             Assert.Equal(10 - 2, goblin.Health, 6);
+
+            // A frame as long as the whole DoT deals all of it.
+            Attack(play, attack);
+            play.Game.Frame(2.1f);
+            Assert.Equal(10 - 4, goblin.Health, 6);
         }
     }
 }

@@ -43,6 +43,13 @@ namespace Game.Tests
             return lines.Count(line => line.HasParent && line.Parent.Parent == bar);
         }
 
+        /// <summary>The handlers on a monster's figure for the pointer's entering it.</summary>
+        private static int MouseEnterHandlers(Monster monster)
+        {
+            var handlers = (System.Delegate)typeof(DrawableEvents).GetField("MouseEnter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monster.MonsterGraphic.Events);
+            return handlers.GetInvocationList().Length;
+        }
+
         [Fact]
         public void TheAreaSpawnsMonstersThatWalkTowardTheParty()
         {
@@ -130,6 +137,15 @@ namespace Game.Tests
 
             goblin.MonsterTarget.Damage(4, 1, null);
             Assert.Equal(4, goblin.Health);
+
+            // An effect's graphic, at its own scale, is on the monster while the effect is.
+            var graphic = new Dictionary<string, object> { { "active_graphic_id", 4242L }, { "active_graphic_scale", 2.0 } };
+            var marked = new Effect(play.Campaign.GameController, new SimpleEffectSource("test"), EffectDef.GetEffectDefFromString("monster_take_damage_mod,0", graphic), play.Campaign);
+            marked.CheckRequirementsAndApply();
+            Drawable overlay = goblin.FindOverlay(GraphicFactory.Instance.GetGraphicDefByID(4242), false, 2, false).Overlay;
+            Assert.True(overlay.HasParent);
+            marked.UnApply();
+            Assert.False(overlay.HasParent);
         }
 
         [Fact]
@@ -140,6 +156,18 @@ namespace Game.Tests
             Assert.Equal(6, beetle.MonsterDef.MaxHealth);
             beetle.MonsterTarget.Damage(1000, 1, null);
             Assert.Equal(5, beetle.Health);
+
+            // The light bar (the first) follows the hit down a chunk: its drop a frame eases off, with no jump at the chunk's edge.
+            var widths = new List<int>();
+            for (int frame = 0; frame < 10; frame++)
+            {
+                play.Tick(1f / 30);
+                widths.Add(int.Parse(Regex.Match(play.Show(), @"\[bar (\d+)px\]").Groups[1].Value));
+            }
+            for (int i = 2; i < widths.Count; i++)
+            {
+                Assert.True(widths[i - 1] - widths[i] <= widths[i - 2] - widths[i - 1] + 1, string.Join(",", widths));
+            }
 
             Monster orc = Spawn(play, 5);
             double health = orc.Health;
@@ -187,6 +215,7 @@ namespace Game.Tests
         {
             var play = new Play();
             Monster skeleton = Spawn(play, 4);
+            int handlers = MouseEnterHandlers(skeleton);
 
             skeleton.MonsterTarget.Damage(skeleton.Health, 1, null);
             Assert.False(skeleton.IsAlive);
@@ -194,6 +223,7 @@ namespace Game.Tests
             play.Tick(4.5f);
             Assert.True(skeleton.IsAlive);
             Assert.Equal(skeleton.MonsterDef.MaxHealth, skeleton.Health);
+            Assert.Equal(handlers, MouseEnterHandlers(skeleton));
         }
     }
 }

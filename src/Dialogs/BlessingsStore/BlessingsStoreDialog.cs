@@ -235,7 +235,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
 
     /// <summary>
     /// Optimistic purchase: currency, spend total and progress change before the server call so the
-    /// UI updates at once; OnPurchaseCompleted undoes the progress step if the call fails.
+    /// UI updates at once; OnPurchaseCompleted undoes all three if the call fails.
     /// </summary>
     void PerformPurchase(ResetUpgradeDef upgradeDef) {
       // While a purchase is still marked in progress, the player is offered a retry that re-enters
@@ -256,14 +256,19 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
       upgradeDef.Progress += 1;
       scrollWindow.UpdateItems();
 
+      processingPurchases = true;
       upgradeHandler.PurchaseResetUpgrade(upgradeDef, OnPurchaseCompleted);
     }
 
     void OnPurchaseCompleted(ResetUpgradeDef upgradeDef, bool success) {
-      // On failure only Progress is rolled back here; CurrentAmount and AmountSpent keep the
-      // deducted cost, and SetAmountOfCurrency redraws the counter from whatever they hold.
+      processingPurchases = false;
+      // On failure Progress, CurrentAmount and AmountSpent are rolled back, and
+      // SetAmountOfCurrency redraws the counter from them.
       if (!success) {
         upgradeDef.Progress -= 1;
+        var cost = upgradeDef.Cost.GetCurrentCost(upgradeDef.Progress);
+        currentCurrency.CurrentAmount += cost;
+        currentCurrency.AmountSpent -= cost;
         scrollWindow.UpdateItems();
         SetAmountOfCurrency();
 

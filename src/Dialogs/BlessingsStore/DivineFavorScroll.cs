@@ -206,8 +206,8 @@ namespace CrusadersGame.Dialogs.BlessingsStore
         
         /// <summary>
         /// The list passed in is sorted in place and stored by reference, so the caller's list
-        /// order changes too. SetButtons runs before the sort, so the arrow states use the unsorted
-        /// order until the selection changes.
+        /// order changes too. SetButtons runs after the sort, so the arrow states use the sorted
+        /// order.
         /// </summary>
         public void Init(List<ResetCurrencyDef> defs, ResetCurrencyDef selected, Action<ResetCurrencyDef> defClicked, bool enabled) {
             this.defClicked = defClicked;
@@ -215,10 +215,10 @@ namespace CrusadersGame.Dialogs.BlessingsStore
             this.enabled = enabled;
             this.scrollWindow.Clear();
             this.selectedDef = selected;
-            this.SetButtons();
 
             // defs is the same list that was stored above, so the step order follows this sort.
             defs.Sort(this.SortCurrencyDefs);
+            this.SetButtons();
 
             defs.ForEach((def) => {
                // Each item takes 61px of width, which is the box's 56 plus a gap.
@@ -233,7 +233,8 @@ namespace CrusadersGame.Dialogs.BlessingsStore
         /// <summary>
         /// Permanent currencies come first (weight 20), then currencies with a positive balance
         /// (weight 5). Ties go to the higher ID first. Example: two permanent currencies with the
-        /// same balance state give -20+20, then -1 if a.ID &gt; b.ID, so a is placed first.
+        /// same balance state give -20+20, then -1 if a.ID &gt; b.ID, so a is placed first, and +1
+        /// if a.ID &lt; b.ID.
         /// </summary>
         private int SortCurrencyDefs(ResetCurrencyDef a, ResetCurrencyDef b) {
             int val = 0;
@@ -256,6 +257,9 @@ namespace CrusadersGame.Dialogs.BlessingsStore
 
             if(a.ID > b.ID) {
                 val--;
+            }
+            else if(a.ID < b.ID) {
+                val++;
             }
 
             return val;
@@ -331,14 +335,13 @@ namespace CrusadersGame.Dialogs.BlessingsStore
             // Mirrors the left arrow graphic. Abs keeps it flipped exactly once when Layout is
             // called more than once.
             this.rightButtonIcon.ScaleX = -1f * Math.Abs(this.rightButtonIcon.ScaleX);
+            this.rightButton.SetWidth(30);
+            this.rightButton.SetHeight(58);
+            this.rightButton.X = width - 30;
             // Because of the flip, the icon is drawn to the left of its X, so X is set to the
             // right edge of where it should appear.
             this.rightButtonIcon.X = this.rightButton.X + (this.rightButton.Width + this.rightButtonIcon.MaxWidth) / 2 + 1;
             this.rightButtonIcon.Y = this.rightButton.Y + (this.rightButton.Height - this.rightButtonIcon.MaxHeight) / 2;
-
-            this.rightButton.SetWidth(30);
-            this.rightButton.SetHeight(58);
-            this.rightButton.X = width - 30;
 
             this.scrollWindow.X = this.leftButton.X + this.leftButton.Width + 5;
             this.scrollWindow.Y = 2;

@@ -181,11 +181,13 @@ namespace CrusadersGame.Dialogs.News
             var x = (DialogWidth - (newsDefs.Count * size))/2;
 
             // Tabs from an earlier Show are detached first; the Drawables are kept and reused by
-            // index below, so click handlers are attached only once per tab.
+            // index below, so click handlers are attached only once per tab. A placeholder of an
+            // empty Show has no handler, so it is dropped.
             for (var i = 0; i < newsOptions.Count; ++i)
             {
                 removeChild(newsOptions[i]);
             }
+            newsOptions.RemoveAll(option => option.GraphicName == "BGThin");
 
             for (var j = 0; j < newsDefs.Count; ++j)
             {
@@ -205,7 +207,7 @@ namespace CrusadersGame.Dialogs.News
                 addChild(d);
             }
             // With no articles a placeholder tab is added so there is something to select, and the
-            // default "no news" text stays. Each later empty Show adds another placeholder.
+            // default "no news" text stays. The next Show drops it again.
             if (newsDefs.Count == 0)
             {
                 newsOptions.Add(new Drawable("BGThin"));

@@ -148,7 +148,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore.Convert
             }
             else {
                 secondaryText = string.Empty;
-                canConvert = this.eventCurrency.CurrentAmount > 0.0d;
+                canConvert = this.eventCurrency.CurrentAmount > 0.0d && !onAdventure;
             }
 
 

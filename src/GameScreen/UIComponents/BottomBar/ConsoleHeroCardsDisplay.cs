@@ -378,9 +378,8 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
 				if(heroCards[i].Hero == selectedHero)
 				{
 					heroBox.X = heroCards[i].X;
-					// Undoes the nudge and moves past the whole enlarged slot. Subtracting
-					// stepWidth balances the stepWidth added at the end of each card.
-					ax += -selectedNudge + maxWidth - stepWidth;
+					// Undoes the nudge and moves past the whole enlarged slot.
+					ax += -selectedNudge + maxWidth;
 				}
 				else
 				{
