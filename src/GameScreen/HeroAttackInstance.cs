@@ -119,11 +119,11 @@ namespace CrusadersGame.GameScreen
 		/// the caller owns a single reference that Start or the animation callbacks release through
 		/// FinishedUse.
 		/// </summary>
-		public static HeroAttackInstance GetNewAttack(CrusadersGameController controller, FormationCharacter character, Hero source, AttackDef attackDef, bool isRegularHeroAttack)
+		public static HeroAttackInstance GetNewAttack(CrusadersGameController controller, FormationCharacter character, Hero hero, AttackDef attackDef, bool isRegularHeroAttack)
 		{
 			var inst = pool.GetNextObject(controller);
 			inst.refCount = 0;
-			inst.Init(character, source, attackDef, isRegularHeroAttack);
+			inst.Init(character, hero, attackDef, isRegularHeroAttack);
 			inst.KeepInUse();
 			return inst;
 		}
@@ -157,11 +157,11 @@ namespace CrusadersGame.GameScreen
 		public AttackDef OriginalAttackDef { get { return this.originalAttackDef; } }
 		public MonsterTargetSource TargetSource { get { return this.targets; } }
 
-		private void Init(FormationCharacter character, Hero source, AttackDef attackDef, bool isRegularHeroAttack)
+		private void Init(FormationCharacter character, Hero hero, AttackDef attackDef, bool isRegularHeroAttack)
 		{
 			this.originalAttackDef = attackDef;
 			this.character = character;
-			this.hero = source;
+			this.hero = hero;
 			this.isRegularHeroAttack = isRegularHeroAttack;
 
 			this.InitNextInChain(attackDef);
@@ -487,7 +487,7 @@ namespace CrusadersGame.GameScreen
 			
 			// The health is read before damage is dealt; a monster at full health makes this true
 			// and blocks the bonus that scales with damage already taken.
-			var overhitDamage = target.TargetMonster != null && target.TargetMonster.Health >= target.TargetMonster.MonsterDef.MaxHealth;
+			var monsterAtFullHealth = target.TargetMonster != null && target.TargetMonster.Health >= target.TargetMonster.MonsterDef.MaxHealth;
 			// Also read before the hit is recorded, so AttackLanded fires only for the first
 			// damaging hit on each monster across the whole chain.
 			var firstHitTarget = !this.hitMonsters.Contains(target);
@@ -516,7 +516,7 @@ namespace CrusadersGame.GameScreen
 				{
 					this.SetAppliedFeatureFlag(OtherAttackFeatures.Stun, target);
 
-					var length = this.stunLength + (float)this.hero.EffectKeys.GetEffectKeyValue("increase_stun_time", null, 0, 0, new EffectKeyQueryParams(this.controller, false, true, true, false, true, CrusadersGame.Defs.AttackDef.GetOptionalAttackIdsFilterFunc(this.attackDef)), null);
+					var length = this.stunLength + (float)this.hero.EffectKeys.GetEffectKeyValue("increase_stun_time", null, 0, 0, new EffectKeyQueryParams(this.controller, false, true, true, false, true, AttackDef.GetOptionalAttackIdsFilterFunc(this.attackDef)), null);
 
 					target.Stun(length, this.stunGraphic);
 					this.stunnedMonsters.Add(target);
@@ -531,11 +531,10 @@ namespace CrusadersGame.GameScreen
 						// The key amount is the top of the range in percent; with min_amount 20, a
 						// bonus multiplier of 1 and an amount of 50, the bonus is 20 to 50 percent
 						// of the hit.
-						var range = (key.GetDefaultComputedAmount() / 100.0);
+						var max = key.GetDefaultComputedAmount() / 100.0;
 						var min = SafeRead.Double(key.Data, "min_amount") * key.BonusMult / 100.0;
-						var percent = min + (Utils.RandomDouble() * (range - min));
+						var percent = min + (Utils.RandomDouble() * (max - min));
 						var newDamage = percent * amount.Value;
-						var type = SafeRead.GetString(key.Data, "damage_type");
 						var customPopup = new Monster.CustomDamagePopup
 						{
 							Color = UnityEngine.Color.red,
@@ -548,7 +547,6 @@ namespace CrusadersGame.GameScreen
 						if (!this.CheckShouldApplyEffect(key)) continue;
 						var percent = key.GetDefaultComputedAmount() / 100.0;
 						var newDamage = percent * amount.Value;
-						var type = SafeRead.GetString(key.Data, "damage_type");
 						var customPopup = new Monster.CustomDamagePopup
 						{
 							Color = UnityEngine.Color.red,
@@ -557,7 +555,7 @@ namespace CrusadersGame.GameScreen
 						this.BonusDamageWithPopup(key, target, newDamage, customPopup);
 					}
 					// This key calculates the damage based on pre-damage monster hp, and therefore shouldn't be done when the attack will kill the monster
-					if (!overhitDamage)
+					if (!monsterAtFullHealth)
 					{
 						foreach (var key in this.hero.EffectKeys.GetEffectsByKey("bonus_damage_when_monster_damaged", EffectKeyCollection.ParentMode.IncludeParents, queryParams))
 						{
@@ -737,7 +735,7 @@ namespace CrusadersGame.GameScreen
 
 				// The loop bound is fixed to the initial count, so keys added from effect bonuses
 				// are applied but not expanded again; each parent effect is expanded once.
-				for (int i = this.tmpMonsterHitEffects.Count, j = 0; j < i; j++)
+				for (int count = this.tmpMonsterHitEffects.Count, j = 0; j < count; j++)
 				{
 					var key = this.tmpMonsterHitEffects[j];
 					var src = key.ParentEffect;

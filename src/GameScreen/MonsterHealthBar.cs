@@ -475,7 +475,7 @@ namespace CrusadersGame.GameScreen
             numBars = Math.Min(numBars, BarLayers.Length);
             // When an override graphic is in play, either before or now, every pooled layer is
             // returned. This way no layer keeps the wrong graphic.
-            bool prevBarExisted = this.overrideBar != null || overrideBar != null;
+            bool overrideBarInUse = this.overrideBar != null || overrideBar != null;
             this.overrideBar = overrideBar;
             this.chunkInfo = chunkInfo;
             if (chunkInfo == null)
@@ -510,12 +510,12 @@ namespace CrusadersGame.GameScreen
                 endWidth = Math.Max(8, this.barWidth / ((float)numTotalChunks / numBars));
                 this.barWidth = Math.Max(this.barWidth, endWidth * 2 + (chunkSeparator.MinSize + chunkSeparator.Width) * ((float)numTotalChunks / numBars - 2));
             }
-            while (innerBars.Count > numBars || prevBarExisted && innerBars.Count > 0)
+            while (innerBars.Count > numBars || overrideBarInUse && innerBars.Count > 0)
             {
-                InnerBar bars = innerBars.Last();
+                InnerBar bar = innerBars.Last();
                 innerBars.RemoveAt(innerBars.Count - 1);
-                ReturnBar(bars.Bar);
-                ReturnBar(bars.LightBar);
+                ReturnBar(bar.Bar);
+                ReturnBar(bar.LightBar);
             }
             while (innerBars.Count < numBars)
             {
@@ -860,7 +860,7 @@ namespace CrusadersGame.GameScreen
               int healthChunk = innerBars[currentTweenBarIndex].GetHealthChunk(health);
               // A different chunk fades its overlay in over 0.4 s. The same chunk shows it at once
               // at full alpha.
-              bool fullRemOverlay = lastOverlayChunk != healthChunk;
+              bool chunkChanged = lastOverlayChunk != healthChunk;
                 lastOverlayChunk = healthChunk;
 
                 if (currentChunkOverlay == null)
@@ -872,7 +872,7 @@ namespace CrusadersGame.GameScreen
                 currentChunkOverlay.Y= GetChunkOverlayY();
                 currentChunkOverlay.SetSequence(0, 0, false);
                 currentChunkOverlay.gotoAndStop(0);
-                if (fullRemOverlay)
+                if (chunkChanged)
                 {
                     currentChunkOverlay.Alpha = 0;
                     overlayFadeTween = fadeTweenGroup.AddNew((v)=>
@@ -881,8 +881,6 @@ namespace CrusadersGame.GameScreen
                         {
                             currentChunkOverlay.Alpha = v;
                         }
-                        return;
-
                     },null,SimpleTween.EaseLinear, 0, 1, 0.4f);
                 }
                 else
