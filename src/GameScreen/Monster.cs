@@ -113,8 +113,8 @@ namespace CrusadersGame.GameScreen
 
         public bool InFootprint(Vector2 pos)
         {
-            Vector2 pos2 = new Vector2(pos.x - X, pos.y - Y);
-            return Footprint.Contains(pos2);
+            Vector2 localPos = new Vector2(pos.x - X, pos.y - Y);
+            return Footprint.Contains(localPos);
         }
 
         public Monster(CrusadersGameController controller)
@@ -165,9 +165,8 @@ namespace CrusadersGame.GameScreen
             baseSpeedMultiplier = 1;
             if (isFarthestMonster)
             {
-                double val = 1d + effects.GetEffectKeyValue("farthest_monster_move_speed_reduce", null, 0,
+                baseSpeedMultiplier *= 1d + effects.GetEffectKeyValue("farthest_monster_move_speed_reduce", null, 0,
                     EffectKeyCombineMode.Additive, new EffectKeyQueryParams(parentArea.GameController)) / 100.0;
-                baseSpeedMultiplier *= val;
 
                 if (baseSpeedMultiplier < 1)
                 {
@@ -280,7 +279,7 @@ namespace CrusadersGame.GameScreen
         private SimpleTween pushBack = new SimpleTween();
         private SimpleTween scaleTween = new SimpleTween();
         private SimpleTween wobbleWalkTween = new SimpleTween();
-        private FlashEffect effect = new FlashEffect();
+        private FlashEffect flashEffect = new FlashEffect();
         private Dictionary<MonsterDef.AdditionalLayer, FlashEffect> additionalLayerFlashes;
         private QueuedDamageHelper queuedDamageHelper = new QueuedDamageHelper();
 
@@ -296,17 +295,17 @@ namespace CrusadersGame.GameScreen
             SimpleTween.EaseLinear, 1, 1, .1f, false);
             scaleTween.OnFinish = MonsterHitEffectScaleFinished;
 
-            bool killer = (health - damage <= 0);
+            bool killingHit = (health - damage <= 0);
             if (monsterDef.HitStuns)
             {
-                if (!Attacking || killer || monsterDef.IsRanged)
+                if (!Attacking || killingHit || monsterDef.IsRanged)
                 {
                     SetAnimation("hit");
                 }
             }
             FlashMonster();
 
-            if (killer && !killingBlowHit)
+            if (killingHit && !killingBlowHit)
             {
                 if (!IsStaticMonster)
                 {
@@ -376,20 +375,20 @@ namespace CrusadersGame.GameScreen
             if (UserOptions.DisableFlashingEffects)
                 return;
 
-            monsterGraphic.AddLiveEffect(effect);
+            monsterGraphic.AddLiveEffect(flashEffect);
 
             if (additionalLayers != null)
             {
                 if (additionalLayerFlashes == null)
                     additionalLayerFlashes = new Dictionary<MonsterDef.AdditionalLayer, FlashEffect>();
 
-                foreach (var o in additionalLayers.Keys)
+                foreach (var layer in additionalLayers.Keys)
                 {
-                    if (!additionalLayerFlashes.ContainsKey(o))
+                    if (!additionalLayerFlashes.ContainsKey(layer))
                     {
                         var flash = additionalFlashPool.GetNextObject();
-                        additionalLayers[o].AddLiveEffect(flash);
-                        additionalLayerFlashes.Add(o, flash);
+                        additionalLayers[layer].AddLiveEffect(flash);
+                        additionalLayerFlashes.Add(layer, flash);
                     }
                 }
             }
@@ -406,16 +405,16 @@ namespace CrusadersGame.GameScreen
 
         protected void FlashComplete()
         {
-            monsterGraphic.RemoveLiveEffect(effect);
+            monsterGraphic.RemoveLiveEffect(flashEffect);
             if (additionalLayerFlashes != null && additionalLayers != null)
             {
-                foreach (var o in additionalLayerFlashes.Keys)
+                foreach (var layer in additionalLayerFlashes.Keys)
                 {
-                    if (additionalLayers.ContainsKey(o))
+                    if (additionalLayers.ContainsKey(layer))
                     {
-                        additionalLayers[o].RemoveLiveEffect(additionalLayerFlashes[o]);
+                        additionalLayers[layer].RemoveLiveEffect(additionalLayerFlashes[layer]);
                     }
-                    additionalFlashPool.ReturnObject(additionalLayerFlashes[o]);
+                    additionalFlashPool.ReturnObject(additionalLayerFlashes[layer]);
                 }
                 additionalLayerFlashes.Clear();
             }
@@ -1072,19 +1071,18 @@ namespace CrusadersGame.GameScreen
             Z = Y + ZOffset;
             if (additionalLayers != null)
             {
-                foreach (var monsterAdditionalGraphicLayer in additionalLayers.Keys)
+                foreach (var layer in additionalLayers.Keys)
                 {
-                    additionalLayers[monsterAdditionalGraphicLayer].Z = Y + ZOffset +
-                                                                   monsterAdditionalGraphicLayer.ZOffset;
+                    additionalLayers[layer].Z = Y + ZOffset + layer.ZOffset;
                 }
             }
 
-            var test =new EffectKeyQueryParams(controller);
-            foreach (EffectKey effectKey in effects.GetEffectsByKey("increase_monster_damage_percent_to_party", EffectKeyCollection.ParentMode.IncludeParents, test))
+            var queryParams =new EffectKeyQueryParams(controller);
+            foreach (EffectKey effectKey in effects.GetEffectsByKey("increase_monster_damage_percent_to_party", EffectKeyCollection.ParentMode.IncludeParents, queryParams))
             {
                 if (effectKey.Data.ContainsKey("active_graphic_id"))
                 {
-                    var result = effectKey.GetComputedAmount("amount", test, this);
+                    var result = effectKey.GetComputedAmount("amount", queryParams, this);
                     if (result != 0)
                     {
                         if (activeGraphicEffects == null || !activeGraphicEffects.Contains(effectKey))
@@ -1334,10 +1332,10 @@ namespace CrusadersGame.GameScreen
                                 formationSlot.AddAttacker(this);
                                 if (formationSlot.HasHero)
                                 {
-                                    var h = formationSlot.GetHero();
-                                    if (h.CheckHasEffect("stun_monster_on_attack"))
+                                    var hero = formationSlot.GetHero();
+                                    if (hero.CheckHasEffect("stun_monster_on_attack"))
                                     {
-                                        var effectKey = h.EffectKeys.GetEffectsByKey("stun_monster_on_attack", EffectKeyCollection.ParentMode.IncludeParents, null)
+                                        var effectKey = hero.EffectKeys.GetEffectsByKey("stun_monster_on_attack", EffectKeyCollection.ParentMode.IncludeParents, null)
                                             .First();
                                         if (effectKey.Data.ContainsKey("stun_time"))
                                         {
@@ -1519,9 +1517,9 @@ namespace CrusadersGame.GameScreen
 
         private void PopMissedText(Vector2 target)
         {
-            PopText dmgText = missedTextPool.GetNextObject();
-            dmgText.Play("Miss!", Color.red, (int)target.x, (int)target.y - 80, () => missedTextPool.ReturnObject(dmgText), controller.GameScreen.CharacterLayer, 0, "Tiamat36");
-            dmgText.SetDepth(999999);
+            PopText missedText = missedTextPool.GetNextObject();
+            missedText.Play("Miss!", Color.red, (int)target.x, (int)target.y - 80, () => missedTextPool.ReturnObject(missedText), controller.GameScreen.CharacterLayer, 0, "Tiamat36");
+            missedText.SetDepth(999999);
         }
 
         private void ApplyEffectsOnHit(Hero hero, int? attackId = null)
@@ -1656,7 +1654,7 @@ namespace CrusadersGame.GameScreen
                     {
                         if (backRegions[i].Effect == "speed_multiplier")
                         {
-                            speedForMove *= (float)backRegions[i].Value;
+                            speedForMove *= backRegions[i].Value;
                         }
                     }
                 }
@@ -1675,7 +1673,7 @@ namespace CrusadersGame.GameScreen
                     {
                         if (backRegion.Effect == "stairs")
                         {
-                            movePath.MovePath(new Vector2(0, (float)backRegion.Value * timeElapsed * speedForMove));
+                            movePath.MovePath(new Vector2(0, backRegion.Value * timeElapsed * speedForMove));
                         }
                     }
 
@@ -1767,8 +1765,8 @@ namespace CrusadersGame.GameScreen
         {
             double playareawidth = controller.PlayAreaRect.PlayAreaRect.xMax;
             double formWidth = controller.Formation.FormationBounds.xMax + 30;
-            double percentNum = playareawidth - formWidth;
-            return Math.Max(0, Math.Min(1, (playareawidth - X) / percentNum));
+            double travelDistance = playareawidth - formWidth;
+            return Math.Max(0, Math.Min(1, (playareawidth - X) / travelDistance));
         }
 
         public void FireProjectile(int index)
@@ -1976,8 +1974,7 @@ namespace CrusadersGame.GameScreen
                 {
                     specialAbilityPool.Add(type, new ObjectPool<MonsterSpecialAbilityHandler, CrusadersGameController>(type));
                 }
-                var handler = specialAbilityPool[type].GetNextObject(controller);
-                return handler;
+                return specialAbilityPool[type].GetNextObject(controller);
             }
             return null;
         }
@@ -2730,28 +2727,28 @@ namespace CrusadersGame.GameScreen
 
             lastAttackedByHero = new LastHitInfo() { Hero = hero, AttackDef = attackDef, ActiveChainedAttack = chainedAttackDef};
 
-            bool alive = !indestructible && health >= 0 && active;
+            bool takesDamage = !indestructible && health >= 0 && active;
             if (ClickDamageOnly && damageType != MonsterDamageCategory.Click)
             {
-                alive = false;
+                takesDamage = false;
             }
             if (damageType == MonsterDamageCategory.Click && monsterDef.HealthType == MonsterDef.MonsterHealthType.ArmorBased)
             {
-                alive = false;
+                takesDamage = false;
             }
 
-            if (alive)
+            if (takesDamage)
             {
                 amount *= GetTakeDamageMod(attackDef, chainedAttackDef);
 
-                double damagePerPerSecondDamage = 0;
+                double additionalDPSDamage = 0;
                 if (damageType == MonsterDamageCategory.DPS)
                 {
                     var queryParams = new EffectKeyQueryParams(controller);
                     foreach (var effectKey in effects.GetEffectsByKey("per_attack_additional_global_dps_percent", EffectKeyCollection.ParentMode.IncludeParents, queryParams))
                     {
-                        var source1 = effectKey.Source.GetThisAs<AttackDef>();
-                        if (source1 != null)
+                        var sourceAttack = effectKey.Source.GetThisAs<AttackDef>();
+                        if (sourceAttack != null)
                         {
                             if (monsterDef.HealthType == MonsterDef.MonsterHealthType.HitsBased)
                             {
@@ -2762,9 +2759,9 @@ namespace CrusadersGame.GameScreen
                             }
                             else
                             {
-                                var amt = effectKey.GetDefaultComputedAmount() / 100 * source1.GetBaseCooldownTimeForDamage(controller.ActiveCampaignData) *
+                                var amt = effectKey.GetDefaultComputedAmount() / 100 * sourceAttack.GetBaseCooldownTimeForDamage(controller.ActiveCampaignData) *
                                           controller.ActiveCampaignData.AttackBasedDPS;
-                                damagePerPerSecondDamage += amt;
+                                additionalDPSDamage += amt;
                             }
                         }
                     }
@@ -2801,7 +2798,7 @@ namespace CrusadersGame.GameScreen
                     OnMonsterHit(source);
                 }
 
-                if (amount > 0 || damagePerPerSecondDamage > 0)
+                if (amount > 0 || additionalDPSDamage > 0)
                 {
                     var preArmor = armorLeft;
                     if (damageType == MonsterDamageCategory.Click)
@@ -2825,7 +2822,7 @@ namespace CrusadersGame.GameScreen
                         }
                     }
 
-                    health -= amount + damagePerPerSecondDamage;
+                    health -= amount + additionalDPSDamage;
                     if (monsterDef.HealthType == MonsterDef.MonsterHealthType.ArmorBased)
                     {
 
@@ -2840,19 +2837,19 @@ namespace CrusadersGame.GameScreen
                         }
                     }
 
-                    totalDamageTaken += amount + damagePerPerSecondDamage;
-                    double healthPercent = health;
+                    totalDamageTaken += amount + additionalDPSDamage;
+                    double displayedHealth = health;
                     if (monsterDef.HealthType == MonsterDef.MonsterHealthType.ArmorBased)
                     {
-                        healthPercent = armorLeft*(monsterDef.MaxHealth/armorTotal);
+                        displayedHealth = armorLeft*(monsterDef.MaxHealth/armorTotal);
 
-                        if (amount + damagePerPerSecondDamage > 0 && armorLeft == preArmor)
+                        if (amount + additionalDPSDamage > 0 && armorLeft == preArmor)
                         {
                             healthBar.ChunkWiggle();
                         }
                     }
 
-                    healthBar.SetHealth(healthPercent, true);
+                    healthBar.SetHealth(displayedHealth, true);
                     PositionHealthBar();
 
                     if (popDamage && monsterDef.HealthType != MonsterDef.MonsterHealthType.HitsBased)
@@ -2868,9 +2865,9 @@ namespace CrusadersGame.GameScreen
                                 PopDamageText(amount, damageType);
                             }
                         }
-                        if (damagePerPerSecondDamage > 0)
+                        if (additionalDPSDamage > 0)
                         {
-                            PopCustomDamageText(damagePerPerSecondDamage, new Color(1f, .3f, .3f), null, 0.4f);
+                            PopCustomDamageText(additionalDPSDamage, new Color(1f, .3f, .3f), null, 0.4f);
                         }
                     }
 
@@ -2878,13 +2875,13 @@ namespace CrusadersGame.GameScreen
                     {
                         foreach (EffectKey effectKey in effects.GetEffectsByKey("effect_on_clicked_monster", EffectKeyCollection.ParentMode.IncludeParents, null))
                         {
-                            var effE = SafeRead.DictStrObj(effectKey.Data, "effect");
-                            var effDef = EffectDef.GetEffectDefFromString(null, effE);
+                            var effectData = SafeRead.DictStrObj(effectKey.Data, "effect");
+                            var effDef = EffectDef.GetEffectDefFromString(null, effectData);
                             var e = new Effect(controller, new SimpleEffectSource("clicking on this monster"), effDef, this);
                             e.OverrideOwnerName("Clicking");
-                            if (effE.ContainsKey("time_stack_type"))
+                            if (effectData.ContainsKey("time_stack_type"))
                             {
-                                e.SetEffectTimeStack(EffectKeyDef.GetTimeStackType(SafeRead.GetString(effE, "time_stack_type")));
+                                e.SetEffectTimeStack(EffectKeyDef.GetTimeStackType(SafeRead.GetString(effectData, "time_stack_type")));
                             }
                             e.RemoveOnFinish();
                             e.CheckRequirementsAndApply();
@@ -2991,14 +2988,14 @@ namespace CrusadersGame.GameScreen
                     mod *= 1 + effectKey.GetDefaultComputedAmount() / 100;
                 }
             }
-            bool? hasSpawnHero = null;
+            bool? isAttackingHero = null;
             foreach (var effectKey in effects.GetEffectsByKey("increase_monster_damage_when_attacking", EffectKeyCollection.ParentMode.IncludeParents, queryParams))
             {
-                if (!hasSpawnHero.HasValue)
+                if (!isAttackingHero.HasValue)
                 {
-                    hasSpawnHero = controller.Formation.Slots.Any(s => s.IsMonsterAttacking(this));
+                    isAttackingHero = controller.Formation.Slots.Any(s => s.IsMonsterAttacking(this));
                 }
-                if (hasSpawnHero.Value)
+                if (isAttackingHero.Value)
                 {
                     mod *= 1 + effectKey.GetDefaultComputedAmount() / 100;
                 }
@@ -3158,11 +3155,11 @@ namespace CrusadersGame.GameScreen
             {
                 SoundPlayer.Instance.PlaySound(12, 0.5f, true);
             }
-            bool owoRest = true;
+            bool realDeath = true;
             if (monsterDef.UndeadRespawnTime.HasValue)
             {
                 ClearAliveInfo();
-                owoRest = false;
+                realDeath = false;
                 if (monsterDef.Properties.ContainsKey("undead_graphic_id"))
                 {
                     double x = 0;
@@ -3201,7 +3198,7 @@ namespace CrusadersGame.GameScreen
             controller.ActiveCampaignData.EventDispatcher.AllHeroesKilled -= AllHeroesKilledForWalk;
             if (OnKilled != null)
             {
-                OnKilled(this, killingBlow, specialDeathGraphic, owoRest);
+                OnKilled(this, killingBlow, specialDeathGraphic, realDeath);
             }
         }
 
@@ -3231,7 +3228,7 @@ namespace CrusadersGame.GameScreen
             }
             else
             {
-                var timer = new SimpleTimer((float) Utils.RandomDouble()*timerRange, delegate { CreateExplosionInternal(x, y, scale); });
+                new SimpleTimer((float) Utils.RandomDouble()*timerRange, delegate { CreateExplosionInternal(x, y, scale); });
             }
         }
 
@@ -3691,7 +3688,6 @@ namespace CrusadersGame.GameScreen
             public double Update(float timeElapsed)
             {
                 double dmg = 0;
-                var nextDamage = DoTData.TickTime;
                 var nextStep = timeElapsed;
                 if (timeElapsed > DoTData.TickTime)
                 {
