@@ -360,12 +360,12 @@ namespace CrusadersGame.GamePad
 
 			// While a benched card is picked up, all buttons are swallowed so nothing else acts
 			// until B cancels or the left stick places it.
-			if(selectedCard == true)
+			if(cardPickedUp == true)
 			{
 				if (mode == GamepadButtonMode.Down && button == GamepadButton.B) {
-					if (selectedCard == true) {
+					if (cardPickedUp == true) {
 						uiController.BottomBar.CardPanel.CardDisplay.Drag( false );
-                        selectedCard = false;
+                        cardPickedUp = false;
 						GamepadManager.Instance.SelectElement( rememberedElement );
 					}
 				}
@@ -401,7 +401,7 @@ namespace CrusadersGame.GamePad
                             if (hero.Benched && hero.Level > 0)
                             {
                                 uiController.BottomBar.CardPanel.CardDisplay.Drag(true);
-                                selectedCard = true;
+                                cardPickedUp = true;
                                 rememberedElement = GamepadManager.Instance.SelectedElement;
                                 return true;
                             }
@@ -496,9 +496,9 @@ namespace CrusadersGame.GamePad
 			// Any left-stick movement while a card is picked up switches to Formation and starts
 			// dragging that hero from the bottom-bar slot. The selected element is assumed to be a
 			// GamepadFormationSlot.
-			if(selectedCard == true) {
+			if(cardPickedUp == true) {
 				if ( axis == GamepadAxis.LeftStick ) {
-                    selectedCard = false;
+                    cardPickedUp = false;
 					Hero hero = uiController.BottomBar.CardPanel.Hero;
 					uiController.BottomBar.CardPanel.CardDisplay.Drag( false );
 					SwitchMode( ScreenMode.Formation, true );
@@ -616,7 +616,7 @@ namespace CrusadersGame.GamePad
             NONE,
         }
 
-		bool selectedCard = false;
+		bool cardPickedUp = false;
 		IGamepadElement rememberedElement;
 
         private float areaChangeSecsHeld = 0;

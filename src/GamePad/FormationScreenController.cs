@@ -12,8 +12,8 @@ namespace CrusadersGame.GamePad
 {
     public class FormationScreenController : ConsoleScreenController
     {
-        ObjectPool<GamepadFormationSlot> objPool = new ObjectPool<GamepadFormationSlot>();
-        List<IGamepadElement> objList = new List<IGamepadElement>();
+        ObjectPool<GamepadFormationSlot> slotPool = new ObjectPool<GamepadFormationSlot>();
+        List<IGamepadElement> slotElements = new List<IGamepadElement>();
         Drawable characterLayer;
         bool active;
 
@@ -29,7 +29,7 @@ namespace CrusadersGame.GamePad
 
         public override IEnumerable<IGamepadElement> ActiveElements
         {
-            get { return objList; }
+            get { return slotElements; }
         }
 
 
@@ -51,27 +51,27 @@ namespace CrusadersGame.GamePad
             {
                 if (slot.HasHero == false || slot.GetHero().Type == HeroType.None)
                 {
-                    GamepadFormationSlot gpSlot = objPool.GetNextObject();
+                    GamepadFormationSlot gpSlot = slotPool.GetNextObject();
                     gpSlot.Init(slot);
                     this.characterLayer.addChild(gpSlot);
                     gpSlot.X = slot.SlotBasePosition.x;
                     gpSlot.Y = slot.SlotBasePosition.y;
-                    objList.Add(gpSlot);
+                    slotElements.Add(gpSlot);
                 }
             }
 
-            return objList;
+            return slotElements;
         }
 
         private void ClearElements()
         {
-            foreach (GamepadFormationSlot obj in objList)
+            foreach (GamepadFormationSlot gpSlot in slotElements)
             {
-                obj.Deinit();
-                obj.RemoveFromParent();
-                objPool.ReturnObject(obj);
+                gpSlot.Deinit();
+                gpSlot.RemoveFromParent();
+                slotPool.ReturnObject(gpSlot);
             }
-            objList.Clear();
+            slotElements.Clear();
         }
 
         public override void Init()
@@ -99,7 +99,7 @@ namespace CrusadersGame.GamePad
         /// </summary>
         public GamepadFormationSlot GetHeroGamepadSlot(Hero hero)
         {
-            foreach(var element in objList)
+            foreach(var element in slotElements)
             {
                 if(hero == ((GamepadFormationSlot) element).ParentObject.GetHero())
                 {
@@ -115,7 +115,7 @@ namespace CrusadersGame.GamePad
         /// </summary>
         public void SelectHero(Hero hero)
         {
-            foreach (var element in objList)
+            foreach (var element in slotElements)
             {
                 if (hero == ((GamepadFormationSlot)element).ParentObject.GetHero())
                 {
@@ -126,7 +126,7 @@ namespace CrusadersGame.GamePad
 
         public bool HeroInFormation(Hero hero)
         {
-            foreach (var element in objList)
+            foreach (var element in slotElements)
             {
                 if (hero == ((GamepadFormationSlot)element).ParentObject.GetHero())
                 {

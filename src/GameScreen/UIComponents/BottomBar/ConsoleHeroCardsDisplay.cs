@@ -363,27 +363,27 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
 			int dWidth = (totalWidth - width) / (heroCards.Length - 1);
 			int stepWidth = cardWidth - dWidth;
 			int selectedNudge = (int)((maxWidth - cardSelectedWidth) / 2f);
-			int ax = 0;
+			int cardX = 0;
 			for(int i = 0; i < heroCards.Length; i++)
 			{
 				if(heroCards[i].Hero == selectedHero)
 				{
 					// Centres the panel at scale 1 inside its MaxScale slot. Its half-growth on
 					// either side then stays inside the slot.
-					ax += selectedNudge;
+					cardX += selectedNudge;
 				}
 				heroCards[i].SetScale = (float)cardWidth / ConsoleHeroCard.BaseWidth;
 				heroCards[i].Layout();
-				heroCards[i].X = ax;
+				heroCards[i].X = cardX;
 				if(heroCards[i].Hero == selectedHero)
 				{
 					heroBox.X = heroCards[i].X;
 					// Undoes the nudge and moves past the whole enlarged slot.
-					ax += -selectedNudge + maxWidth;
+					cardX += -selectedNudge + maxWidth;
 				}
 				else
 				{
-					ax += stepWidth;
+					cardX += stepWidth;
 				}
 			}
 		}

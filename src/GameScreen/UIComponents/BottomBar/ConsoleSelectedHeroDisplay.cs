@@ -138,8 +138,8 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
 			// This is the text column width: the base width minus the square portrait (the base
 			// height less two paddings) and three paddings. With the values shown, 680 - 144 - 60
 			// = 476.
-			int fortWidth = (BaseWidth - (BaseHeight - 2 * basePadding) - 3 * basePadding);
-			int requiredWidth = (int)(fortWidth * scale);
+			int textColumnWidth = (BaseWidth - (BaseHeight - 2 * basePadding) - 3 * basePadding);
+			int requiredWidth = (int)(textColumnWidth * scale);
 			int requiredHeight = (int)((BaseHeight - 2 * basePadding) * scale);
 
 			heroName.TextAreaWidth = requiredWidth;
@@ -155,9 +155,9 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
 			selectButton.X = heroName.X + heroName.TextAreaWidth - selectButton.Width;
 			selectButton.Y = heroName.Y + (heroName.TextHeight - selectButton.Height) / 2f;
 
-			// The bar is laid out at base size and then scaled as a whole, so it gets fortWidth
+			// The bar is laid out at base size and then scaled as a whole, so it gets textColumnWidth
 			// rather than requiredWidth.
-			levelBar.Layout(fortWidth, 36);
+			levelBar.Layout(textColumnWidth, 36);
 			levelBar.ScaleX = levelBar.ScaleY = scale;
 			levelBar.X = heroName.X;
 			levelBar.Y = heroName.Y + heroName.TextHeight + innerPadding;
@@ -263,12 +263,12 @@ namespace CrusadersGame.GameScreen.UIComponents.BottomBar
 
 			bool enabled = gold >= levelCost;
 
-			ConsoleButtonData _data = new ConsoleButtonData(GamepadButton.X, levelUpText, "Tiamat26", 52, enabled ? Color.yellow : Color.red);
+			ConsoleButtonData buttonData = new ConsoleButtonData(GamepadButton.X, levelUpText, "Tiamat26", 52, enabled ? Color.yellow : Color.red);
 			purchaseButton.Enabled = enabled;
 
-			_data.Enabled = enabled;
+			buttonData.Enabled = enabled;
 
-			consolePurchaseButton.Init(_data);
+			consolePurchaseButton.Init(buttonData);
 			// Init can change the button width, so it is centred again each time the text changes.
 			consolePurchaseButton.X = purchaseButton.X + (purchaseButton.Width - consolePurchaseButton.Width) / 2f;
 		}
