@@ -49,7 +49,7 @@ namespace CrusadersGame.Dialogs
         }
 
         private FamiliarDef def;
-        private Action<bool> OnAccept;
+        private Action<bool> confirmCallback;
 
         protected Drawable background = new Drawable("BGStandard");
         private FlairContainer borderFlair = new FlairContainer();
@@ -104,18 +104,18 @@ namespace CrusadersGame.Dialogs
 
         private void ClickedCancel()
         {
-            if (this.OnAccept != null)
+            if (this.confirmCallback != null)
             {
-                this.OnAccept(false);
+                this.confirmCallback(false);
             }
             this.Hide();
         }
 
         private void ClickedConfirm()
         {
-            if (this.OnAccept != null)
+            if (this.confirmCallback != null)
             {
-                this.OnAccept(true);
+                this.confirmCallback(true);
             }
             this.Hide();
         }
@@ -126,7 +126,7 @@ namespace CrusadersGame.Dialogs
         /// </summary>
         public void Show(FamiliarDef def, int? startX = null, int? startY = null, Action<bool> confirmCallback = null)
         {
-            this.OnAccept = confirmCallback;
+            this.confirmCallback = confirmCallback;
             this.def = def;
 
             this.responseButtons.UpdateTexts("Buy", "Cancel");

@@ -62,10 +62,10 @@ namespace CrusadersGame.Dialogs
             DialogHeight = (UISettings.LargeCreditsDialog) ? GameSettings.ScreenHeight : 450;
             //Multi-Resolution Support Ended
             dt = new DialogTransitionerExpand(this);
-            int X = ((int)GameSettings.ScreenWidth / 2) - (DialogWidth / 2);
-            int Y = ((int)GameSettings.ScreenHeight / 2) - (DialogHeight / 2);
-            ((DialogTransitionerExpand)dt).SetValues((int)GameSettings.ScreenWidth / 2, (int)GameSettings.ScreenHeight / 2,
-            X, Y);
+            int dialogX = (GameSettings.ScreenWidth / 2) - (DialogWidth / 2);
+            int dialogY = (GameSettings.ScreenHeight / 2) - (DialogHeight / 2);
+            ((DialogTransitionerExpand)dt).SetValues(GameSettings.ScreenWidth / 2, GameSettings.ScreenHeight / 2,
+            dialogX, dialogY);
             //Multi-Resolution Support
             if(UISettings.LargeCreditsDialog)
             {
@@ -92,8 +92,6 @@ namespace CrusadersGame.Dialogs
                 creditsContentHeader.Y = 80;
             }else
             {
-                Color borderColor = new Color((float)40 / 255, (float)132 / 255, (float)248 / 255);
-                Color backgroundColor = new Color((float)165 / 255, (float)58 / 255, (float)28 / 255);
                 creditsBlueBG.GetSprite().SetAsBox((int)(this.DialogWidth * .95f), (int)(this.DialogHeight * .85f), Color.clear, Color.clear);
                 creditsBlueBG.addChild(creditsContentHeader);
                 creditsBlueBG.addChild(gameCreditsTextShadow);
@@ -217,10 +215,10 @@ namespace CrusadersGame.Dialogs
         {
             // Duration is distance over speed, at 80 pixels per second. For example, 1600 pixels
             // of content take 20 seconds.
-            float yShakeMoveLength = textPosY / scrollSpeed;
+            float scrollDuration = textPosY / scrollSpeed;
             content.Y = 80;
             creditsAnimation.Init(v => content.Y = v, SimpleTween.EaseLinear, content.Y,
-                content.Y - textPosY + ((float)background.Height * 0.4f), yShakeMoveLength);
+                content.Y - textPosY + (background.Height * 0.4f), scrollDuration);
             creditsAnimation.OnFinish = () =>
             {
                 this.timer.Start(3.0f, this.ScrollOffScreen);
@@ -229,10 +227,10 @@ namespace CrusadersGame.Dialogs
 
         private void ScrollOffScreen()
         {
-            float yShakeMoveLength = ((float)background.Height / 2) / scrollSpeed;
+            float scrollDuration = (background.Height / 2) / scrollSpeed;
             creditsAnimation.Init(v => content.Y = v, SimpleTween.EaseLinear, content.Y,
-                content.Y - ((float)background.Height / 2),
-                yShakeMoveLength);
+                content.Y - (background.Height / 2),
+                scrollDuration);
             // After scrolling off, the content resets to the top and fades back in, then
             // StartCreditScroll runs again, so the loop goes on until Hide stops it.
             creditsAnimation.OnFinish = this.CreditsFadeIn;

@@ -172,12 +172,12 @@ namespace CrusadersGame.Dialogs
             }
         }
 
-        private void Subscribe(string email, Action WhenDone)
+        private void Subscribe(string email, Action whenDone)
         {
 
             // Only a successful response reaches the success screen; a refused or failed request
             // shows the address as not valid, with a retry.
-            UserData.Instance.SubmitNewsletterEmail(email, (d) => { if (SafeRead.Bool(d, "success")) WhenDone(); else ShowInvalidEmailMessage(email, WhenDone); });
+            UserData.Instance.SubmitNewsletterEmail(email, (d) => { if (SafeRead.Bool(d, "success")) whenDone(); else ShowInvalidEmailMessage(email, whenDone); });
         }
 
         private void Unsubscribe(Action whenDone)

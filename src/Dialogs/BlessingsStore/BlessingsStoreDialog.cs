@@ -205,16 +205,16 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
 
     #region Upgrades
     public void OnPurchase(ResetUpgradeDef upgradeDef) {
-      var purchaseable = upgradeDef.Cost.GetCurrentCost(upgradeDef.Progress);
+      var cost = upgradeDef.Cost.GetCurrentCost(upgradeDef.Progress);
 
       // Two warning tiers, checked largest first: above 10% of the held currency the message shows
       // a percentage, above 1% it shows the raw amount. Example: holding 1000, a cost of 150 warns
       // "15.00%", a cost of 50 warns "50", a cost of 5 buys at once. Both tiers are skipped when
       // the player has turned warnings off.
-      if (purchaseable > currentCurrency.CurrentAmount * 0.1f && !GameSettings.DontShowUpgradeWarning) {
+      if (cost > currentCurrency.CurrentAmount * 0.1f && !GameSettings.DontShowUpgradeWarning) {
         // With CurrentAmount at zero any positive cost passes the 10% check and this division
         // produces a non-finite percentage.
-        var costPercentage = string.Format("{0:0.00}", purchaseable / currentCurrency.CurrentAmount * 100);
+        var costPercentage = string.Format("{0:0.00}", cost / currentCurrency.CurrentAmount * 100);
         GameDialogs.Instance.ShowResetUpgradeWarningMessage(
           $"Are you REALLY sure you want to spend {costPercentage}% of your {currentCurrency.Name}? (Be careful to balance how you spend favour on blessings. Blessings provides powerful bonuses, unspent favour greatly increases your gold find. Spending too much favour can greatly reduce your rate of progress.)",
           okay => { if (okay) PerformPurchase(upgradeDef); },
@@ -222,9 +222,9 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
         // The purchase continues only from the dialog callback, and only when the player confirms.
         return;
       }
-      if (purchaseable > currentCurrency.CurrentAmount * 0.01f && !GameSettings.DontShowUpgradeWarning) {
+      if (cost > currentCurrency.CurrentAmount * 0.01f && !GameSettings.DontShowUpgradeWarning) {
         GameDialogs.Instance.ShowResetUpgradeWarningMessage(
-          $"Are you sure you want to spend {purchaseable.FormatBigNumber(true)} {currentCurrency.Name}? (Be careful to balance how you spend favour on blessings. Blessings provides powerful bonuses, unspent favour greatly increases your gold find. Spending too much favour can greatly reduce your rate of progress.)",
+          $"Are you sure you want to spend {cost.FormatBigNumber(true)} {currentCurrency.Name}? (Be careful to balance how you spend favour on blessings. Blessings provides powerful bonuses, unspent favour greatly increases your gold find. Spending too much favour can greatly reduce your rate of progress.)",
           okay => { if (okay) PerformPurchase(upgradeDef); },
           ToggleDontShowAgain);
         return;
@@ -492,16 +492,15 @@ namespace CrusadersGame.Dialogs.BlessingsStore {
           var parent = elem.Parent.Parent;
           var maskArea = scrollWindow.ScrollWindow.Mask;
           float initialPercentage = scrollWindow.ScrollWindow.GetScrollPercent();
-          int heightAmount = 0;
           // Scrolls so the selected item's row sits about a third of the free mask height below
           // the top of the view.
-          heightAmount = (parent.ScreenY - maskArea.ScreenY) - (int)(maskArea.Height - parent.Height) / 3;
+          int heightAmount = (parent.ScreenY - maskArea.ScreenY) - (int)(maskArea.Height - parent.Height) / 3;
 
           scrollWindow.ScrollWindow.ScrollPixelAmount(heightAmount);
           
           // The end percentage is estimated from the pixel amount over the total scroll height,
           // and is used only to test the top-box threshold.
-          setTopBarElements(initialPercentage,  initialPercentage + (float)heightAmount / (float)scrollWindow.ScrollWindow.ScrollPane.GetScrollHeight());
+          setTopBarElements(initialPercentage,  initialPercentage + heightAmount / scrollWindow.ScrollWindow.ScrollPane.GetScrollHeight());
           return true;
         }
       }

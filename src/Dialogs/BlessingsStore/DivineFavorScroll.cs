@@ -317,9 +317,9 @@ namespace CrusadersGame.Dialogs.BlessingsStore
 
         private void ReturnDrawable(Drawable d) {
             // Every item here came from GetDrawableFromResetCurrencyDef, so the cast holds.
-            ResetCurrencyBox b = (ResetCurrencyBox)d;
-            this.activeBoxes.Remove(b);
-            this.boxPool.ReturnObject((ResetCurrencyBox)d);
+            ResetCurrencyBox box = (ResetCurrencyBox)d;
+            this.activeBoxes.Remove(box);
+            this.boxPool.ReturnObject(box);
         }
 
         public int ScrollHeight {
@@ -349,7 +349,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore
             // The width left between the left button plus a 5px gap and the right button.
             int scrollWindowWidth = (int)(width - ((this.leftButton.X + this.leftButton.Width + 5) + this.rightButton.Width));
 
-            this.scrollWindow.Layout(scrollWindowWidth, 58);
+            this.scrollWindow.Layout(scrollWindowWidth, ResetCurrencyBox.BoxHeight);
 
             if (GameSettings.IsConsole) {
                 this.leftBump.X = 0;
@@ -360,7 +360,7 @@ namespace CrusadersGame.Dialogs.BlessingsStore
                 // On console the window sits between the bumpers with 8px on each side, replacing
                 // the earlier layout.
                 scrollWindowWidth = (int)((this.rightBump.X - (this.leftBump.X + this.leftBump.Width)) - 16);
-                this.scrollWindow.Layout(scrollWindowWidth, 58);
+                this.scrollWindow.Layout(scrollWindowWidth, ResetCurrencyBox.BoxHeight);
 
                 this.scrollWindow.X = this.leftBump.X + this.leftBump.Width + 8;
             }

@@ -95,10 +95,10 @@ namespace CrusadersGame.Dialogs.Inventory
 			if (item.Type == InventoryItemData.ItemType.Chest)
 			{
 				Debug.Log("Selected " + item.chestDef.Name+" from inventory");
-				var pv = GameDialogs.Instance.ShowOpenChestDialog(gameController, null);
+				var openChestDialog = GameDialogs.Instance.ShowOpenChestDialog(gameController, null);
 				for (var i = 0; i < numToUse; i++)
 				{
-					pv.OpenLoot(item.chestDef, null, null);
+					openChestDialog.OpenLoot(item.chestDef, null, null);
 				}
 				Hide();
 			}
@@ -179,7 +179,7 @@ namespace CrusadersGame.Dialogs.Inventory
 				InventoryItemData item = new InventoryItemData(InventoryItemData.ItemType.Chest, chestTypeDef, kvp.Value);
 				// Tracks the highest chest ID so gem and buff orders can start past every chest
 				// order. It stays 0 when no chests are owned.
-				maxIndex = (int)Math.Max(maxIndex, chestTypeDef.ID);
+				maxIndex = Math.Max(maxIndex, chestTypeDef.ID);
 				inventory.Add(item);
 			}
 
@@ -242,7 +242,7 @@ namespace CrusadersGame.Dialogs.Inventory
 							}
 							else
 							{
-								invItem.UpdateCounterText((int)buffDef.InventoryAmount);
+								invItem.UpdateCounterText(buffDef.InventoryAmount);
 							}
 						}
 
@@ -273,15 +273,15 @@ namespace CrusadersGame.Dialogs.Inventory
  			
 			mainBackground.Layout(CurrentWidth, CurrentHeight);
 
-			float pageTextHeight = titleHeight + panel.FixedHeight;
-			float pageTextSize = mainBackground.BackgroundHeight - pageTextHeight;
+			float pageRowY = titleHeight + panel.FixedHeight;
+			float pageRowHeight = mainBackground.BackgroundHeight - pageRowY;
 
 			// The page buttons sit 100 pixels either side of the centred page text.
 			float pageTextOffset = 100f;
 
-			leftPageButton.Y = pageTextHeight + (pageTextSize - leftPageButton.Height)/ 2f;
-			rightPageButton.Y = pageTextHeight + (pageTextSize - rightPageButton.Height) / 2f;
-			pageText.Y = pageTextHeight + (pageTextSize - pageText.TextHeight) / 2f;
+			leftPageButton.Y = pageRowY + (pageRowHeight - leftPageButton.Height)/ 2f;
+			rightPageButton.Y = pageRowY + (pageRowHeight - rightPageButton.Height) / 2f;
+			pageText.Y = pageRowY + (pageRowHeight - pageText.TextHeight) / 2f;
 
             leftPageButton.X = (CurrentWidth - leftPageButton.Width) / 2f - pageTextOffset;
             rightPageButton.X = (CurrentWidth - rightPageButton.Width) / 2f + pageTextOffset;

@@ -173,8 +173,8 @@ namespace CrusadersGame.Dialogs.Inventory
 			else
 			{
 				// Centre of the item box in global coordinates, used to place the select dialog.
-				var p = LocalToGlobal(new VectorD(itemBox.X + (itemBox.Width / 2f), itemBox.Y + (itemBox.Height / 2f)));
-				GameDialogs.Instance.ShowInventoryItemSelectDialog(currData, (int) p.x, (int) p.y, ItemSelectConfirmed);
+				var boxCenter = LocalToGlobal(new VectorD(itemBox.X + (itemBox.Width / 2f), itemBox.Y + (itemBox.Height / 2f)));
+				GameDialogs.Instance.ShowInventoryItemSelectDialog(currData, (int) boxCenter.x, (int) boxCenter.y, ItemSelectConfirmed);
 			}
 
 		}

@@ -191,20 +191,20 @@ namespace CrusadersGame.Dialogs.News
 
             for (var j = 0; j < newsDefs.Count; ++j)
             {
-                Drawable d = null;
+                Drawable tab = null;
                 if (newsOptions.Count > j)
                 {
-                    d = newsOptions[j];
+                    tab = newsOptions[j];
                 }
                 else
                 {
-                    d = new Drawable("UIPhone_Missions_EquipmentBox");
-                    newsOptions.Add(d);
-                    d.Events.MouseDown += NewsItemClicked;
+                    tab = new Drawable("UIPhone_Missions_EquipmentBox");
+                    newsOptions.Add(tab);
+                    tab.Events.MouseDown += NewsItemClicked;
                 }
-                d.X = x + (j * size);
-                d.Y = y;
-                addChild(d);
+                tab.X = x + (j * size);
+                tab.Y = y;
+                addChild(tab);
             }
             // With no articles a placeholder tab is added so there is something to select, and the
             // default "no news" text stays. The next Show drops it again.
@@ -321,16 +321,16 @@ namespace CrusadersGame.Dialogs.News
 
             int lastX = (int)textBG.X;
 
-            foreach (var x in buttons)
+            foreach (var button in buttons)
             {
                 // Buttons are attached in order from index 0, so the first detached one marks the
                 // end of those in use.
-                if (!x.HasParent)
+                if (!button.HasParent)
                     break;
 
-                x.X = lastX;
-                x.Y = textBG.Y + textBG.Height + button_spacing;
-                lastX += (int)x.Width + button_spacing;
+                button.X = lastX;
+                button.Y = textBG.Y + textBG.Height + button_spacing;
+                lastX += (int)button.Width + button_spacing;
             }
 
             if (GameSettings.IsConsole)

@@ -228,13 +228,13 @@ namespace CrusadersGame.Dialogs.BlessingsStore.Convert {
 
             // The deity row starts 3px under the heading. The gap under the row is 58 (the box
             // height) plus 20.
-            int scrollHeight = this.selectDeityText.GetYMax() + 3;
-            LayoutUtils.RepeatObjectsHorizontally<DivineFavorScroll.ResetCurrencyBox>(this.selectableDeitys, 0, 14, null, scrollHeight, true, width);
+            int deityRowY = this.selectDeityText.GetYMax() + 3;
+            LayoutUtils.RepeatObjectsHorizontally<DivineFavorScroll.ResetCurrencyBox>(this.selectableDeitys, 0, 14, null, deityRowY, true, width);
 
             this.youWillReceiveText.TextAreaWidth = width;
             this.youWillReceiveText.RecenterText();
             this.youWillReceiveText.X = 0;
-            this.youWillReceiveText.Y = scrollHeight + 58 + 20;
+            this.youWillReceiveText.Y = deityRowY + DivineFavorScroll.ResetCurrencyBox.BoxHeight + 20;
 
             this.fromCurrencyIcon.SetSize(72, 72, 1);
             this.fromCurrencyIcon.X = 0;
