@@ -216,7 +216,7 @@ namespace CrusadersGame.GamePad
                 UILayer.addChild(currentDragSlot.DragClip);
                 VectorD slotPos = slot.GetTargetLocationGlobal();
                 currentDragSlot.DragClip.X = (float)slotPos.x;
-                currentDragSlot.DragClip.Y = (float)slotPos.y + -20;
+                currentDragSlot.DragClip.Y = (float)slotPos.y - 20;
             }
 
             gameController.ActiveCampaignData.EventDispatcher.FireConsoleDragHeroChanged(slot);
@@ -233,7 +233,7 @@ namespace CrusadersGame.GamePad
                 CurrentDragSlot.ConsoleMoveDrag(slot);
                 VectorD slotPos = slot.GetTargetLocationGlobal();
                 currentDragSlot.DragClip.X = (float)slotPos.x;
-                currentDragSlot.DragClip.Y = (float)slotPos.y + -20;
+                currentDragSlot.DragClip.Y = (float)slotPos.y - 20;
             }
         }
 
@@ -578,17 +578,17 @@ namespace CrusadersGame.GamePad
 
                                 // -1 shifts to the previous card, 1 to the next, and 0 (up or
                                 // down) keeps the current card but still reselects it.
-                                int slotIndex = 0;
+                                int direction = 0;
                                 if (dominantDirection == AxisDirection.Left)
                                 {
-                                    slotIndex = -1;
+                                    direction = -1;
                                 } else if (dominantDirection == AxisDirection.Right)
                                 {
-                                    slotIndex = 1;
+                                    direction = 1;
                                 }
 
                                 var cardPanel = uiController.BottomBar.CardPanel;
-                                var heroCard = cardPanel.CardDisplay.ShiftCard(slotIndex);
+                                var heroCard = cardPanel.CardDisplay.ShiftCard(direction);
                                 GamepadManager.Instance.SelectElement(heroCard);
                                 UIController.BottomBar.HeroSelected(heroCard.Hero);
 
